@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Does nothing yet; both methods are empty.
+/// </summary>
+public class MenuEffectScale : MonoBehaviour {
+    void Start() {}
+
+    void Update() {}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using WelbeVel.UI;
+
+namespace WelbeVel.IAP
+{
+    public class IAPButtonRestorePurchases : MonoBehaviour
+    {
+        public UIButton Button;
+        public bool DisableIfNotIOS = true;
+
+        protected virtual void Start()
+        {
+            if (Button == null)
+            {
+                // Falls back to a UIButton on the same object when none is assigned.
+                Button = GetComponent<UIButton>();
+            }
+
+            if (Button != null)
+            {
+                Button.onClick.AddListener(OnPointerClick);
+            }
+
+            if (DisableIfNotIOS) { gameObject.SetActive(false); }
+        }
+
+        public void OnPointerClick()
+        {
+            IAPManager.Instance.RestorePurchases();
+        }
+    }
+}

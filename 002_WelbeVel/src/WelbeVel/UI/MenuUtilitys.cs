@@ -1,0 +1,58 @@
+using UnityEngine;
+
+namespace WelbeVel.UI
+{
+	public static class MenuUtilitys
+	{
+		public static void InterfaceFunctionCall(Transform transform, MenuState state)
+		{
+			switch(state)
+			{
+			case MenuState.Open:
+			{
+				InterfaceFunctionCall<IMenuClose>(transform, "MenuOpen");
+				break;
+			}
+			case MenuState.Close:
+			{
+				InterfaceFunctionCall<IMenuDisable>(transform, "MenuClose");
+				break;
+			}
+			case MenuState.Disable:
+			{
+				InterfaceFunctionCall<IMenuOpen>(transform, "MenuDisable");
+				break;
+			}
+
+			}
+		}
+
+		/// <summary>
+		/// Calls methodName, looked up on interface T, on every T component of the transform. An
+		/// unknown name is silently ignored.
+		/// </summary>
+		public static void InterfaceFunctionCall<T>(Transform transform, string methodName, object[] paratmeters = null) where T : class
+		{
+			T[] components = transform.GetComponents<T>();
+
+			if(components == null)
+			{
+				return;
+			}
+
+			System.Reflection.MethodInfo methodInfo = typeof(T).GetMethod(methodName);
+
+			if(methodInfo == null)
+			{
+				return;
+			}
+			foreach(T c in components)
+			{
+				if(components != null)
+				{
+					methodInfo.Invoke(c, paratmeters);
+				}
+			}
+		}
+	}
+}
