@@ -8,7 +8,6 @@ namespace WelbeVel.LoadingScreen
 {
     using UnityEngine;
     using UnityEngine.UI;
-    using WelbeVel.ChartBoostCustom;
 
     public class LoadingScreen : Singleton<LoadingScreen>
     {

@@ -1,0 +1,15 @@
+/// <summary>
+/// What a pickup dropped in battle gives.
+/// </summary>
+public enum PickupType
+{
+	Cash,
+	Gold,
+	Repair,
+	Speed,
+	DamageIncrease,
+	Airstrike,
+	Flamethrower,
+	Missile,
+	Torpedo
+}

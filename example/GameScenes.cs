@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using WelbeVel.LoadingScreen;
+using WelbeVel.UI;
+
+namespace Example
+{
+	/// <summary>
+	/// What each scene that the game loads holds, built with the game's own classes in the plainest
+	/// form that lets its code run. Scene files are not written; these builders stand in for them.
+	/// Objects are made inactive, set up, then woken together, as a scene load wakes its objects.
+	/// </summary>
+	public static class GameScenes
+	{
+		static readonly List<GameObject> roots = new List<GameObject>();
+
+		public static void Register()
+		{
+			EngineLoop.RegisterScene("GUI", BuildGui);
+		}
+
+		/// <summary>
+		/// The first scene: the menus, the loading screen and the game's persistent managers.
+		/// </summary>
+		public static void BuildGui()
+		{
+			Root("EventSystem").AddComponent<EventSystem>();
+			Root("Account").AddComponent<Account>();
+			Root("Database").AddComponent<Database>();
+			Root("LevelManager").AddComponent<LevelManager>();
+			Root("LoadInScenes").AddComponent<LoadInScenes>();
+			BuildLoadingScreen();
+
+			GameObject canvas = Root("Canvas");
+			canvas.AddComponent<Canvas>();
+			MenuManager menuManager = canvas.AddComponent<MenuManager>();
+			menuManager.StartupMenu = "MainMenu";
+			menuManager.OutOfFocusMenu = "Pause";
+
+			MenuInfo mainMenu = Menu(canvas, "MainMenu", 1);
+			Button(mainMenu, "PlayButton", MenuButton.ButtonType.OpenMenu, "Missions");
+			Button(mainMenu, "SettingsButton", MenuButton.ButtonType.OpenMenu, "Settings");
+
+			MenuInfo missions = Menu(canvas, "Missions", 1);
+			Button(missions, "MissionsBackButton", MenuButton.ButtonType.CloseCurrentMenu, null);
+
+			MenuInfo settings = Menu(canvas, "Settings", 1);
+			Button(settings, "SettingsBackButton", MenuButton.ButtonType.CloseCurrentMenu, null);
+
+			MenuInfo pause = Menu(canvas, "Pause", 0);
+			Button(pause, "ResumeButton", MenuButton.ButtonType.CloseCurrentMenu, null);
+
+			MenuInfo message = Menu(canvas, "MessageBox", 0);
+			MessageMenu messageMenu = message.MenuRect.gameObject.AddComponent<MessageMenu>();
+			messageMenu.MessageType = MessageType.Default;
+			messageMenu.TitelText = Label(message.MenuRect, "MessageTitle");
+			messageMenu.Text = Label(message.MenuRect, "MessageText");
+			messageMenu.ConfirmButton = new UIButton[] { UIButtonObject(message.MenuRect, "ConfirmButton") };
+			messageMenu.CancelButton = new UIButton[] { UIButtonObject(message.MenuRect, "CancelButton") };
+
+			menuManager.Menus = new MenuInfo[] { mainMenu, missions, settings, pause, message };
+			WakeAll();
+		}
+
+		static void BuildLoadingScreen()
+		{
+			GameObject root = Root("LoadingScreen");
+			LoadingScreen loadingScreen = root.AddComponent<LoadingScreen>();
+			loadingScreen.OverLay = Child(root.transform, "LoadingOverlay");
+			loadingScreen.BlackOverLay = Child(root.transform, "BlackOverlay");
+			loadingScreen.loadingBar = Child(loadingScreen.OverLay.transform, "LoadingBar").AddComponent<Image>();
+			loadingScreen.loadingText = Label(loadingScreen.OverLay.transform, "LoadingText");
+			loadingScreen.loadingTextClass = loadingScreen.loadingText.gameObject.AddComponent<LoadingText>();
+			loadingScreen.loadingTextClass.textComponent = loadingScreen.loadingText;
+			loadingScreen.loadingIcon = Child(loadingScreen.OverLay.transform, "LoadingIcon");
+			loadingScreen.StartBattle = UIButtonObject(loadingScreen.OverLay.transform, "StartBattle");
+			loadingScreen.startBattleCurve = AnimationCurve.Linear(0, 0, 1, 1);
+			loadingScreen.OverLay.SetActive(false);
+			loadingScreen.BlackOverLay.SetActive(false);
+		}
+
+		/// <summary>
+		/// A menu panel under the canvas, hidden until MenuManager opens it.
+		/// </summary>
+		static MenuInfo Menu(GameObject canvas, string id, float timeScale)
+		{
+			MenuInfo menu = new MenuInfo();
+			menu.Id = id;
+			menu.Name = id;
+			menu.menuOrder = -1;
+			menu.TimeScale = timeScale;
+			menu.MenuRect = Child(canvas.transform, id).GetComponent<RectTransform>();
+			return menu;
+		}
+
+		static MenuButton Button(MenuInfo menu, string name, MenuButton.ButtonType type, string menuId)
+		{
+			UIButton button = UIButtonObject(menu.MenuRect, name);
+			MenuButton menuButton = button.gameObject.AddComponent<MenuButton>();
+			menuButton.Type = type;
+			menuButton.MenuId = menuId;
+			return menuButton;
+		}
+
+		static UIButton UIButtonObject(Transform parent, string name)
+		{
+			GameObject go = Child(parent, name);
+			go.AddComponent<Image>();
+			UIButton button = go.AddComponent<UIButton>();
+			return button;
+		}
+
+		static Text Label(Transform parent, string name)
+		{
+			return Child(parent, name).AddComponent<Text>();
+		}
+
+		/// <summary>
+		/// A scene root, made inactive so that its components wake only once the scene is set up.
+		/// </summary>
+		static GameObject Root(string name)
+		{
+			GameObject go = new GameObject(name, typeof(RectTransform));
+			go.SetActive(false);
+			roots.Add(go);
+			return go;
+		}
+
+		static GameObject Child(Transform parent, string name)
+		{
+			GameObject go = new GameObject(name, typeof(RectTransform));
+			go.transform.SetParent(parent, false);
+			return go;
+		}
+
+		static void WakeAll()
+		{
+			foreach(GameObject go in roots)
+			{
+				go.SetActive(true);
+			}
+			roots.Clear();
+		}
+	}
+}

@@ -1,0 +1,187 @@
+// Stand-in for UnityEngine (Unity engine core): Material, Shader.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    /// <summary>A shader, known by name only.</summary>
+    public class Shader : Object
+    {
+        static readonly Dictionary<string, Shader> _byName = new Dictionary<string, Shader>();
+
+        Shader()
+        {
+        }
+
+        /// <summary>The shader of that name (one object per name).</summary>
+        public static Shader Find(string name)
+        {
+            Shader shader;
+            if (!_byName.TryGetValue(name, out shader) || shader == null)
+            {
+                shader = new Shader();
+                shader.name = name;
+                _byName[name] = shader;
+            }
+            return shader;
+        }
+    }
+
+    /// <summary>A material as state: a shader and its values by property name.</summary>
+    public class Material : Object
+    {
+        readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
+        readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
+        readonly Dictionary<string, Vector4> _vectors = new Dictionary<string, Vector4>();
+        readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
+        readonly Dictionary<string, Vector2> _offsets = new Dictionary<string, Vector2>();
+        readonly Dictionary<string, Vector2> _scales = new Dictionary<string, Vector2>();
+
+        /// <summary>A material with that shader and no values set.</summary>
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+            name = shader == null ? "" : shader.name;
+        }
+
+        /// <summary>A copy of another material's shader and values.</summary>
+        public Material(Material source)
+        {
+            shader = source.shader;
+            name = source.name;
+            foreach (KeyValuePair<string, float> pair in source._floats) _floats[pair.Key] = pair.Value;
+            foreach (KeyValuePair<string, Color> pair in source._colors) _colors[pair.Key] = pair.Value;
+            foreach (KeyValuePair<string, Vector4> pair in source._vectors) _vectors[pair.Key] = pair.Value;
+            foreach (KeyValuePair<string, Texture> pair in source._textures) _textures[pair.Key] = pair.Value;
+            foreach (KeyValuePair<string, Vector2> pair in source._offsets) _offsets[pair.Key] = pair.Value;
+            foreach (KeyValuePair<string, Vector2> pair in source._scales) _scales[pair.Key] = pair.Value;
+        }
+
+        /// <summary>The shader.</summary>
+        public Shader shader { get; set; }
+
+        /// <summary>The "_Color" value.</summary>
+        public Color color
+        {
+            get { return GetColor("_Color"); }
+            set { SetColor("_Color", value); }
+        }
+
+        /// <summary>The "_MainTex" texture.</summary>
+        public Texture mainTexture
+        {
+            get { return GetTexture("_MainTex"); }
+            set { SetTexture("_MainTex", value); }
+        }
+
+        /// <summary>The "_MainTex" texture offset.</summary>
+        public Vector2 mainTextureOffset
+        {
+            get { return GetTextureOffset("_MainTex"); }
+            set { SetTextureOffset("_MainTex", value); }
+        }
+
+        /// <summary>The "_MainTex" texture scale.</summary>
+        public Vector2 mainTextureScale
+        {
+            get { return GetTextureScale("_MainTex"); }
+            set { SetTextureScale("_MainTex", value); }
+        }
+
+        /// <summary>Whether any value was set under that name.</summary>
+        public bool HasProperty(string name)
+        {
+            return _floats.ContainsKey(name) || _colors.ContainsKey(name) || _vectors.ContainsKey(name)
+                || _textures.ContainsKey(name) || _offsets.ContainsKey(name) || _scales.ContainsKey(name);
+        }
+
+        /// <summary>Sets a float value.</summary>
+        public void SetFloat(string name, float value)
+        {
+            _floats[name] = value;
+        }
+
+        /// <summary>A float value (0 when unset).</summary>
+        public float GetFloat(string name)
+        {
+            float value;
+            return _floats.TryGetValue(name, out value) ? value : 0f;
+        }
+
+        /// <summary>Sets an integer value (kept as a float, as Unity does).</summary>
+        public void SetInt(string name, int value)
+        {
+            _floats[name] = value;
+        }
+
+        /// <summary>An integer value (0 when unset).</summary>
+        public int GetInt(string name)
+        {
+            return (int)GetFloat(name);
+        }
+
+        /// <summary>Sets a colour value.</summary>
+        public void SetColor(string name, Color value)
+        {
+            _colors[name] = value;
+        }
+
+        /// <summary>A colour value (clear black when unset).</summary>
+        public Color GetColor(string name)
+        {
+            Color value;
+            return _colors.TryGetValue(name, out value) ? value : new Color(0f, 0f, 0f, 0f);
+        }
+
+        /// <summary>Sets a vector value.</summary>
+        public void SetVector(string name, Vector4 value)
+        {
+            _vectors[name] = value;
+        }
+
+        /// <summary>A vector value (zero when unset).</summary>
+        public Vector4 GetVector(string name)
+        {
+            Vector4 value;
+            return _vectors.TryGetValue(name, out value) ? value : new Vector4(0f, 0f, 0f, 0f);
+        }
+
+        /// <summary>Sets a texture.</summary>
+        public void SetTexture(string name, Texture value)
+        {
+            _textures[name] = value;
+        }
+
+        /// <summary>A texture (null when unset).</summary>
+        public Texture GetTexture(string name)
+        {
+            Texture value;
+            return _textures.TryGetValue(name, out value) ? value : null;
+        }
+
+        /// <summary>Sets a texture's offset.</summary>
+        public void SetTextureOffset(string name, Vector2 value)
+        {
+            _offsets[name] = value;
+        }
+
+        /// <summary>A texture's offset (zero when unset).</summary>
+        public Vector2 GetTextureOffset(string name)
+        {
+            Vector2 value;
+            return _offsets.TryGetValue(name, out value) ? value : new Vector2(0f, 0f);
+        }
+
+        /// <summary>Sets a texture's scale.</summary>
+        public void SetTextureScale(string name, Vector2 value)
+        {
+            _scales[name] = value;
+        }
+
+        /// <summary>A texture's scale (one when unset).</summary>
+        public Vector2 GetTextureScale(string name)
+        {
+            Vector2 value;
+            return _scales.TryGetValue(name, out value) ? value : new Vector2(1f, 1f);
+        }
+    }
+}

@@ -1,0 +1,181 @@
+// Stand-in for UnityEngine (Unity engine core): ParticleSystem, ParticleCollisionEvent.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// A particle system as state: whether it plays (ending after its duration plus particle lifetime
+    /// unless it loops, in scaled time) and its module settings. No particles are simulated, so there are
+    /// no collision events.
+    /// </summary>
+    public class ParticleSystem : Component
+    {
+        float _duration = 5f;
+        bool _loop = true;
+        MinMaxCurve _startLifetime = 5f;
+        bool _emissionEnabled = true;
+        MinMaxCurve _rateOverTime = 10f;
+        bool _playing;
+        float _playStart;
+
+        /// <summary>A value that is a constant or lies between two constants.</summary>
+        public struct MinMaxCurve
+        {
+            /// <summary>A single constant.</summary>
+            public MinMaxCurve(float constant)
+            {
+                constantMin = constant;
+                constantMax = constant;
+            }
+
+            /// <summary>Between two constants.</summary>
+            public MinMaxCurve(float min, float max)
+            {
+                constantMin = min;
+                constantMax = max;
+            }
+
+            /// <summary>The constant (the upper one of two).</summary>
+            public float constant
+            {
+                get { return constantMax; }
+                set { constantMin = value; constantMax = value; }
+            }
+
+            /// <summary>The lower constant.</summary>
+            public float constantMin { get; set; }
+
+            /// <summary>The upper constant.</summary>
+            public float constantMax { get; set; }
+
+            /// <summary>A single constant.</summary>
+            public static implicit operator MinMaxCurve(float constant)
+            {
+                return new MinMaxCurve(constant);
+            }
+        }
+
+        /// <summary>The main settings; setting a property changes the system.</summary>
+        public struct MainModule
+        {
+            readonly ParticleSystem _system;
+
+            internal MainModule(ParticleSystem system)
+            {
+                _system = system;
+            }
+
+            /// <summary>Seconds the system emits for each cycle.</summary>
+            public float duration { get { return _system._duration; } set { _system._duration = value; } }
+
+            /// <summary>Whether the system repeats its cycle.</summary>
+            public bool loop { get { return _system._loop; } set { _system._loop = value; } }
+
+            /// <summary>Seconds each particle lives.</summary>
+            public MinMaxCurve startLifetime { get { return _system._startLifetime; } set { _system._startLifetime = value; } }
+        }
+
+        /// <summary>The emission settings; setting a property changes the system.</summary>
+        public struct EmissionModule
+        {
+            readonly ParticleSystem _system;
+
+            internal EmissionModule(ParticleSystem system)
+            {
+                _system = system;
+            }
+
+            /// <summary>Whether particles are emitted.</summary>
+            public bool enabled { get { return _system._emissionEnabled; } set { _system._emissionEnabled = value; } }
+
+            /// <summary>Particles emitted a second.</summary>
+            public MinMaxCurve rateOverTime { get { return _system._rateOverTime; } set { _system._rateOverTime = value; } }
+
+            /// <summary>Particles emitted a second (the older name of rateOverTime).</summary>
+            [System.Obsolete("rate property is deprecated. Use rateOverTime or rateOverDistance instead.")]
+            public MinMaxCurve rate { get { return rateOverTime; } set { rateOverTime = value; } }
+        }
+
+        /// <summary>The main settings.</summary>
+        public MainModule main { get { return new MainModule(this); } }
+
+        /// <summary>The emission settings.</summary>
+        public EmissionModule emission { get { return new EmissionModule(this); } }
+
+        /// <summary>Whether the system is playing: from Play until Stop, or until a non-looping cycle and its particles are over.</summary>
+        public bool isPlaying
+        {
+            get { return _playing && (_loop || Time.time - _playStart < _duration + _startLifetime.constantMax); }
+        }
+
+        /// <summary>Whether the system was stopped (or has finished, or never played).</summary>
+        public bool isStopped { get { return !isPlaying; } }
+
+        /// <summary>Starts the system and, by default, the systems in its children.</summary>
+        public void Play(bool withChildren = true)
+        {
+            foreach (ParticleSystem system in Systems(withChildren))
+            {
+                if (!system.isPlaying)
+                {
+                    system._playing = true;
+                    system._playStart = Time.time;
+                }
+            }
+        }
+
+        /// <summary>Stops the system and, by default, the systems in its children.</summary>
+        public void Stop(bool withChildren = true)
+        {
+            foreach (ParticleSystem system in Systems(withChildren))
+            {
+                system._playing = false;
+            }
+        }
+
+        /// <summary>The number of collision events a GetCollisionEvents list may need (none are simulated).</summary>
+        public int GetSafeCollisionEventSize()
+        {
+            return 0;
+        }
+
+        /// <summary>Fills the list with this system's collision events with that object (none are simulated) and returns their number.</summary>
+        public int GetCollisionEvents(GameObject go, List<ParticleCollisionEvent> collisionEvents)
+        {
+            collisionEvents.Clear();
+            return 0;
+        }
+
+        List<ParticleSystem> Systems(bool withChildren)
+        {
+            List<ParticleSystem> systems = new List<ParticleSystem> { this };
+            if (withChildren)
+            {
+                foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>())
+                {
+                    if (child != this)
+                    {
+                        systems.Add(child);
+                    }
+                }
+            }
+            return systems;
+        }
+    }
+
+    /// <summary>Where a particle hit a collider.</summary>
+    public struct ParticleCollisionEvent
+    {
+        /// <summary>The point of the hit.</summary>
+        public Vector3 intersection { get; internal set; }
+
+        /// <summary>The surface normal at the hit.</summary>
+        public Vector3 normal { get; internal set; }
+
+        /// <summary>The particle's velocity at the hit.</summary>
+        public Vector3 velocity { get; internal set; }
+
+        /// <summary>The collider hit.</summary>
+        public Component colliderComponent { get; internal set; }
+    }
+}

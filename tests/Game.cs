@@ -1,0 +1,25 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	/// <summary>
+	/// Starts the game as the example does, on a clean engine.
+	/// </summary>
+	public static class Game
+	{
+		public static void Start()
+		{
+			EngineLoop.ResetAll();
+			// A new start of the app: the ad bridge makes its handler objects anew.
+			typeof(Adunion4Unity).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			Example.GameScenes.Register();
+			SceneManager.LoadScene("GUI");
+			EngineLoop.Run(1f);
+		}
+	}
+}
