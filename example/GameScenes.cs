@@ -13,14 +13,36 @@ namespace Example
 	/// form that lets its code run. Scene files are not written; these builders stand in for them.
 	/// Objects are made inactive, set up, then woken together, as a scene load wakes its objects.
 	/// </summary>
-	public static class GameScenes
+	public static partial class GameScenes
 	{
 		static readonly List<GameObject> roots = new List<GameObject>();
 
 		public static void Register()
 		{
 			EngineLoop.RegisterScene("GUI", BuildGui);
+			RegisterMissionScenes();
+			RegisterBattleScenes();
+			RegisterObjectiveScenes();
+			RegisterResultScenes();
+			RegisterGarageScenes();
+			RegisterRewardScenes();
+			RegisterStoreScenes();
 		}
+
+		// Each area of the game adds its scenes and its menus in "GUI" in a file of its own.
+		static partial void RegisterMissionScenes();
+		static partial void RegisterBattleScenes();
+		static partial void RegisterObjectiveScenes();
+		static partial void RegisterResultScenes();
+		static partial void RegisterGarageScenes();
+		static partial void RegisterRewardScenes();
+		static partial void RegisterStoreScenes();
+		static partial void AddMissionMenus(GameObject canvas, List<MenuInfo> menus);
+		static partial void AddBattleMenus(GameObject canvas, List<MenuInfo> menus);
+		static partial void AddResultMenus(GameObject canvas, List<MenuInfo> menus);
+		static partial void AddGarageMenus(GameObject canvas, List<MenuInfo> menus);
+		static partial void AddRewardMenus(GameObject canvas, List<MenuInfo> menus);
+		static partial void AddStoreMenus(GameObject canvas, List<MenuInfo> menus);
 
 		/// <summary>
 		/// The first scene: the menus, the loading screen and the game's persistent managers.
@@ -61,7 +83,14 @@ namespace Example
 			messageMenu.ConfirmButton = new UIButton[] { UIButtonObject(message.MenuRect, "ConfirmButton") };
 			messageMenu.CancelButton = new UIButton[] { UIButtonObject(message.MenuRect, "CancelButton") };
 
-			menuManager.Menus = new MenuInfo[] { mainMenu, missions, settings, pause, message };
+			List<MenuInfo> menus = new List<MenuInfo> { mainMenu, missions, settings, pause, message };
+			AddMissionMenus(canvas, menus);
+			AddBattleMenus(canvas, menus);
+			AddResultMenus(canvas, menus);
+			AddGarageMenus(canvas, menus);
+			AddRewardMenus(canvas, menus);
+			AddStoreMenus(canvas, menus);
+			menuManager.Menus = menus.ToArray();
 			WakeAll();
 		}
 
@@ -85,7 +114,7 @@ namespace Example
 		/// <summary>
 		/// A menu panel under the canvas, hidden until MenuManager opens it.
 		/// </summary>
-		static MenuInfo Menu(GameObject canvas, string id, float timeScale)
+		internal static MenuInfo Menu(GameObject canvas, string id, float timeScale)
 		{
 			MenuInfo menu = new MenuInfo();
 			menu.Id = id;
@@ -96,7 +125,7 @@ namespace Example
 			return menu;
 		}
 
-		static MenuButton Button(MenuInfo menu, string name, MenuButton.ButtonType type, string menuId)
+		internal static MenuButton Button(MenuInfo menu, string name, MenuButton.ButtonType type, string menuId)
 		{
 			UIButton button = UIButtonObject(menu.MenuRect, name);
 			MenuButton menuButton = button.gameObject.AddComponent<MenuButton>();
@@ -105,7 +134,7 @@ namespace Example
 			return menuButton;
 		}
 
-		static UIButton UIButtonObject(Transform parent, string name)
+		internal static UIButton UIButtonObject(Transform parent, string name)
 		{
 			GameObject go = Child(parent, name);
 			go.AddComponent<Image>();
@@ -113,7 +142,7 @@ namespace Example
 			return button;
 		}
 
-		static Text Label(Transform parent, string name)
+		internal static Text Label(Transform parent, string name)
 		{
 			return Child(parent, name).AddComponent<Text>();
 		}
@@ -121,7 +150,7 @@ namespace Example
 		/// <summary>
 		/// A scene root, made inactive so that its components wake only once the scene is set up.
 		/// </summary>
-		static GameObject Root(string name)
+		internal static GameObject Root(string name)
 		{
 			GameObject go = new GameObject(name, typeof(RectTransform));
 			go.SetActive(false);
@@ -129,14 +158,27 @@ namespace Example
 			return go;
 		}
 
-		static GameObject Child(Transform parent, string name)
+		internal static GameObject Child(Transform parent, string name)
 		{
 			GameObject go = new GameObject(name, typeof(RectTransform));
 			go.transform.SetParent(parent, false);
 			return go;
 		}
 
-		static void WakeAll()
+		/// <summary>
+		/// Sets a serialized field that the inspector would set, private ones included.
+		/// </summary>
+		internal static void SetField(object target, string name, object value)
+		{
+			System.Reflection.FieldInfo field = null;
+			for(Type t = target.GetType(); field == null && t != null; t = t.BaseType)
+			{
+				field = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+			}
+			field.SetValue(target, value);
+		}
+
+		internal static void WakeAll()
 		{
 			foreach(GameObject go in roots)
 			{
