@@ -37,6 +37,11 @@ namespace Example
 		static partial void RegisterGarageScenes();
 		static partial void RegisterRewardScenes();
 		static partial void RegisterStoreScenes();
+		// What the battle, objective and result areas add to a scene that the mission area builds
+		// ("Level_Scene", "Essentials", "Mission1", "VictoryAnimation"...), called by its builders.
+		static partial void BuildBattleContent(string sceneName);
+		static partial void BuildObjectiveContent(string sceneName);
+		static partial void BuildResultContent(string sceneName);
 		static partial void AddMissionMenus(GameObject canvas, List<MenuInfo> menus);
 		static partial void AddBattleMenus(GameObject canvas, List<MenuInfo> menus);
 		static partial void AddResultMenus(GameObject canvas, List<MenuInfo> menus);

@@ -69,13 +69,18 @@ namespace UnityEngine
     {
         float _playStart;
         bool _playing;
+        float _volume = 1f;
         readonly List<float> _oneShotEnds = new List<float>();
 
         /// <summary>The clip that Play plays.</summary>
         public AudioClip clip { get; set; }
 
-        /// <summary>Volume, 0 to 1.</summary>
-        public float volume { get; set; } = 1f;
+        /// <summary>Volume, kept within 0 to 1.</summary>
+        public float volume
+        {
+            get { return _volume; }
+            set { _volume = Mathf.Clamp01(value); }
+        }
 
         /// <summary>Pitch; the clip lasts its length over the pitch.</summary>
         public float pitch { get; set; } = 1f;

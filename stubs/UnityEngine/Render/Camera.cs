@@ -10,9 +10,6 @@ namespace UnityEngine
         /// <summary>Distance of the near clipping plane.</summary>
         public float nearClipPlane { get; set; } = 0.3f;
 
-        /// <summary>Distance of the far clipping plane.</summary>
-        public float farClipPlane { get; set; } = 1000f;
-
         /// <summary>Width of the camera's view in pixels (the whole screen).</summary>
         public int pixelWidth { get { return Screen.width; } }
 

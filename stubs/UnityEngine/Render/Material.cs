@@ -34,7 +34,6 @@ namespace UnityEngine
         readonly Dictionary<string, Vector4> _vectors = new Dictionary<string, Vector4>();
         readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
         readonly Dictionary<string, Vector2> _offsets = new Dictionary<string, Vector2>();
-        readonly Dictionary<string, Vector2> _scales = new Dictionary<string, Vector2>();
 
         /// <summary>A material with that shader and no values set.</summary>
         public Material(Shader shader)
@@ -53,7 +52,6 @@ namespace UnityEngine
             foreach (KeyValuePair<string, Vector4> pair in source._vectors) _vectors[pair.Key] = pair.Value;
             foreach (KeyValuePair<string, Texture> pair in source._textures) _textures[pair.Key] = pair.Value;
             foreach (KeyValuePair<string, Vector2> pair in source._offsets) _offsets[pair.Key] = pair.Value;
-            foreach (KeyValuePair<string, Vector2> pair in source._scales) _scales[pair.Key] = pair.Value;
         }
 
         /// <summary>The shader.</summary>
@@ -73,27 +71,6 @@ namespace UnityEngine
             set { SetTexture("_MainTex", value); }
         }
 
-        /// <summary>The "_MainTex" texture offset.</summary>
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
-
-        /// <summary>The "_MainTex" texture scale.</summary>
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
-        }
-
-        /// <summary>Whether any value was set under that name.</summary>
-        public bool HasProperty(string name)
-        {
-            return _floats.ContainsKey(name) || _colors.ContainsKey(name) || _vectors.ContainsKey(name)
-                || _textures.ContainsKey(name) || _offsets.ContainsKey(name) || _scales.ContainsKey(name);
-        }
-
         /// <summary>Sets a float value.</summary>
         public void SetFloat(string name, float value)
         {
@@ -105,18 +82,6 @@ namespace UnityEngine
         {
             float value;
             return _floats.TryGetValue(name, out value) ? value : 0f;
-        }
-
-        /// <summary>Sets an integer value (kept as a float, as Unity does).</summary>
-        public void SetInt(string name, int value)
-        {
-            _floats[name] = value;
-        }
-
-        /// <summary>An integer value (0 when unset).</summary>
-        public int GetInt(string name)
-        {
-            return (int)GetFloat(name);
         }
 
         /// <summary>Sets a colour value.</summary>
@@ -169,19 +134,6 @@ namespace UnityEngine
         {
             Vector2 value;
             return _offsets.TryGetValue(name, out value) ? value : new Vector2(0f, 0f);
-        }
-
-        /// <summary>Sets a texture's scale.</summary>
-        public void SetTextureScale(string name, Vector2 value)
-        {
-            _scales[name] = value;
-        }
-
-        /// <summary>A texture's scale (one when unset).</summary>
-        public Vector2 GetTextureScale(string name)
-        {
-            Vector2 value;
-            return _scales.TryGetValue(name, out value) ? value : new Vector2(1f, 1f);
         }
     }
 }

@@ -41,9 +41,6 @@ namespace UnityEngine
             set { _uv = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
         }
 
-        /// <summary>The number of vertices.</summary>
-        public int vertexCount { get { return _vertices.Length; } }
-
         /// <summary>The local box around the vertices, as last calculated.</summary>
         public Bounds bounds { get; set; }
 

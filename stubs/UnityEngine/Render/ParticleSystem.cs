@@ -28,13 +28,6 @@ namespace UnityEngine
                 constantMax = constant;
             }
 
-            /// <summary>Between two constants.</summary>
-            public MinMaxCurve(float min, float max)
-            {
-                constantMin = min;
-                constantMax = max;
-            }
-
             /// <summary>The constant (the upper one of two).</summary>
             public float constant
             {
@@ -107,9 +100,6 @@ namespace UnityEngine
         {
             get { return _playing && (_loop || Time.time - _playStart < _duration + _startLifetime.constantMax); }
         }
-
-        /// <summary>Whether the system was stopped (or has finished, or never played).</summary>
-        public bool isStopped { get { return !isPlaying; } }
 
         /// <summary>Starts the system and, by default, the systems in its children.</summary>
         public void Play(bool withChildren = true)
