@@ -276,6 +276,14 @@ namespace UnityEngine
                 return copy;
             }
             GameObject source = original as GameObject;
+            if ((object)source == null && !(original is Component))
+            {
+                // An asset such as a Mesh or a Material: a copy of its own fields.
+                Object asset = (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(original.GetType());
+                CopyFields(original, asset, new Dictionary<Object, Object>());
+                asset.name = original.name + "(Clone)";
+                return asset;
+            }
             if ((object)source == null)
             {
                 source = ((Component)original).gameObject;
