@@ -93,9 +93,8 @@ public class BombDrop: MonoBehaviour, IFireLoad
 
 
 
-		// The loop runs while remaining is at least 0, so with Amount 5 it spawns 6 bombs, one
-		// every Frequency seconds.
-		while( remaining > -1 )
+		// Spawns Amount bombs, one every Frequency seconds.
+		while( remaining > 0 )
 
 		{
 

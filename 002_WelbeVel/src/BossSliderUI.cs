@@ -41,9 +41,8 @@ public class BossSliderUI : MonoBehaviour {
             if ( _BossEnemyHealth != null) {
                 BossSlider.fillAmount = Mathf.Clamp01(_BossEnemyHealth.CurrentHealth / _BossEnemyHealth.StartHealth);
                 BossName.text = "Enemy Boss: " + _BossEnemy.Data.UIFriendlyName;
-                // The later call wins, so HideObject ends up active only when the boss health fill
-                // is 0.
-                HideObject.SetActive(BossSlider.fillAmount == 0);
+                // Hidden again once the boss is sunk.
+                HideObject.SetActive(BossSlider.fillAmount != 0);
             }
         }
     }

@@ -59,21 +59,21 @@ public class CanPlayMission : MonoBehaviour
 
     protected void SetEpisode(int currentLevel)
     {
-        // Level index ranges map to episode tabs: 0-3, 4-10, 11-17, 18-20, and everything from 21
+        // Level index ranges map to episode tabs: 0-2, 3-9, 10-16, 17-23, and everything from 24
         // on.
-        if (currentLevel < 4)
+        if (currentLevel < 3)
         {
             _switchMenu.SetSelection(0);
         }
-        else if (currentLevel < 11)
+        else if (currentLevel < 10)
         {
             _switchMenu.SetSelection(1);
         }
-        else if (currentLevel < 18)
+        else if (currentLevel < 17)
         {
             _switchMenu.SetSelection(2);
         }
-        else if (currentLevel < 21)
+        else if (currentLevel < 24)
         {
             _switchMenu.SetSelection(3);
         }

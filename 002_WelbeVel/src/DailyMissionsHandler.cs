@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using WelbeVel;
 using WelbeVel.TimeTools;
-using WelbeVel.Advertisement;
 using System;
 
 /// <summary>
@@ -379,13 +378,17 @@ public class DailyMissionsHandler : MonoBehaviour {
         // Reading the value back from prefs keeps the field identical to what a later Awake would
         // load.
         tomorrow = DateTime.FromBinary(Convert.ToInt64(SecurePlayerPrefs.GetString("tomorrow", string.Empty)));
-        // Only the saved count is reset. The missionRerolls field and the counter texts keep their
-        // old values until the next Awake.
-        SecurePlayerPrefs.SetInt("missionRerolls", 3);
+        missionRerolls = 3;
+        SecurePlayerPrefs.SetInt("missionRerolls", missionRerolls);
+
+        for (int i = 0; i < rerollCounters.Length; i++)
+        {
+            rerollCounters[i].text = missionRerolls.ToString();
+        }
 
         for (int i = 0; i < rerollObj.Length; i++)
         {
-            rerollObj[i].SetActive(false);
+            rerollObj[i].SetActive(true);
         }
     }
 }

@@ -5,7 +5,6 @@ using System;
 using WelbeVel;
 using WelbeVel.UI;
 using WelbeVel.Analytics;
-using WelbeVel.Tutorials;
 
 public class EndlessFinishUI : MissionFinishUI
 {

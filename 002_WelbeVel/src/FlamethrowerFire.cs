@@ -62,7 +62,8 @@ public class FlamethrowerFire : MonoBehaviour
         {
             StartCoroutine(StartFlamethrower());
         }
-        else
+        // Every gun of the ship has one; the charge spent once is refunded once, by the first.
+        else if (GetComponentInParent<Player>().GetComponentInChildren<FlamethrowerFire>() == this)
         {
             Dictionary<SpecialType, int> allSpecialPowers = Singleton<Account>.Instance.SpecialPowerAmounts;
             allSpecialPowers[SpecialType.Flamethrower]++;

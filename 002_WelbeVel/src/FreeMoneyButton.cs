@@ -4,7 +4,6 @@ using WelbeVel;
 using WelbeVel.UI;
 using WelbeVel.Analytics;
 using DG.Tweening;
-using WelbeVel.ScreenResolution;
 
 
 [RequireComponent(typeof(UIButton))]

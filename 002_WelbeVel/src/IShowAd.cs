@@ -9,6 +9,7 @@ public interface IShowAd
 	event Action OnCloseCallBack;
 	event Action OnFailCallBack;
 	void Preload();
+	void Show();
 	void ClearCloseCallBack();
 	void ClearFailCallBack();
 }

@@ -168,7 +168,6 @@ public class LevelManager : MonoBehaviour
             {
                 SecurePlayerPrefs.SetInt("completedLevel", unlockedLevels);
             }
-            SecurePlayerPrefs.SetInt("completedLevel", unlockedLevels);
         }
 
         if (!LoadInScenes.Instance.isDailyMission)

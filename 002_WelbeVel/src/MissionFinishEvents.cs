@@ -70,14 +70,12 @@ public class MissionFinishEvents : MonoBehaviour {
     }
 
     /// <summary>
-    /// Meant to be called when the completion animation ends; runs the local handler itself as well
-    /// as raising MissionComplete, which calls the same handler again through this component's
-    /// subscription.
+    /// Meant to be called when the completion animation ends; raising MissionComplete runs the
+    /// local handler through this component's subscription.
     /// </summary>
     public void MissionCompleteAnimationFinished()
     {
 
-        EventManager_OnMissionComplete();
         EventManager.MissionComplete();
 
         EventManager.ShowWinScreen();
@@ -85,12 +83,10 @@ public class MissionFinishEvents : MonoBehaviour {
     }
 
     /// <summary>
-    /// Same as the completion path: the fail handler runs twice, once directly and once through the
-    /// event.
+    /// Same as the completion path: the fail handler runs through the event.
     /// </summary>
     public void MissionFailAnimationFinished()
     {
-        EventManager_OnMissionFail();
         EventManager.MissionFail();
       
         EventManager.ShowFailScreen();

@@ -18,7 +18,8 @@ public class MissionFinishUI : MonoBehaviour
     public enum eFailType
     {
         Failed,
-        Complete
+        Complete,
+        Angels
     }
 
     [Serializable]

@@ -55,12 +55,10 @@ public class Ship : MonoBehaviour
     protected void IncreaseSpeed(float amount, float time)
     {
         speedIncrease = amount;
-        // Invoke calls by name, which runs the most derived ResetSpeed; in Player that sets
-        // currentSpeed to 0 and leaves speedIncrease alone.
-        Invoke("ResetSpeed", time);
+        Invoke("ResetSpeedIncrease", time);
     }
 
-    private void ResetSpeed()
+    private void ResetSpeedIncrease()
     {
         speedIncrease = 0f;
     }

@@ -1,4 +1,5 @@
 using WelbeVel.UI;
+using WelbeVel.Garage;
 using UnityEngine;
 using UnityEngine.UI;
 

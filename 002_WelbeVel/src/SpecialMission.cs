@@ -118,7 +118,7 @@ public class SpecialMission : MonoBehaviour
 
 	/// <summary>
 	/// Player death and external fail share one handler, so losing the player counts as a mission
-	/// fail.
+	/// fail while the mission runs.
 	/// </summary>
 	void OnEnable ()
     {
@@ -138,7 +138,8 @@ public class SpecialMission : MonoBehaviour
 
     private void MissionEvents_OnExternalFailMission()
     {
-        OnObjectiveFail();
+        if (active)
+            OnObjectiveFail();
     }
 
     /// <summary>

@@ -39,6 +39,7 @@ public class SpecialPowers : MonoBehaviour {
 
     protected void OnEnable() {
         Singleton<Account>.Instance.OnChanged += OnChanged;
+        EventManager.OnSpecialClick += OnSpecialClick;
         // Refreshes right away so the labels are current when the panel is shown, not just after
         // the next account change.
         OnChanged();
@@ -46,10 +47,23 @@ public class SpecialPowers : MonoBehaviour {
 
     protected void OnDisable() {
         Singleton<Account>.Instance.OnChanged -= OnChanged;
+        EventManager.OnSpecialClick -= OnSpecialClick;
     }
 
     private void Onclick(SpecialType type) {
         EventManager.SpecialClicked( type,1);
+    }
+
+    /// <summary>
+    /// Spends the charges and uses the power; with too few charges nothing happens. The labels are
+    /// redrawn after the use, so a power that refuses and refunds its charge shows it back.
+    /// </summary>
+    void OnSpecialClick(SpecialType type, int amount) {
+        if (Singleton<Account>.Instance.SpecialPowerAmounts[type] >= amount) {
+            Singleton<Account>.Instance.SpecialPowerAmounts[type] -= amount;
+            EventManager.SpecialUsed(type, amount);
+            Singleton<Account>.Instance.AccountChanged();
+        }
     }
 
     /// <summary>

@@ -201,6 +201,36 @@ namespace BehaviorDesigner.Runtime.Tasks
     }
 }
 
+namespace BehaviorDesigner.Runtime.Tasks.Unity.UnityGameObject
+{
+    /// <summary>
+    /// The built-in task that the editor-made trees use to call the game's scripts: sends the
+    /// message, with the value, to the target (the task's own object when none).
+    /// </summary>
+    public class SendMessage : Action
+    {
+        public SharedGameObject targetGameObject;
+
+        public SharedString message;
+
+        public SharedGameObject value;
+
+        public override TaskStatus OnUpdate()
+        {
+            GameObject target = targetGameObject.Value != null ? targetGameObject.Value : gameObject;
+            if (value.Value != null)
+            {
+                target.SendMessage(message.Value, value.Value);
+            }
+            else
+            {
+                target.SendMessage(message.Value);
+            }
+            return TaskStatus.Success;
+        }
+    }
+}
+
 namespace BehaviorDesigner.Runtime.Tactical
 {
     /// <summary>

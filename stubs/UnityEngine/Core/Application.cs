@@ -195,9 +195,28 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Loaded assets; there are no asset files here.</summary>
+    /// <summary>Loaded assets; there are no asset files here: a host registers what the Resources folders hold.</summary>
     public static class Resources
     {
+        private static readonly System.Collections.Generic.Dictionary<string, Object> assets = new System.Collections.Generic.Dictionary<string, Object>();
+
+        /// <summary>The asset at that path of the Resources folders, or null when there is none of that type.</summary>
+        public static T Load<T>(string path) where T : Object
+        {
+            Object asset;
+            return assets.TryGetValue(path, out asset) ? asset as T : null;
+        }
+
+        internal static void Register(string path, Object asset)
+        {
+            assets[path] = asset;
+        }
+
+        internal static void ResetAll()
+        {
+            assets.Clear();
+        }
+
         public static AsyncOperation UnloadUnusedAssets()
         {
             AsyncOperation op = new AsyncOperation();

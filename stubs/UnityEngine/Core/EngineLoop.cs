@@ -102,7 +102,14 @@ namespace UnityEngine
             Input.ResetAll();
             Screen.ResetAll();
             AndroidJavaClass.ResetAll();
+            Resources.ResetAll();
             Guard(() => DG.Tweening.DOTween.KillAll());
+        }
+
+        /// <summary>Registers an asset that Resources.Load finds at that path (there are no asset files).</summary>
+        public static void RegisterResource(string path, Object asset)
+        {
+            Resources.Register(path, asset);
         }
 
         /// <summary>Registers what a scene holds: build-settings index = registration order.</summary>

@@ -122,6 +122,12 @@ namespace UnityEngine
             Destroy(obj, 0f);
         }
 
+        /// <summary>The old name of Destroy.</summary>
+        public static void DestroyObject(Object obj, float t = 0f)
+        {
+            Destroy(obj, t);
+        }
+
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
         {
             if (!IsAlive(obj))

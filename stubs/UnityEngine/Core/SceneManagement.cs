@@ -362,7 +362,7 @@ namespace UnityEngine.SceneManagement
         {
             foreach (GameObject go in EngineLoop.AllGameObjects())
             {
-                if (!go.destroyed && (object)go.transform.parent == null && go.sceneHandle == data.Handle)
+                if (!go.destroyed && !go.isPrefab && (object)go.transform.parent == null && go.sceneHandle == data.Handle)
                 {
                     EngineLoop.DestroyNow(go);
                 }

@@ -109,7 +109,7 @@ namespace WelbeVel.Ads
             if (TimeEvents.GetLastTimeCheck().TimeSuccesfullChecked)
             {
                 button.Interactable = totalSlots != 0;
-                NotificationIcon.SetActive(true);
+                NotificationIcon.SetActive(totalSlots != 0);
             }
             else
             {

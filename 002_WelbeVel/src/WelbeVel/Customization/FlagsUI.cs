@@ -116,6 +116,7 @@ namespace WelbeVel.Customization
             // equipped slot.
             _garagePlayer.ShipStats.FlagId = flag.ID;
             _garagePlayer.Save();
+            _garagePlayer.SetFlag(flag.ID);
             UpdateItems(_currentPageIndex);
         }
 
@@ -148,9 +149,8 @@ namespace WelbeVel.Customization
 
         protected override int CalcMaxPages()
         {
-            // The division is done on integers before the cast, so CeilToInt never rounds up: 10
-            // flags in 4 slots gives 2, the last page index.
-            return Mathf.CeilToInt((float)(Singleton<Database>.Instance.Flags.Count / ListItems.Length));
+            // The last page index: 10 flags in 4 slots make 3 pages, so 2.
+            return Mathf.CeilToInt((float)Singleton<Database>.Instance.Flags.Count / ListItems.Length) - 1;
         }
     }
 }

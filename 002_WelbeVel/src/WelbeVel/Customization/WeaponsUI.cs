@@ -70,11 +70,11 @@ namespace WelbeVel.Customization
 					item.SetCurrencyIcon(GetCurrencyIcon(gun.CurrencyType));
 					item.SetIcon(gun.Sprite.Value);
 					item.SetPrice(gun.Price);
-					item.Equipped(equipped);
+					item.Equipped.Invoke(equipped);
 					// On a reset, the highlight follows the equipped weapon instead of the last
 					// selection.
-					item.Selected(resetSelection ? equipped : selectedItem);
-					item.Unlocked(!unlocked);
+					item.Selected.Invoke(resetSelection ? equipped : selectedItem);
+					item.Unlocked.Invoke(!unlocked);
 					
 					if(equipped)
 					{
@@ -126,6 +126,7 @@ namespace WelbeVel.Customization
 			// The choice is saved before it is applied to the ship model.
 			_garagePlayer.ShipStats.SpecialGunId = gun.ID;
 			_garagePlayer.Save();
+			_garagePlayer.ShipStatsChanged();
 
             _garagePlayer.SetSpecialGun(gun.ID);
 
@@ -257,8 +258,8 @@ namespace WelbeVel.Customization
 
 		protected override int CalcMaxPages()
 		{
-			// For example, 7 guns in 3 slots gives ceil(2.33) = 3 pages.
-			return Mathf.CeilToInt((float)Database.Instance.SpecialGuns.Count / ListItems.Length);
+			// The last page index: 7 guns in 3 slots make ceil(2.33) = 3 pages, so 2.
+			return Mathf.CeilToInt((float)Database.Instance.SpecialGuns.Count / ListItems.Length) - 1;
 		}
 
 		protected void KillTweans()

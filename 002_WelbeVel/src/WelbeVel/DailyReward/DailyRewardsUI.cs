@@ -3,6 +3,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using WelbeVel.Analytics;
+using WelbeVel.GemMine;
 using WelbeVel.Serialize;
 using WelbeVel.UI;
 using WelbeVel.TimeTools;

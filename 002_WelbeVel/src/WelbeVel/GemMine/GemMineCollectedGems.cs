@@ -104,15 +104,15 @@ namespace WelbeVel.GemMine
 		/// <returns>returns an int, indicating the next gem untill the user collect another reward</returns>
         public static int GetNextRequiredGems(int gemValue)
         {
-            // Example: 150 gems gives (150-40)/35 = 3.14, ceil 4, target 350 capped at the jackpot
-            // GetRequiredGems(3) = 280.
-            int realGemCount = gemValue - 40;
-            int multiplier = Mathf.CeilToInt(realGemCount /35f); // Integer
+            // Example: 150 gems gives (150-70)/70 = 1.14, ceil 2, target GetRequiredGems(2) = 210,
+            // capped at the jackpot GetRequiredGems(3) = 280.
+            int realGemCount = gemValue - 70;
+            int multiplier = Mathf.CeilToInt(realGemCount /70f); // Integer
             int jackpotGems = GetRequiredGems(3);
             int currentTarget = Mathf.Min(GetRequiredGems(multiplier), jackpotGems);
 
-            // On an exact hit the next step is shown instead: 140 gems gives multiplier 3, target
-            // 280, and since 140 is not 280 it stays 280.
+            // On an exact hit the next step is shown instead: 140 gems gives multiplier 1, target
+            // 140, so the target shown is 210.
             if (gemValue == currentTarget)
             {
                 currentTarget = Mathf.Min(GetRequiredGems(multiplier + 1), jackpotGems);

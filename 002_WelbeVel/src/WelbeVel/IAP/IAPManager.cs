@@ -141,7 +141,7 @@ namespace WelbeVel.IAP
             if (index < 0)
 			{ 
                 Debug.Log("+++ IAPManager.BuyProduct,IAPProduct index<0");
-                FailPurchaseProduct("ProcessPurchase: FAIL. Unrecognized product name: " + index, null);
+                FailPurchaseProduct("ProcessPurchase: FAIL. Unrecognized product name: " + productId, null);
 				return;
 			}
             if (index > 23)
@@ -171,7 +171,7 @@ namespace WelbeVel.IAP
 				return;
 			}
 
-            iapProduct.OnProductPurchase();
+            ProductPurchase(iapProduct);
 		}
 						
 		public void RestorePurchases() 

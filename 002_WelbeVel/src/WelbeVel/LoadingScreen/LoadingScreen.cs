@@ -35,6 +35,7 @@ namespace WelbeVel.LoadingScreen
 
         private float FakeLoad;
         private bool isFakeLoading;
+        private bool forceAd;
 
         [Header("Loading bar")]
         public Image loadingBar;
@@ -233,11 +234,11 @@ namespace WelbeVel.LoadingScreen
 
         void ShowAdInvoked()
         {
-            // Both branches close the overlay; only the first also restarts the cooldown, 180
-            // seconds after the last ad.
-            if (lastAd + AdCooldownInSeconds < Time.realtimeSinceStartup)
+            // A forced ad, or one 180 seconds after the last, is shown and closes the overlay when
+            // it ends; otherwise the overlay closes at once.
+            if (ad != null && (forceAd || lastAd + AdCooldownInSeconds < Time.realtimeSinceStartup))
             {
-                UnscaledInvoke("SafetyClose", 0.1f);
+                ad.Show();
                 SetAdCooldown();
             }
             else
@@ -307,6 +308,7 @@ namespace WelbeVel.LoadingScreen
         public void LoadFake(System.Action cb, bool forceAd = false)
         {
             FakeLoad = 0;
+            this.forceAd = forceAd;
 
             if (ad != null)
             {

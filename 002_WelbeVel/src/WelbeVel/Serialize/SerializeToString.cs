@@ -13,7 +13,7 @@ namespace WelbeVel.Serialize
 	{
 		static readonly JsonSerializerOptions jsonOptions = new JsonSerializerOptions { IncludeFields = true };
 
-		public static string XmlSerializeToString<T>(T value)
+		public static string XmlSerializeToString<T>(this T value)
 		{
 			XmlSerializer serializer = new XmlSerializer(typeof(T));
 			using(StringWriter writer = new StringWriter())
@@ -23,7 +23,7 @@ namespace WelbeVel.Serialize
 			}
 		}
 
-		public static T XmlDeserializeFromString<T>(string text)
+		public static T XmlDeserializeFromString<T>(this string text)
 		{
 			if(string.IsNullOrEmpty(text))
 			{

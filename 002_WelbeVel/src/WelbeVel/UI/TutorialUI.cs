@@ -56,6 +56,7 @@ namespace WelbeVel.UI
                 if (enable)
                 {
                     SecurePlayerPrefs.SetInt(gameObject.name + "_TutorialUI", 1);
+                    _unlocked = true;
                     Analytics.AnalyticsManager.CreateScreen(gameObject.name + " Tutorial finish");
                 }
             }

@@ -1,0 +1,9 @@
+/// <summary>
+/// The way an aircraft turns.
+/// </summary>
+public enum BankDirection
+{
+	None,
+	Left,
+	Right
+}

@@ -1,0 +1,10 @@
+namespace WelbeVel.InfoScreens.Api
+{
+	/// <summary>
+	/// Pages forward.
+	/// </summary>
+	public interface INext
+	{
+		void Next();
+	}
+}

@@ -1,0 +1,10 @@
+namespace WelbeVel.InfoScreens.Api
+{
+	/// <summary>
+	/// Pages back.
+	/// </summary>
+	public interface IPrev
+	{
+		void Prev();
+	}
+}

@@ -1,0 +1,11 @@
+namespace WelbeVel.InfoScreens.Api
+{
+	/// <summary>
+	/// A screen that can be shown and hidden.
+	/// </summary>
+	public interface IScreen
+	{
+		void Show();
+		void Hide();
+	}
+}

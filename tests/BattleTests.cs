@@ -1,0 +1,279 @@
+using System.Collections.Generic;
+using BehaviorDesigner.Runtime;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Click = Example.Program;
+
+namespace Tests
+{
+	/// <summary>
+	/// The battle: steering, aiming and firing, the enemy AI, the camera and the radar.
+	/// </summary>
+	public class BattleTests
+	{
+		/// <summary>
+		/// Mission 1 loaded through LoadInScenes and begun with the loading screen's button.
+		/// </summary>
+		static Player StartBattle()
+		{
+			exceptions.Clear();
+			Application.logMessageReceived -= OnLog;
+			Application.logMessageReceived += OnLog;
+			LoadInScenes.Instance.StartScenes();
+			EngineLoop.Run(3f);
+			Click.Click("StartBattle");
+			EngineLoop.Run(0.5f);
+			return Player.GetPlayer().GetComponent<Player>();
+		}
+
+		static readonly List<string> exceptions = new List<string>();
+
+		static void OnLog(string condition, string stackTrace, LogType type)
+		{
+			if(type == LogType.Exception)
+			{
+				exceptions.Add(condition + stackTrace);
+			}
+		}
+
+		/// <summary>
+		/// The enemy of mission 1, its AI stopped and moved to lie ahead of the player.
+		/// </summary>
+		static GameObject EnemyAhead()
+		{
+			GameObject enemy = GameObject.FindWithTag("Enemy");
+			enemy.GetComponent<BehaviorTree>().enabled = false;
+			enemy.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
+			enemy.transform.position = new Vector3(0, 0, 100);
+			return enemy;
+		}
+
+		[Fact]
+		public void J5_PaddlesMoveTheShip_AndTheControlsSettingsAreSaved()
+		{
+			Game.Start();
+			Click.Click("SettingsButton");
+			Click.Click("PaddelsButton");
+			Click.Click("TiltButton");
+			Assert.Equal(ThrottleType.Paddels, Account.Instance.MovementControls);
+			Assert.Equal(ControlType.Tilt, Account.Instance.RotateControls);
+
+			Transform ship = StartBattle().transform;
+			Assert.Null(GameObject.Find("TouchScreen"));
+			Assert.Null(GameObject.Find("Stick"));
+			Input.SetTouch(0, new Vector2(100, 100), TouchPhase.Stationary);
+			Click.Click("ThrottleToggle");
+			Click.Click("RightToggle");
+			EngineLoop.Run(3f);
+			float speed = ship.GetComponent<EVP.VehicleController>().speed;
+			Assert.True(speed > 5f, "speed " + speed);
+			Assert.True(ship.position.z > 10f, "position " + ship.position);
+			Assert.InRange(ship.eulerAngles.y, 5f, 90f);
+
+			Click.Click("ThrottleToggle");
+			Click.Click("RightToggle");
+			Click.Click("BrakeToggle");
+			EngineLoop.Run(1f);
+			Assert.True(ship.GetComponent<EVP.VehicleController>().speed < speed - 5f);
+			Assert.Empty(exceptions);
+		}
+
+		[Fact]
+		public void J6_GunsFireAtTheTarget_ShellsHit_AndTheEnemyDies()
+		{
+			Game.Start();
+			Player player = StartBattle();
+			GameObject enemy = EnemyAhead();
+			List<Transform> killed = new List<Transform>();
+			EventManager.OnEnemyKilled += killed.Add;
+			EngineLoop.Run(0.5f);
+			Transform target = null;
+			EventManager.RequestTarget(t => target = t);
+			Assert.Equal(enemy.transform, target);
+
+			Click.Click("FireButton");
+			EngineLoop.Run(1.5f);
+			Health health = enemy.GetComponent<Health>();
+			Assert.True(health.CurrentHealth < health.StartHealth);
+			Click.Click("FireButton");
+			EngineLoop.Run(1.5f);
+			EventManager.OnEnemyKilled -= killed.Add;
+			Assert.Equal(new[] { enemy.transform }, killed);
+			Assert.False(health.IsAlive());
+			EngineLoop.Run(10f);
+			Assert.True(enemy == null);
+			Assert.Empty(exceptions);
+		}
+
+		[Fact]
+		public void J8_TheEnemyShipCirclesThePlayerAndFiresAtIt()
+		{
+			Game.Start();
+			Player player = StartBattle();
+			GameObject enemy = GameObject.FindWithTag("Enemy");
+			Vector3 start = enemy.transform.position;
+			float health = player.GetComponent<Health>().CurrentHealth;
+			EngineLoop.Run(3f);
+			Assert.True((enemy.transform.position - start).magnitude > 10f);
+			Assert.True(player.GetComponent<Health>().CurrentHealth < health);
+			Assert.Empty(exceptions);
+		}
+
+		[Fact]
+		public void AircraftTasksTurnTowardTheTargetAndDropTheirLoad()
+		{
+			Game.Start();
+			GameObject target = new GameObject("AirTarget");
+			target.transform.position = new Vector3(200, 0, 0);
+			GameObject bomb = new GameObject("TestBomb");
+			EngineLoop.AsPrefab(bomb);
+
+			GameObject aircraft = new GameObject("TestAircraft");
+			aircraft.SetActive(false);
+			AirCraftController craft = aircraft.AddComponent<AirCraftController>();
+			BombDrop load = aircraft.AddComponent<BombDrop>();
+			load.Bomb = bomb;
+			BehaviorTree tree = aircraft.AddComponent<BehaviorTree>();
+			tree.SetVariable("Target", new SharedTransform());
+			tree.Tasks.Add(new TurnToTarget { Target = new SharedTransform { Name = "Target", IsShared = true } });
+			tree.Tasks.Add(new Throttle { Target = new SharedTransform { Name = "Target", IsShared = true }, DistanceToDeAccelerate = 50 });
+			tree.Tasks.Add(new WithinRange { Target = new SharedTransform { Name = "Target", IsShared = true }, Distance = 1000 });
+			tree.Tasks.Add(new AirCraftFire { Target = new SharedTransform { Name = "Target", IsShared = true } });
+			tree.Tasks.Add(new IsFiring());
+			tree.SetVariableValue("Target", target.transform);
+			aircraft.SetActive(true);
+
+			EngineLoop.Run(2f);
+			// The target lies to the right: the aircraft banks right while it flies on.
+			Assert.InRange(aircraft.transform.eulerAngles.y, 10f, 90f);
+			Assert.True(aircraft.transform.position.magnitude > 100f);
+			Assert.True(load.IsFiring);
+			// The tree runs its own copies of the tasks.
+			Assert.Equal(BehaviorDesigner.Runtime.Tasks.TaskStatus.Success, tree.Tasks[2].OnUpdate());
+			Assert.Equal(BehaviorDesigner.Runtime.Tasks.TaskStatus.Success, tree.Tasks[4].OnUpdate());
+			Assert.NotNull(GameObject.Find("TestBomb(Clone)"));
+		}
+
+		[Fact]
+		public void ThePlayerDiesOnce_RaisesPlayerKilledAndSinks()
+		{
+			Game.Start();
+			Player player = StartBattle();
+			PlayerHealth health = player.GetComponent<PlayerHealth>();
+			List<float> reported = new List<float>();
+			int kills = 0;
+			EventManager.GenericDelegate<float> report = reported.Add;
+			EventManager.Event killed = () => kills++;
+			EventManager.OnPlayerHealthChanged += report;
+			EventManager.OnPlayerKilled += killed;
+
+			health.TakeDamage(250);
+			health.TakeDamage(5000);
+			health.TakeDamage(10);
+			float y = player.transform.position.y;
+			EngineLoop.Run(3f);
+			EventManager.OnPlayerHealthChanged -= report;
+			EventManager.OnPlayerKilled -= killed;
+
+			Assert.Equal(new[] { 1f - 250f / health.StartHealth, 0f }, reported);
+			Assert.Equal(1, kills);
+			Assert.False(health.IsAlive());
+			Assert.True(player.transform.position.y < y);
+		}
+
+		[Fact]
+		public void AShellThatHitsNothingGoesBackToThePoolAndIsFiredAgain()
+		{
+			Game.Start();
+			StartBattle();
+			GameObject.FindWithTag("Enemy").SetActive(false);
+			Transform pool = Object.FindObjectOfType<WelbeVel.Weapons.ProjectilePool>().transform;
+			Click.Click("FireButton");
+			EngineLoop.Run(0.5f);
+			StraightShell shell = pool.GetComponentInChildren<StraightShell>();
+			Assert.NotNull(shell);
+			EngineLoop.Run(10f);
+			Assert.False(shell.gameObject.activeSelf);
+
+			int pooled = pool.GetComponentsInChildren<StraightShell>(true).Length;
+			Click.Click("FireButton");
+			Assert.True(shell.gameObject.activeSelf);
+			Assert.Equal(pooled, pool.GetComponentsInChildren<StraightShell>(true).Length);
+		}
+
+		[Fact]
+		public void ControlsSettings_FirstTimeJoystick_PickerCycles_AimToggleDropsTheLock()
+		{
+			Game.Start();
+			Click.Click("SettingsButton");
+			Assert.Equal(ThrottleType.Joystick, Account.Instance.MovementControls);
+			Click.Click("CameraControlButton");
+			Assert.Equal("Tilt", GameObject.Find("CameraControlText").GetComponent<Text>().text);
+			Assert.Equal(ControlType.Tilt, Account.Instance.RotateControls);
+			Click.Click("CameraControlButton");
+			Assert.Equal(ControlType.Touch, Account.Instance.RotateControls);
+
+			Click.Click("AimToggleButton");
+			Assert.False(Account.Instance.AutoAim);
+			StartBattle();
+			EnemyAhead();
+			Transform locked = null;
+			EventManager.GenericDelegate<Transform> onLock = t => locked = t;
+			EventManager.OnTargetLocked += onLock;
+			EngineLoop.Run(0.5f);
+			EventManager.OnTargetLocked -= onLock;
+			Assert.Null(locked);
+			Assert.NotNull(GameObject.Find("Stick"));
+		}
+
+		[Fact]
+		public void SpeedPickupRaisesTheTopSpeedForTenSeconds()
+		{
+			Game.Start();
+			Player player = StartBattle();
+			EVP.VehicleController vehicle = player.GetComponent<EVP.VehicleController>();
+			InputManager input = Object.FindObjectOfType<InputManager>();
+			input.ToggleThrottle(true);
+			EngineLoop.Run(3f);
+			float top = vehicle.speed;
+
+			EventManager.Pickup(PickupType.Speed, 0.5f);
+			EngineLoop.Run(3f);
+			Assert.Equal(top * 1.5f, vehicle.speed, 1);
+			// When the boost ends the ship keeps its speed until it brakes; it then sails at its own top.
+			EngineLoop.Run(10f);
+			input.ToggleBrake(true);
+			EngineLoop.Run(2f);
+			input.ToggleBrake(false);
+			EngineLoop.Run(2f);
+			Assert.Equal(top, vehicle.speed, 1);
+		}
+
+		[Fact]
+		public void J12_TheCameraFollowsZoomsAndShakes_AndTheRadarShowsTheEnemy()
+		{
+			Game.Start();
+			Player player = StartBattle();
+			GameCamera gameCamera = Object.FindObjectOfType<GameCamera>();
+			player.transform.position = new Vector3(50, 0, 50);
+			EngineLoop.Run(0.5f);
+			Vector3 behind = player.transform.position - gameCamera.transform.position;
+			Assert.InRange(new Vector2(behind.x, behind.z).magnitude, 20f, 40f);
+
+			Click.Click("ZoomButton");
+			EngineLoop.Run(0.5f);
+			Assert.Equal(15f, gameCamera.ZoomDistance);
+			Assert.Equal(6f, gameCamera.height, 2);
+
+			Click.Click("FireButton");
+			EngineLoop.Run(0.1f);
+			Assert.NotEqual(Vector3.zero, Camera.main.transform.localPosition);
+
+			GameObject blip = GameObject.Find("EnemyBlip(Clone)");
+			Assert.NotNull(blip);
+			Assert.NotEqual(Vector3.zero, blip.transform.localPosition);
+			Assert.Empty(exceptions);
+		}
+	}
+}

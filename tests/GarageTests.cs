@@ -1,0 +1,273 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using WelbeVel;
+using WelbeVel.Garage;
+using WelbeVel.UI;
+using WelbeVel.DailyReward;
+using WelbeVel.Utility;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The garage (J18), the customisation menus (J19), the commanders (J20) and the wallet counters
+	/// with their fly-in icons (J21), as the example's "GUI" scene joins them.
+	/// </summary>
+	public class GarageTests
+	{
+		static GarageMenu Garage
+		{
+			get { return (GarageMenu)ItemSelect<GaragePlayer>.GetInstance("Shop"); }
+		}
+
+		/// <summary>
+		/// Starts the game as a player who has seen this session's daily rewards popup.
+		/// </summary>
+		static void Start()
+		{
+			DailyRewardInitialize._showOnlyOnes = true;
+			Game.Start();
+		}
+
+		static void Click(string name)
+		{
+			Assert.True(Example.Program.Click(name), "no active " + name);
+		}
+
+		/// <summary>
+		/// Clicks a button of a slot of a customisation menu (the slots are copies of one prefab).
+		/// </summary>
+		static void ClickSlot(string menu, int slot, string button)
+		{
+			GameObject target = GameObject.Find(menu + "Slots").transform.GetChild(slot).Find(button).gameObject;
+			ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+			EngineLoop.RunFrame(1f / 30f);
+		}
+
+		/// <summary>
+		/// Browses the garage to the tank of that ID.
+		/// </summary>
+		static void ShowShip(string id)
+		{
+			while(Garage.CurrentItem.ShipID != id)
+			{
+				Click("NextShipButton");
+			}
+		}
+
+		static Texture HullTexture()
+		{
+			return Garage.CurrentItem.GetComponentInChildren<MeshRenderer>().material.mainTexture;
+		}
+
+		static Texture FlagTexture()
+		{
+			return Garage.CurrentItem.GetComponentInChildren<Flag>().GetComponent<SkinnedMeshRenderer>().material.mainTexture;
+		}
+
+		static string Text(string name)
+		{
+			return GameObject.Find(name).GetComponent<Text>().text;
+		}
+
+		[Fact]
+		public void J18_BrowseBuyAndSelectAShip()
+		{
+			Start();
+			Account.Instance.SoftCurrency = 6000;
+
+			Click("GarageButton");
+			ShowShip("T90");
+			Assert.Equal("T-90", Text("ShipName"));
+			Assert.Equal(Garage.CurrentItemIndex, Account.Instance.CurrentShipIndex);
+			Click("BuyShipCashButton");
+
+			Assert.True(Garage.CurrentItem.ShipStats.Unlocked);
+			Assert.Contains("<Unlocked>true</Unlocked>", SecurePlayerPrefs.GetString("T90_Stats", ""));
+			Assert.Equal(1000, Account.Instance.SoftCurrency);
+			Assert.Null(GameObject.Find("BuyShipCashButton"));
+		}
+
+		[Fact]
+		public void J18_UnlockReminderShowsTheAffordableTankEveryThirdLoad()
+		{
+			Start();
+			Account.Instance.SoftCurrency = 6000;
+			Assert.Null(GameObject.Find("UnlockMessageTab"));
+			for(int i = 0; i < 2; i++)
+			{
+				SceneManager.LoadScene("GUI");
+				EngineLoop.Run(1f);
+			}
+
+			Click("UnlockCheckoutButton");
+			Assert.Null(GameObject.Find("UnlockMessageTab"));
+			Assert.Equal("T90", Garage.CurrentItem.ShipID);
+		}
+
+		[Fact]
+		public void J19_PreviewBuyAndEquipASkin()
+		{
+			Start();
+			Account.Instance.HardCurrency = 20;
+			Click("GarageButton");
+			ShowShip("Sherman");
+			Click("SkinsButton");
+
+			ClickSlot("Skins", 2, "SkinImage");
+			Assert.Equal("DesertSkin", HullTexture().name);
+			Assert.Equal("20", Text("SkinsBuyButtonPrice"));
+			Click("SkinsBuyButton");
+			Click("SkinsBackButton");
+
+			Assert.Equal(0, Account.Instance.HardCurrency);
+			Assert.Equal("Desert", Garage.CurrentItem.ShipStats.SkinId);
+			Assert.Contains("<SkinId>Desert</SkinId>", SecurePlayerPrefs.GetString("Sherman_Stats", ""));
+			Assert.Equal("DesertSkin", HullTexture().name);
+		}
+
+		[Fact]
+		public void J20_BuyAndSelectACommander()
+		{
+			Start();
+			Account.Instance.HardCurrency = 30;
+			int veteran = Database.Instance.Commanders.FindIndex(c => c.Name == "Veteran");
+			Click("CommandersButton");
+
+			Click("Commander" + veteran + "GoldButton");
+			Assert.True(Account.Instance.ContainsCommandor(veteran));
+			Assert.Equal(0, Account.Instance.HardCurrency);
+			Click("Commander" + veteran + "SelectButton");
+			Click("CommandersBackButton");
+
+			Assert.Equal(veteran, Account.Instance.CurrentCommandorIndex);
+			Assert.Equal("Veteran", Text("CurrentCommanderName"));
+		}
+
+		[Fact]
+		public void J21_CountersFollowTheWalletAndIconsAddWhatTheyCarry()
+		{
+			Start();
+			Account.Instance.SoftCurrency = 1500;
+			Assert.Equal((1500).ConvertToMoney(), Text("CashCounter"));
+
+			Vector3 start = GameObject.Find("GoldCounter").transform.position + new Vector3(-3, -4, 0);
+			FeedBackManager.spawnFeedback(new FeedBackInfo().setType(FeedBackInfo.FeedBackType.Gold).setStartPosition(start)
+				.setSpeed(40).setAmount(25).setLimitFeedback(true).setLimitAmount(10).setTimeBetweenDeploy(0.1f));
+			EngineLoop.Run(0.5f);
+			Assert.InRange(Account.Instance.HardCurrency, 1, 24);
+			EngineLoop.Run(3f);
+
+			Assert.Equal(25, Account.Instance.HardCurrency);
+			Assert.Equal("25", Text("GoldCounter"));
+		}
+		[Fact]
+		public void PurchasesAreRefusedWithoutFunds()
+		{
+			Start();
+			Account.Instance.SoftCurrency = 4999;
+			Account.Instance.HardCurrency = 19;
+			int general = Database.Instance.Commanders.FindIndex(c => c.Name == "General");
+			Click("CommandersButton");
+			Click("Commander" + general + "CashButton");
+			Click("Commander" + general + "GoldButton");
+			Assert.False(Account.Instance.ContainsCommandor(general));
+			Click("CommandersBackButton");
+
+			Click("GarageButton");
+			ShowShip("T90");
+			Click("BuyShipCashButton");
+			Click("BuyShipGoldButton");
+			Assert.False(Garage.CurrentItem.ShipStats.Unlocked);
+			foreach(string menu in new[] { "Skins", "Flags", "Weapons" })
+			{
+				Click(menu + "Button");
+				ClickSlot(menu, 1, "SkinImage");
+				Click(menu + "BuyButton");
+				Click(menu + "BackButton");
+			}
+
+			Assert.Equal(4999, Account.Instance.SoftCurrency);
+			Assert.Equal(19, Account.Instance.HardCurrency);
+			Assert.Equal("", SecurePlayerPrefs.GetString("UnlockedSkins", "") + SecurePlayerPrefs.GetString("UnlockedFlags", "") + SecurePlayerPrefs.GetString("UnlockedWeapons", ""));
+			Assert.Equal("Default", Garage.CurrentItem.ShipStats.SkinId);
+		}
+
+		[Fact]
+		public void BoughtAndEquippedItemsAreSavedAndShownAfterAReload()
+		{
+			Start();
+			Account.Instance.SoftCurrency = 8000;
+			Account.Instance.HardCurrency = 110;
+			Click("GarageButton");
+			ShowShip("T90");
+			Click("BuyShipGoldButton");
+			Click("SkinsButton");
+			ClickSlot("Skins", 1, "SkinImage");
+			Click("SkinsBuyButton");
+			Click("SkinsBackButton");
+			Click("FlagsButton");
+			ClickSlot("Flags", 0, "SkinImage");
+			Click("FlagsBuyButton");
+			ClickSlot("Flags", 1, "SkinImage");
+			Click("FlagsBuyButton");
+			// An owned flag equipped while another is previewed goes up at once.
+			ClickSlot("Flags", 2, "SkinImage");
+			ClickSlot("Flags", 0, "EquipButton");
+			Assert.Equal("USAFlag", FlagTexture().name);
+			Click("FlagsBackButton");
+			Click("WeaponsButton");
+			ClickSlot("Weapons", 1, "SkinImage");
+			Click("WeaponsBuyButton");
+			Click("WeaponsBackButton");
+			Click("ShopBackButton");
+			Assert.Equal("MortarIcon", GameObject.Find("CurrentWeaponIcon").GetComponent<Image>().sprite.name);
+
+			SceneManager.LoadScene("GUI");
+			EngineLoop.Run(1f);
+
+			Assert.Equal("T90", Garage.CurrentItem.ShipID);
+			Assert.True(Garage.CurrentItem.ShipStats.Unlocked);
+			Assert.Equal("DigitalSkin", HullTexture().name);
+			Assert.Equal("USAFlag", FlagTexture().name);
+			Assert.Equal("Mortar", Garage.CurrentItem.ShipStats.SpecialGunId);
+			Assert.Equal(0, Account.Instance.SoftCurrency);
+			Assert.Equal(0, Account.Instance.HardCurrency);
+		}
+
+		[Fact]
+		public void AWatchedVideoUnlocksAndEquipsThePreviewedFlag()
+		{
+			Start();
+			Click("GarageButton");
+			ShowShip("Sherman");
+			Click("FlagsButton");
+			ClickSlot("Flags", 2, "SkinImage");
+			Assert.Equal("JapanFlag", FlagTexture().name);
+
+			// The player taps the video icon that the ad SDK shows.
+			Adunion4Unity.Instance.ShowVideoAd("19");
+			EngineLoop.Run(0.2f);
+
+			Assert.Equal("Japan", Garage.CurrentItem.ShipStats.FlagId);
+			Assert.Contains("<string>Japan</string>", SecurePlayerPrefs.GetString("UnlockedFlags", ""));
+			Assert.Equal(0, Account.Instance.HardCurrency);
+		}
+
+		[Fact]
+		public void AFullPageOfFlagsOrWeaponsIsTheLastPage()
+		{
+			Start();
+			Click("GarageButton");
+			foreach(string menu in new[] { "Flags", "Weapons" })
+			{
+				Click(menu + "Button");
+				Assert.Equal("PAGE 1/1", Text(menu + "PageText"));
+				Assert.False(GameObject.Find(menu + "NextPageButton").GetComponent<UIButton>().Interactable);
+				Click(menu + "BackButton");
+			}
+		}
+	}
+}

@@ -1,0 +1,208 @@
+using System.Collections.Generic;
+using Example;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using WelbeVel.LoadingScreen;
+using WelbeVel.UI;
+using Xunit;
+
+namespace Tests
+{
+	public class MissionTests
+	{
+		static void Click(string name)
+		{
+			Assert.True(Program.Click(name), "no active " + name);
+		}
+
+		/// <summary>
+		/// The start, past the daily reward popup that the first start of a run opens after a second.
+		/// </summary>
+		static void Start()
+		{
+			Game.Start();
+			EngineLoop.Run(1f);
+			if(Active("DailyRewardsBackButton"))
+			{
+				Click("DailyRewardsBackButton");
+			}
+		}
+
+		static bool Active(string name)
+		{
+			return GameObject.Find(name) != null;
+		}
+
+		/// <summary>
+		/// From the start, picks mission 1 and presses start; the scenes load behind the loading screen.
+		/// </summary>
+		static void LoadMission1()
+		{
+			Click("PlayButton");
+			Click("StartMissionButton");
+			EngineLoop.Run(1f);
+		}
+
+		[Fact]
+		public void J2_MenusOpenByIdGoBackCloseOnEscapeAndAskByMessageBox()
+		{
+			Start();
+			MenuManager menus = MenuManager.Instance;
+
+			Click("PlayButton");
+			menus.OpenMenu("Settings");
+			Assert.Equal("Settings", menus.CurrentMenuName);
+			Click("SettingsBackButton");
+			Assert.Equal("Missions", menus.CurrentMenuName);
+			Click("MissionsBackButton");
+			Assert.Equal("MainMenu", menus.CurrentMenuName);
+
+			bool confirmed = false, cancelled = false;
+			menus.MessageBox("Leave?", "Quit", MessageType.Default, () => confirmed = true, () => cancelled = true);
+			Assert.Equal("Leave?", GameObject.Find("MessageText").GetComponent<UnityEngine.UI.Text>().text);
+			Click("ConfirmButton");
+			Assert.True(confirmed);
+			Assert.False(cancelled);
+			Assert.Equal("MainMenu", menus.CurrentMenuName);
+
+			// The settings panel slides in on open and out on close, then hides.
+			Click("SettingsButton");
+			Transform settings = menus.GetMenuInfo("Settings").MenuRect;
+			Click("SettingsBackButton");
+			EngineLoop.Run(1f);
+			Assert.Equal(800f, settings.localPosition.x, 1);
+			Assert.False(settings.gameObject.activeSelf);
+
+			// In battle, Escape closes the pause menu.
+			LoadMission1();
+			Click("StartBattle");
+			Click("PauseButton");
+			Assert.Equal(0f, Time.timeScale);
+			Input.SetKey(KeyCode.Escape, true);
+			EngineLoop.RunFrame(0.1f);
+			Input.SetKey(KeyCode.Escape, false);
+			EngineLoop.RunFrame(0.1f);
+			Assert.Equal("Hud", MenuManager.Instance.CurrentMenuName);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void J3_PickedMissionLoadsBehindTheLoadingScreenAndStartsTheBattle()
+		{
+			Start();
+			Click("PlayButton");
+			Assert.True(Active("Mission1Selected"));
+			Assert.True(Active("Mission2Locked"));
+			Assert.False(Active("HardButton"));
+
+			Click("Mission2Locked");
+			Click("NormalButton");
+			Assert.Equal(1, LoadInScenes.Instance.CurrentMission);
+			Click("StartMissionButton");
+			Assert.True(LoadingScreen.Instance.OverLay.activeSelf);
+			Assert.Equal("Briefing of mission 1.", GameObject.Find("BriefingText").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.StartsWith("Loading Screen Tips/Tip ", GameObject.Find("LoadingTip").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal("Harbour", GameObject.Find("LoadingImage").GetComponent<UnityEngine.UI.RawImage>().texture.name);
+			EngineLoop.Run(1f);
+
+			Assert.Equal("READY", LoadingScreen.Instance.loadingText.text);
+			Assert.Equal(0f, Time.timeScale);
+			foreach(string scene in new[] { "Level_Scene", "Essentials", "VictoryAnimation", "DefeatAnimation", "Mission1" })
+			{
+				Assert.True(SceneManager.GetSceneByName(scene).isLoaded, scene);
+			}
+			Click("StartBattle");
+			Assert.False(LoadingScreen.Instance.OverLay.activeSelf);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void J4_LoadingBarReachesReadyAndTheFakeLoadCallsBack()
+		{
+			Start();
+			LoadingScreen loading = LoadingScreen.Instance;
+			loading.Load("GUI");
+			EngineLoop.RunFrame(0.1f);
+			EngineLoop.RunFrame(0.1f);
+			Assert.Equal(0.9f, loading.loadingBar.fillAmount, 3);
+			EngineLoop.Run(1f);
+			Assert.Equal(1f, loading.loadingBar.fillAmount, 3);
+			Assert.False(loading.OverLay.activeSelf);
+
+			// A scene that opens with a fake load unloads itself once the ad closes.
+			GameObject loader = new GameObject("Loader");
+			loader.SetActive(false);
+			loader.AddComponent<LoadSceneAdditive>().Scenes = new[] { "FakeLoading" };
+			loader.SetActive(true);
+			EngineLoop.Run(0.1f);
+			Assert.True(SceneManager.GetSceneByName("FakeLoading").isLoaded);
+			Assert.True(loading.OverLay.activeSelf);
+			EngineLoop.Run(3f);
+			Assert.False(SceneManager.GetSceneByName("FakeLoading").isLoaded);
+			Assert.False(loading.OverLay.activeSelf);
+			Assert.False(loading.BlackOverLay.activeSelf);
+		}
+
+		[Fact]
+		public void J14_BriefingIsFilledAndDialogueLinesAreShownAndAdvanced()
+		{
+			Start();
+			EventManager.SetMission(2);
+			LoadInScenes.Instance.StartScenes();
+			Assert.Equal("Mission 2", GameObject.Find("BriefingMissionName").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal("- Destroy the enemy ships" + System.Environment.NewLine + "- Stay alive" + System.Environment.NewLine, GameObject.Find("MissionObjectives").GetComponent<UnityEngine.UI.Text>().text);
+			EngineLoop.Run(1f);
+			Click("StartBattle");
+			EngineLoop.Run(3f);
+
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal("Commander", GameObject.Find("DialogueName").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal("Enemy ships ahead.<color=#0000></color>", GameObject.Find("DialogueLine").GetComponent<UnityEngine.UI.Text>().text);
+			Click("DialogueBox");
+			Assert.Equal("Admiral", GameObject.Find("DialogueName").GetComponent<UnityEngine.UI.Text>().text);
+			EngineLoop.Run(1f);
+			Assert.Equal("Sink them all.<color=#0000></color>", GameObject.Find("DialogueLine").GetComponent<UnityEngine.UI.Text>().text);
+			Click("DialogueBox");
+			EngineLoop.Run(1f);
+			Assert.False(Active("DialoguePanel"));
+			Assert.Equal(1f, Time.timeScale);
+		}
+		[Fact]
+		public void LockedMissionsAndDifficultiesAreRefused()
+		{
+			Start();
+			Click("PlayButton");
+			Click("Mission2Locked");
+			Assert.Equal(1, LoadInScenes.Instance.CurrentMission);
+
+			// The second episode's tab announces its first mission, which is still locked.
+			Click("Episode2Tab");
+			Assert.Equal(4, LoadInScenes.Instance.CurrentMission);
+			Assert.Equal(2, LoadInScenes.Instance.CurrentCampaign);
+			Click("HardButton");
+			Assert.Equal(0, LoadInScenes.Instance.Difficulty);
+			Click("StartMissionButton");
+			EngineLoop.Run(1f);
+			Assert.False(LoadingScreen.Instance.OverLay.activeSelf);
+			Assert.False(SceneManager.GetSceneByName("Level_Scene").isLoaded);
+		}
+
+		[Fact]
+		public void MissionSelectOpensOnTheLastUnlockedMission()
+		{
+			Start();
+			for(int mission = 1; mission <= 3; mission++)
+			{
+				EventManager.SetMission(mission);
+				EventManager.MissionComplete();
+			}
+			Assert.Equal(4, LevelManager.Instance.UnlockedLevels);
+			Click("PlayButton");
+
+			Assert.True(Active("Episode2Page"));
+			Assert.True(Active("Mission4Selected"));
+			Assert.Equal(4, LoadInScenes.Instance.CurrentMission);
+			Assert.Equal(2, LoadInScenes.Instance.CurrentCampaign);
+		}
+	}
+}
