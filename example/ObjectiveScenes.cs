@@ -164,11 +164,18 @@ namespace Example
 		/// </summary>
 		static void BuildPickups()
 		{
+			// Only the player collects them: the project's pickup layer meets no other ship or shell.
+			int layer = LayerMask.NameToLayer("Pickups");
+			foreach(string other in new[] { "Enemy", "EnemyFire", "PlayerFire" })
+			{
+				Physics.IgnoreLayerCollision(layer, LayerMask.NameToLayer(other));
+			}
 			List<Pickup> pickups = new List<Pickup>();
 			foreach(PickupType type in new[] { PickupType.Cash, PickupType.Gold, PickupType.Airstrike, PickupType.Speed })
 			{
 				GameObject go = new GameObject(type + "Pickup");
 				EngineLoop.AsPrefab(go);
+				go.layer = layer;
 				SphereCollider trigger = go.AddComponent<SphereCollider>();
 				trigger.isTrigger = true;
 				trigger.radius = 5;

@@ -161,9 +161,9 @@ namespace Example
 			LocalizedText localized = freeGold.gameObject.AddComponent<LocalizedText>();
 			localized.Term = "Info/Free Gold";
 			localized.LocalizeEvent.AddListener(replace.OnTextLocalised);
-			UIButtonObject(overlay.OverlayScreen.transform, "HelpNextButton").onClick.AddListener(overlay.Next);
-			UIButtonObject(overlay.OverlayScreen.transform, "HelpPrevButton").onClick.AddListener(overlay.Prev);
-			UIButtonObject(overlay.OverlayScreen.transform, "HelpCloseButton").onClick.AddListener(infoScreens.Hide);
+			UIButtonObject(overlay.OverlayScreen.transform, "InfoNextButton").onClick.AddListener(overlay.Next);
+			UIButtonObject(overlay.OverlayScreen.transform, "InfoPrevButton").onClick.AddListener(overlay.Prev);
+			UIButtonObject(overlay.OverlayScreen.transform, "InfoCloseButton").onClick.AddListener(infoScreens.Hide);
 		}
 
 		/// <summary>

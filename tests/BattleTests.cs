@@ -251,6 +251,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheCameraLocksOnATargetWhileTheShipStandsStill()
+		{
+			Game.Start();
+			StartBattle();
+			GameObject enemy = EnemyAhead();
+			EngineLoop.Run(1f);
+			Transform camera = Camera.main.transform;
+			Assert.False(float.IsNaN(camera.position.x));
+			Assert.True(Vector3.Angle(camera.forward, enemy.transform.position - camera.position) < 10f);
+		}
+
+		[Fact]
 		public void J12_TheCameraFollowsZoomsAndShakes_AndTheRadarShowsTheEnemy()
 		{
 			Game.Start();

@@ -27,7 +27,6 @@ namespace Tests
 		/// </summary>
 		static void Start()
 		{
-			DailyRewardInitialize._showOnlyOnes = true;
 			Game.Start();
 		}
 

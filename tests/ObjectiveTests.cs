@@ -49,20 +49,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Debug0()
-		{
-			List<string> logs = new List<string>();
-			Application.logMessageReceived += (m, st, t) => logs.Add(t + ": " + m + " " + (t == LogType.Exception ? st : ""));
-			StartSpecialMission();
-			Transform player = GameObject.FindWithTag("Player").transform;
-			logs.Add("player " + player.position + " parent " + player.parent);
-			EventManager.DropPickup(player.position);
-			EngineLoop.Run(0.5f);
-			foreach(Transform t in Object.FindObjectsOfType<Transform>()) if(t.parent == null) logs.Add("root " + t.name + " " + t.gameObject.activeInHierarchy + " " + t.position);
-			System.IO.File.WriteAllLines("/tmp/G4b/debug.txt", logs);
-		}
-
-		[Fact]
 		public void J7_PowersAreBoughtSpentRefusedWithARefundAndUsed()
 		{
 			StartSpecialMission();
@@ -395,16 +381,10 @@ namespace Tests
 
 			// Shooting: fire, aim at a ship, sink it, use three powers, repair at half health.
 			Assert.True(Active("ShootingFirePage"));
+			// Fired, then the ship ahead comes into the sights.
 			Click("FireButton");
-			Assert.True(Active("ShootingAimPage"));
-			// The ship to sink held still in the sights.
+			EngineLoop.Run(0.5f);
 			Transform target = GameObject.FindWithTag("Enemy").transform;
-			target.GetComponent<BehaviorDesigner.Runtime.BehaviorTree>().enabled = false;
-			target.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
-			Vector3 ahead = Camera.main.transform.forward;
-			ahead.y = 0;
-			target.position = ahead.normalized * 100;
-			EngineLoop.Run(1f);
 			Assert.True(Active("ShootingSinkPage"));
 			target.GetComponent<Health>().Damage(10000);
 			Assert.True(Active("ShootingPowersPage"));

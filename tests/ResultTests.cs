@@ -276,6 +276,11 @@ namespace Tests
 			Assert.True(Loaded("Mission" + mission));
 			Assert.True(Example.Program.Click("StartBattle"));
 			EngineLoop.Run(1f);
+			// Mission 2 begins with a dialogue that holds the game until it is read.
+			for(int i = 0; i < 5 && Example.Program.Click("DialogueBox"); i++)
+			{
+				EngineLoop.Run(1f);
+			}
 			int cash = Account.Instance.SoftCurrency;
 			WinMission();
 

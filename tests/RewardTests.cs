@@ -28,9 +28,8 @@ namespace Tests
 		/// </summary>
 		static void Start(bool rowShown = false)
 		{
-			DailyRewardInitialize._showOnlyOnes = rowShown;
 			DailyRewardModel.OnRewardClaimed = null;
-			Game.Start();
+			Game.Start(rowShown);
 			GemMineCollectedGems.SubtractCollectedGem(GemMineCollectedGems.CollectedGems);
 		}
 

@@ -57,7 +57,6 @@ namespace Tests
 			StandardPurchasingModule.AnswersPaid = false;
 			Social.Active = new Local();
 			Analytics.SentEvents.Clear();
-			DailyRewardInitialize._showOnlyOnes = true;
 			Game.Start();
 		}
 
@@ -275,16 +274,16 @@ namespace Tests
 			Start();
 			Program.Click("InfoButton");
 			Assert.True(Shown("HelpPage1"));
-			Program.Click("HelpNextButton");
+			Program.Click("InfoNextButton");
 			EngineLoop.Run(0.1f);
 			Assert.False(Shown("HelpPage1"));
 			Assert.Equal("Watch a video for 5 gold", TextOf("HelpFreeGoldText"));
-			Program.Click("HelpNextButton");
-			Program.Click("HelpNextButton");
+			Program.Click("InfoNextButton");
+			Program.Click("InfoNextButton");
 			Assert.True(Shown("HelpPage3"));
-			Program.Click("HelpPrevButton");
+			Program.Click("InfoPrevButton");
 			Assert.True(Shown("HelpPage2"));
-			Program.Click("HelpCloseButton");
+			Program.Click("InfoCloseButton");
 			Assert.False(Shown("MainMenuHelpOverlay"));
 
 			// In the store, the info button shows the store's own help.

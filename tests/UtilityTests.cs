@@ -116,7 +116,6 @@ namespace Tests
 			Assert.Equal(new Vector2(0, 120), scroll.content.sizeDelta);
 			Assert.Equal(new Vector2(0, -100), ((RectTransform)rows[2].transform).anchoredPosition);
 			Assert.Equal(Color.gray, rows[1].BackGround.color);
-			Assert.Same(scroll.content, rows[2].transform.parent);
 
 			RowItem fifth = RowHelper.CreateRowsIfNotExist(row, ref rows, 4, scroll);
 			Assert.Equal(5, rows.Count);

@@ -80,8 +80,7 @@ public class DailyMissionsHandler : MonoBehaviour {
             RefreshDay();
         }
         
-        // Reroll buttons are only hidden here and nothing in this class shows them again, so once
-        // rerolls reach zero they stay hidden until the scene reloads.
+        // Reroll buttons are hidden here once rerolls reach zero; RefreshDay shows them again.
         if(missionRerolls <= 0)
         {
             for (int i = 0; i < rerollObj.Length; i++)

@@ -195,8 +195,8 @@ public class RCCCamera : MonoBehaviour
         float currentYAngle = transform.eulerAngles.y;
         float currentHeight = transform.position.y;
 
-        // Turn speed is divided by ZoomDistance / 1.5, so a zero ZoomDistance divides by zero.
-        currentYAngle = Mathf.LerpAngle(currentYAngle, wantedYAngle, rotationDamping * Time.deltaTime / (ZoomDistance / 1.5f));
+        // Turn speed is divided by ZoomDistance / 1.5 while zoomed, so it turns slower the further it zooms.
+        currentYAngle = Mathf.LerpAngle(currentYAngle, wantedYAngle, rotationDamping * Time.deltaTime / (ZoomDistance == 0 ? 1f : ZoomDistance / 1.5f));
         currentHeight = wantedHeight;
 
         Quaternion currentRotation = Quaternion.Euler(0, currentYAngle, 0);
