@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Example;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -95,6 +96,19 @@ namespace Tests
 			EngineLoop.Run(10.5f);
 			Click("Flamethrower");
 			Assert.Equal(0, powers[SpecialType.Flamethrower]);
+		}
+
+		[Fact]
+		public void J7_RepairRestoresTheDamagedShip()
+		{
+			StartSpecialMission();
+			Account.Instance.SpecialPowerAmounts[SpecialType.Repair] = 1;
+			PlayerHealth health = GameObject.FindWithTag("Player").GetComponent<PlayerHealth>();
+			health.Damage(health.StartHealth / 2);
+
+			Click("Repair");
+			Assert.Equal(0, Account.Instance.SpecialPowerAmounts[SpecialType.Repair]);
+			Assert.Equal(health.StartHealth, health.CurrentHealth);
 		}
 
 		[Fact]
@@ -355,6 +369,30 @@ namespace Tests
 			LoadInScenes.Instance.StartScenes();
 			EngineLoop.Run(1f);
 			Click("StartBattle");
+		}
+
+		[Fact]
+		public void J13_SteeringTutorialTurnsToTheRadarAndEndsWithTheMission()
+		{
+			Game.Start();
+			StartMission(3);
+
+			Input.SetTouch(0, new Vector2(100, 100), TouchPhase.Stationary);
+			Click("ThrottleToggle");
+			EngineLoop.Run(6f);
+			Assert.True(Active("SteeringTouchPage"));
+			// The player drags the view for three seconds.
+			GameObject touchScreen = GameObject.Find("TouchScreen");
+			for(int frame = 0; frame < 100; frame++)
+			{
+				ExecuteEvents.Execute(touchScreen, new PointerEventData(EventSystem.current) { delta = new Vector2(50, 20) }, ExecuteEvents.dragHandler);
+				EngineLoop.RunFrame(1f / 30f);
+			}
+			Assert.True(Active("SteeringRadarPage"));
+
+			// The mission's end closes the tutorial.
+			MissionEvents.MissionComplete();
+			Assert.False(Active("SteeringTutorial"));
 		}
 
 		[Fact]

@@ -131,9 +131,16 @@ public class Account : WelbeVel.Singleton<Account>
 		callback((int)MovementControls);
 	}
 
+	/// <summary>
+	/// Camera modes that are not a ControlType, such as the tutorial's FollowPlayerLock, leave the
+	/// player's setting as it is.
+	/// </summary>
 	void SetRotateControls(int controls)
 	{
-		RotateControls = (ControlType)controls;
+		if(Enum.IsDefined(typeof(ControlType), controls))
+		{
+			RotateControls = (ControlType)controls;
+		}
 	}
 
 	void SetMovementControls(int controls)

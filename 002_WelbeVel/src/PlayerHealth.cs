@@ -1,11 +1,30 @@
 using UnityEngine;
 
 /// <summary>
-/// The player ship's health: reports each change as a fraction to the HUD, and at death raises
-/// PlayerKilled and plays the ship's death, unless endless mode offers a repair first.
+/// The player ship's health: reports each change as a fraction to the HUD, is restored in full by
+/// the Repair special power, and at death raises PlayerKilled and plays the ship's death, unless
+/// endless mode offers a repair first.
 /// </summary>
 public class PlayerHealth : Health
 {
+    void OnEnable()
+    {
+        EventManager.OnSpecialUsed += OnSpecialUsed;
+    }
+
+    void OnDisable()
+    {
+        EventManager.OnSpecialUsed -= OnSpecialUsed;
+    }
+
+    void OnSpecialUsed(SpecialType type, int amount)
+    {
+        if (type == SpecialType.Repair)
+        {
+            RecoverHealth(StartHealth);
+        }
+    }
+
     public override void ResetHealth()
     {
         base.ResetHealth();
