@@ -15,9 +15,9 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         public const int AllLayers = ~0;
 
-        private static Dictionary<Pair, bool> touching = new Dictionary<Pair, bool>();
+        private static Dictionary<Pair<Collider>, bool> touching = new Dictionary<Pair<Collider>, bool>();
         private static readonly bool[,] ignoredLayers = new bool[32, 32];
-        private static readonly HashSet<Pair> ignoredPairs = new HashSet<Pair>();
+        private static readonly HashSet<Pair<Collider>> ignoredPairs = new HashSet<Pair<Collider>>();
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
@@ -42,7 +42,7 @@ namespace UnityEngine
         /// <summary>Sets whether the two colliders touch each other.</summary>
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
         {
-            Pair pair = new Pair(collider1, collider2);
+            Pair<Collider> pair = new Pair<Collider>(collider1, collider2);
             if (ignore)
             {
                 ignoredPairs.Add(pair);
@@ -325,7 +325,7 @@ namespace UnityEngine
         {
             List<Collider> live = Live();
             HashSet<Collider> liveSet = new HashSet<Collider>(live, ReferenceComparer<Collider>.Instance);
-            Dictionary<Pair, bool> now = new Dictionary<Pair, bool>();
+            Dictionary<Pair<Collider>, bool> now = new Dictionary<Pair<Collider>, bool>();
             for (int i = 0; i < live.Count; i++)
             {
                 for (int j = i + 1; j < live.Count; j++)
@@ -335,18 +335,18 @@ namespace UnityEngine
                     bool trigger;
                     if (Reports(a, b, out trigger) && Touch(a, b))
                     {
-                        now[new Pair(a, b)] = trigger;
+                        now[new Pair<Collider>(a, b)] = trigger;
                     }
                 }
             }
-            Dictionary<Pair, bool> before = touching;
+            Dictionary<Pair<Collider>, bool> before = touching;
             touching = now;
-            foreach (KeyValuePair<Pair, bool> p in now)
+            foreach (KeyValuePair<Pair<Collider>, bool> p in now)
             {
                 bool was = before.ContainsKey(p.Key);
                 Notify(p.Key.A, p.Key.B, p.Value, was ? "Stay" : "Enter");
             }
-            foreach (KeyValuePair<Pair, bool> p in before)
+            foreach (KeyValuePair<Pair<Collider>, bool> p in before)
             {
                 if (!now.ContainsKey(p.Key) && liveSet.Contains(p.Key.A) && liveSet.Contains(p.Key.B))
                 {
@@ -372,7 +372,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            if (ignoredLayers[a.gameObject.layer & 31, b.gameObject.layer & 31] || (ignoredPairs.Count > 0 && ignoredPairs.Contains(new Pair(a, b))))
+            if (ignoredLayers[a.gameObject.layer & 31, b.gameObject.layer & 31] || (ignoredPairs.Count > 0 && ignoredPairs.Contains(new Pair<Collider>(a, b))))
             {
                 return false;
             }
@@ -457,13 +457,13 @@ namespace UnityEngine
 
         #endregion
 
-        /// <summary>Two colliders, kept in one order so a pair has one key.</summary>
-        internal struct Pair : IEquatable<Pair>
+        /// <summary>Two colliders (3D or 2D), kept in one order so a pair has one key.</summary>
+        internal struct Pair<T> : IEquatable<Pair<T>> where T : Object
         {
-            public readonly Collider A;
-            public readonly Collider B;
+            public readonly T A;
+            public readonly T B;
 
-            public Pair(Collider a, Collider b)
+            public Pair(T a, T b)
             {
                 if (a.GetInstanceID() <= b.GetInstanceID())
                 {
@@ -477,14 +477,14 @@ namespace UnityEngine
                 }
             }
 
-            public bool Equals(Pair other)
+            public bool Equals(Pair<T> other)
             {
                 return ReferenceEquals(A, other.A) && ReferenceEquals(B, other.B);
             }
 
             public override bool Equals(object obj)
             {
-                return obj is Pair p && Equals(p);
+                return obj is Pair<T> p && Equals(p);
             }
 
             public override int GetHashCode()
@@ -493,41 +493,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Two 2D colliders, kept in one order so a pair has one key.</summary>
-        internal struct Pair2D : IEquatable<Pair2D>
-        {
-            public readonly Collider2D A;
-            public readonly Collider2D B;
-
-            public Pair2D(Collider2D a, Collider2D b)
-            {
-                if (a.GetInstanceID() <= b.GetInstanceID())
-                {
-                    A = a;
-                    B = b;
-                }
-                else
-                {
-                    A = b;
-                    B = a;
-                }
-            }
-
-            public bool Equals(Pair2D other)
-            {
-                return ReferenceEquals(A, other.A) && ReferenceEquals(B, other.B);
-            }
-
-            public override bool Equals(object obj)
-            {
-                return obj is Pair2D p && Equals(p);
-            }
-
-            public override int GetHashCode()
-            {
-                return RuntimeHelpers.GetHashCode(A) * 31 + RuntimeHelpers.GetHashCode(B);
-            }
-        }
     }
 
     /// <summary>Compares objects by reference, past Unity's destroyed-object equality.</summary>

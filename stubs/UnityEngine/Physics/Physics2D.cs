@@ -102,7 +102,7 @@ namespace UnityEngine
     /// <summary>2D physics: the fixed step moves 2D bodies and sends OnTriggerEnter2D/Stay2D/Exit2D.</summary>
     public static class Physics2D
     {
-        private static HashSet<Physics.Pair2D> touching = new HashSet<Physics.Pair2D>();
+        private static HashSet<Physics.Pair<Collider2D>> touching = new HashSet<Physics.Pair<Collider2D>>();
 
         internal static void Step(float dt)
         {
@@ -122,7 +122,7 @@ namespace UnityEngine
                 }
             }
             HashSet<Collider2D> liveSet = new HashSet<Collider2D>(live, ReferenceComparer<Collider2D>.Instance);
-            HashSet<Physics.Pair2D> now = new HashSet<Physics.Pair2D>();
+            HashSet<Physics.Pair<Collider2D>> now = new HashSet<Physics.Pair<Collider2D>>();
             for (int i = 0; i < live.Count; i++)
             {
                 for (int j = i + 1; j < live.Count; j++)
@@ -134,17 +134,17 @@ namespace UnityEngine
                     bool reports = (a.isTrigger || b.isTrigger) && (ra != null || rb != null) && !(ra != null && ra == rb);
                     if (reports && Overlap(a.bounds, b.bounds))
                     {
-                        now.Add(new Physics.Pair2D(a, b));
+                        now.Add(new Physics.Pair<Collider2D>(a, b));
                     }
                 }
             }
-            HashSet<Physics.Pair2D> before = touching;
+            HashSet<Physics.Pair<Collider2D>> before = touching;
             touching = now;
-            foreach (Physics.Pair2D p in now)
+            foreach (Physics.Pair<Collider2D> p in now)
             {
                 Notify(p, before.Contains(p) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
             }
-            foreach (Physics.Pair2D p in before)
+            foreach (Physics.Pair<Collider2D> p in before)
             {
                 if (!now.Contains(p) && liveSet.Contains(p.A) && liveSet.Contains(p.B))
                 {
@@ -158,7 +158,7 @@ namespace UnityEngine
             return a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.y <= b.max.y && a.max.y >= b.min.y;
         }
 
-        private static void Notify(Physics.Pair2D p, string message)
+        private static void Notify(Physics.Pair<Collider2D> p, string message)
         {
             Send(p.A, message, p.B);
             Send(p.B, message, p.A);
