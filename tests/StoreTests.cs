@@ -151,6 +151,8 @@ namespace Tests
 			EngineLoop.Run(0.5f);
 			Assert.Equal(0, Account.Instance.HardCurrency);
 			Assert.Equal(0, AdsFree);
+			Assert.Equal("IAP Error", TextOf("OkayMessageTitle"));
+			Program.Click("OkayButton");
 
 			StandardPurchasingModule.AnswersPaid = true;
 			store.InitiatePurchase(small.GlobalPlatformId);

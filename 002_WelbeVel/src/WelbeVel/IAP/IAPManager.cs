@@ -394,6 +394,7 @@ namespace WelbeVel.IAP
 
 		public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
 		{
+			FailPurchaseProduct("OnPurchaseFailed: FAIL. Product: " + product.definition.storeSpecificId + ", PurchaseFailureReason: " + failureReason, GetProduct(product.definition.id));
 		}
 
 		public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
