@@ -158,7 +158,7 @@ namespace Example
 			ReplaceTextAfterLocalisation replace = freeGold.gameObject.AddComponent<ReplaceTextAfterLocalisation>();
 			replace.ReplaceText = "[AMOUNT]";
 			replace.ReplaceWith = "5";
-			LocalizedText localized = freeGold.gameObject.AddComponent<LocalizedText>();
+			Localize localized = freeGold.gameObject.AddComponent<Localize>();
 			localized.Term = "Info/Free Gold";
 			localized.LocalizeEvent.AddListener(replace.OnTextLocalised);
 			UIButtonObject(overlay.OverlayScreen.transform, "InfoNextButton").onClick.AddListener(overlay.Next);
@@ -246,33 +246,6 @@ namespace Example
 				new AudioData { Clip = AudioClip.Create("BattleIntro", 88200, 1, 44100, false), EndFrame = -1 },
 				new AudioData { Clip = AudioClip.Create("BattleTheme", 441000, 1, 44100, false), Loop = true }
 			};
-		}
-
-		/// <summary>
-		/// Stands in for I2's Localize component that the scene files put on texts: it shows its term
-		/// in the current language whenever the texts change, then raises LocalizeEvent.
-		/// </summary>
-		public class LocalizedText : MonoBehaviour
-		{
-			public string Term;
-			public UnityEvent LocalizeEvent = new UnityEvent();
-
-			void OnEnable()
-			{
-				LocalizationManager.OnLocalizeEvent += OnLocalize;
-				OnLocalize();
-			}
-
-			void OnDisable()
-			{
-				LocalizationManager.OnLocalizeEvent -= OnLocalize;
-			}
-
-			void OnLocalize()
-			{
-				GetComponent<Text>().text = ScriptLocalization.Get(Term);
-				LocalizeEvent.Invoke();
-			}
 		}
 	}
 }
