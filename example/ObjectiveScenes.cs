@@ -27,6 +27,10 @@ namespace Example
 				BuildPickups();
 				BuildControlsHelp();
 			}
+			else if(sceneName == "Mission2")
+			{
+				BuildSinkTheEnemies();
+			}
 			else if(sceneName == "Mission3")
 			{
 				// The last of the tutorial missions teaches steering and shooting.
@@ -192,6 +196,22 @@ namespace Example
 		/// <summary>
 		/// A special mission: sink the target ship, then reach the destination.
 		/// </summary>
+		/// <summary>
+		/// A campaign mission won by sinking the enemy ships that the battle content put in it.
+		/// </summary>
+		static void BuildSinkTheEnemies()
+		{
+			GameObject root = roots.Find(r => r.name == "Mission");
+			MissionDestructibles enemies = Child(root.transform, "MissionTargets").AddComponent<MissionDestructibles>();
+			enemies.DestructibleItems = roots.FindAll(r => r.GetComponent<Enemy>() != null).ConvertAll(r => r.transform).ToArray();
+			enemies.Description = "Sink the enemy ships";
+
+			MissionObjective sink = new MissionObjective();
+			sink.ObjectiveDescription = "Sink the enemy ships";
+			sink.ObjectiveConditionData = new List<ObjectiveConditionData> { new ObjectiveConditionData { ConditionType = ConditionType.DestroyTargets, Destructibles = new[] { enemies }, RequiredTargets = (uint)enemies.DestructibleItems.Length } };
+			SetField(root.GetComponent<Mission>(), "Objectives", new List<MissionObjective> { sink });
+		}
+
 		static void BuildSpecialMission1()
 		{
 			GameObject root = Root("SpecialMission1");

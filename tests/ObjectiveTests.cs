@@ -210,6 +210,29 @@ namespace Tests
 		}
 
 		[Fact]
+		public void J10_CampaignMissionIsWonOnceItsEnemyShipsAreSunk()
+		{
+			Game.Start();
+			StartMission(2);
+			for(int i = 0; i < 5 && Program.Click("DialogueBox"); i++)
+			{
+			}
+			int completed = 0;
+			MissionEvents.Event count = () => completed++;
+			MissionEvents.OnMissionComplete += count;
+			Enemy[] enemies = Object.FindObjectsOfType<Enemy>();
+			Assert.Equal(2, enemies.Length);
+
+			enemies[0].GetComponent<Health>().Damage(100000);
+			EngineLoop.Run(0.5f);
+			Assert.Equal(0, completed);
+			enemies[1].GetComponent<Health>().Damage(100000);
+			EngineLoop.Run(0.5f);
+			MissionEvents.OnMissionComplete -= count;
+			Assert.Equal(1, completed);
+		}
+
+		[Fact]
 		public void DestroyTargets_CountsEarlierKillsScalesWithDifficultyAndFailsWhenTheConvoyArrives()
 		{
 			Game.Start();
