@@ -193,10 +193,11 @@ namespace Example
 			player.AddComponent<Rigidbody>().useGravity = false;
 			// The hull's collider is the ship's child, as in a model: pickups fly to its parent.
 			Child(player.transform, "PlayerHull").AddComponent<BoxCollider>().size = new Vector3(8, 6, 30);
-			player.AddComponent<VehicleController>();
+			VehicleController controller = player.AddComponent<VehicleController>();
 			player.AddComponent<SetVehicleStats>();
 			player.AddComponent<PlayerHealth>().StartHealth = 1000;
 			Player ship = player.AddComponent<Player>();
+			ship.Controller = controller;
 			ship.Acceleration = 10f;
 			ship.RotationSpeed = 30f;
 			ship.BankCurve = AnimationCurve.Linear(0, 0, 1, 1);

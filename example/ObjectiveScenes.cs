@@ -50,7 +50,9 @@ namespace Example
 			// The tutorials turn HUD parts off and on by their paths under it.
 			canvas.AddComponent<GUIInputController>();
 			Child(canvas.transform, "MissionObjectives");
-			Child(canvas.transform, "Status");
+			Status status = Child(canvas.transform, "Status").AddComponent<Status>();
+			status.HealthBar = Child(status.transform, "HealthBar").AddComponent<Image>();
+			status.SpeedText = Label(status.transform, "SpeedText");
 			GameObject controls = Child(canvas.transform, "NewControls");
 			Child(canvas.transform, "ObjectiveMarkers").AddComponent<HudObjective>();
 

@@ -107,6 +107,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void HudStatusShowsTheHealthFlashingRedBelowAQuarter_AndTheSpeed()
+		{
+			Game.Start();
+			Player player = StartBattle();
+			Image healthBar = GameObject.Find("HealthBar").GetComponent<Image>();
+			Color normal = healthBar.color;
+
+			PlayerHealth health = player.GetComponent<PlayerHealth>();
+			health.Damage(health.StartHealth * 0.8f);
+			EngineLoop.Run(0.25f);
+			Assert.Equal(0.2f, healthBar.fillAmount, 1);
+			Assert.NotEqual(normal, healthBar.color);
+			health.RecoverHealth(health.StartHealth);
+			Assert.Equal(normal, healthBar.color);
+
+			EventManager.PlayerSpeedChanged(0.5f);
+			Assert.EndsWith("<size=16>Kmh</size>", GameObject.Find("SpeedText").GetComponent<Text>().text);
+			Assert.False(GameObject.Find("SpeedText").GetComponent<Text>().text.StartsWith("0 "));
+		}
+
+		[Fact]
 		public void J8_TheEnemyShipCirclesThePlayerAndFiresAtIt()
 		{
 			Game.Start();
