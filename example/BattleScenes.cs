@@ -62,6 +62,7 @@ namespace Example
 				if(sceneName == "Mission2")
 				{
 					BuildEnemy(sceneName + "Enemy2", new Vector3(40, 0, 140));
+					BuildGroundTurret(sceneName + "GroundTurret", new Vector3(0, 0, 50));
 				}
 			}
 		}
@@ -80,6 +81,12 @@ namespace Example
 			Physics.IgnoreLayerCollision(playerFire, playerFire);
 			Physics.IgnoreLayerCollision(enemyFire, enemyFire);
 			Physics.IgnoreLayerCollision(playerFire, enemyFire);
+			// Triggers on the PlayerTriggers layer (the ground turrets' detection spheres) meet only the player.
+			int playerTriggers = LayerMask.NameToLayer("PlayerTriggers");
+			for(int layer = 0; layer < 32; layer++)
+			{
+				Physics.IgnoreLayerCollision(playerTriggers, layer, layer != player);
+			}
 		}
 
 		/// <summary>
@@ -91,7 +98,10 @@ namespace Example
 			{
 				return;
 			}
-			db.Guns.Add(new Database.Gun { ID = "MainGun", Prefab = GunPrefab("MainGun") });
+			GameObject mainGun = GunPrefab("MainGun");
+			// The mount of the special gun the player equips.
+			mainGun.GetComponent<Gun>().GunSpawnPoint = new[] { Child(mainGun.transform, "SpecialGunMount").transform };
+			db.Guns.Add(new Database.Gun { ID = "MainGun", Prefab = mainGun });
 			db.Guns.Add(new Database.Gun { ID = "SideGun", Prefab = GunPrefab("SideGun") });
 			GameObject shell = ShellPrefab();
 			db.Projectiles.Add(new Database.Projectile { Type = ProjectileType.FlakCannon, Shell = shell, ProjectileData = new Database.ProjectileData { FireRate = 1f } });
@@ -134,6 +144,33 @@ namespace Example
 			g.Barrel = barrel;
 			g.FirePositions = new[] { muzzle.transform };
 			return gun;
+		}
+
+		/// <summary>
+		/// A special gun's turret: it yaws and pitches toward the nearest enemy in range and fires
+		/// machine gun shells while the special turret button's firing window lasts.
+		/// </summary>
+		static GameObject SpecialTurretPrefab(string name)
+		{
+			GameObject turret = new GameObject(name + "Turret");
+			EngineLoop.AsPrefab(turret);
+			GameObject yaw = Child(turret.transform, name + "YAxis");
+			GameObject pitch = Child(yaw.transform, name + "XAxis");
+			GameObject muzzle = Child(pitch.transform, name + "Muzzle");
+			muzzle.transform.localPosition = new Vector3(0, 0, 2);
+			GameObject flash = Child(muzzle.transform, name + "MuzzleFlash");
+			Gun gun = turret.AddComponent<Gun>();
+			gun.FirePositions = new[] { muzzle.transform };
+			gun.MuzzleFlashes = new[] { flash.AddComponent<ParticleSystem>() };
+			flash.SetActive(false);
+			turret.AddComponent<PlayerTurretAI>();
+			TurretController controller = turret.AddComponent<TurretController>();
+			controller.Guns.Add(gun);
+			controller.ProjectileType = ProjectileType.MachineGun;
+			controller.TurretType = TurretType.MachineGun_1;
+			controller.RotateSpeed = 10f;
+			controller.Turret = new TurretController.TurretMovement { TurretYaxis = yaw.transform, TurretXaxis = pitch.transform, TurretFirePoints = new[] { muzzle.transform } };
+			return turret;
 		}
 
 		/// <summary>
@@ -263,6 +300,7 @@ namespace Example
 				PaddleToggle(paddles, "RightToggle", input.ToggleRight)
 			};
 			UIButtonObject(hud.transform, "FireButton").onClick.AddListener(input.PressFire);
+			UIButtonObject(hud.transform, "SpecialTurretButton").onClick.AddListener(EventManager.SpecialTurreFire);
 
 			GameRadar radar = hud.AddComponent<GameRadar>();
 			radar.thisRadar = Child(hud.transform, "Radar").GetComponent<RectTransform>();
@@ -285,6 +323,19 @@ namespace Example
 			Image blip = Child(radar, name).AddComponent<Image>();
 			blip.gameObject.SetActive(false);
 			return blip;
+		}
+
+		/// <summary>
+		/// An enemy gun on the shore: it fires at the weakest target that comes within its range.
+		/// </summary>
+		static void BuildGroundTurret(string name, Vector3 position)
+		{
+			GameObject turret = Root(name);
+			turret.transform.position = position;
+			GroundFireable fireable = turret.AddComponent<GroundFireable>();
+			fireable.Guns.Add(Object.Instantiate(GunPrefab(name + "Gun"), turret.transform).GetComponent<Gun>());
+			fireable.ProjectileType = ProjectileType.FlakCannon;
+			fireable.SetGunValues(10f, 1f, 80f, false);
 		}
 
 		/// <summary>

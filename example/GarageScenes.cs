@@ -107,6 +107,7 @@ namespace Example
 		{
 			SpecialGun gun = new SpecialGun { ID = id, Name = id, Description = id + " special gun", Price = price, CurrencyType = currency };
 			gun.Sprite = new SpriteReference { Value = NamedSprite(id + "Icon") };
+			gun.Prefab = SpecialTurretPrefab(id);
 			gun.Duration = 10;
 			gun.CoolDown = 30;
 			gun.DamageUI = 0.8f;

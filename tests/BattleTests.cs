@@ -107,6 +107,50 @@ namespace Tests
 		}
 
 		[Fact]
+		public void J6_TheSpecialTurretFiresAtAnEnemyInRange_ThenCoolsDown()
+		{
+			Game.Start();
+			ShipStats stats = CharacterShip.CreateDefaultShipsStats(true);
+			stats.SpecialGunId = "Railgun";
+			SecurePlayerPrefs.SetString("Frigate_Stats", WelbeVel.Serialize.SerializeToString.XmlSerializeToString(stats));
+			List<TurretType> available = new List<TurretType>();
+			List<bool> inRange = new List<bool>();
+			List<float> cooldown = new List<float>();
+			EventManager.OnSpecialTurretAvailable += available.Add;
+			EventManager.OnSpecialTurretInRange += inRange.Add;
+			EventManager.OnUpdateSpecialTurretCooldown += cooldown.Add;
+			Player player = StartBattle();
+			TurretController turret = player.GetComponentInChildren<TurretController>();
+			Assert.Equal("Railgun", turret.SpecialGun.ID);
+			Assert.Equal(new[] { TurretType.MachineGun_1 }, available);
+
+			GameObject enemy = EnemyAhead();
+			GameObject flash = turret.Guns[0].MuzzleFlashes[0].gameObject;
+			EngineLoop.Run(1f);
+			Assert.Equal(new[] { true }, inRange);
+			Transform yaw = turret.Turret.TurretYaxis;
+			Assert.True(Vector3.Angle(yaw.forward, enemy.transform.position - yaw.position) < 5f);
+			Assert.False(flash.activeSelf);
+
+			Click.Click("SpecialTurretButton");
+			EngineLoop.Run(2f);
+			Assert.True(flash.activeSelf);
+			EngineLoop.Run(10f);
+			Assert.False(flash.activeSelf);
+			Assert.NotEmpty(cooldown);
+			// Fired again during the cooldown: nothing.
+			Click.Click("SpecialTurretButton");
+			EngineLoop.Run(2f);
+			Assert.False(flash.activeSelf);
+			EngineLoop.Run(30f);
+			EventManager.OnSpecialTurretAvailable -= available.Add;
+			EventManager.OnSpecialTurretInRange -= inRange.Add;
+			EventManager.OnUpdateSpecialTurretCooldown -= cooldown.Add;
+			Assert.Equal(2, available.Count);
+			Assert.Empty(exceptions);
+		}
+
+		[Fact]
 		public void HudStatusShowsTheHealthFlashingRedBelowAQuarter_AndTheSpeed()
 		{
 			Game.Start();
@@ -138,6 +182,29 @@ namespace Tests
 			EngineLoop.Run(3f);
 			Assert.True((enemy.transform.position - start).magnitude > 10f);
 			Assert.True(player.GetComponent<Health>().CurrentHealth < health);
+			Assert.Empty(exceptions);
+		}
+
+		[Fact]
+		public void J8_TheGroundTurretFiresAtThePlayerInRange()
+		{
+			Game.Start();
+			EventManager.SetMission(2);
+			Player player = StartBattle();
+			EngineLoop.Run(2.5f);
+			Click.Click("DialogueBox");
+			EngineLoop.Run(1f);
+			Click.Click("DialogueBox");
+			EngineLoop.Run(1f);
+			foreach(GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
+			{
+				enemy.SetActive(false);
+			}
+			Health health = player.GetComponent<Health>();
+			float start = health.CurrentHealth;
+			EngineLoop.Run(3f);
+			// Only the ground turret is left to hurt the player: some 10 a shot, one shot a second.
+			Assert.InRange(health.CurrentHealth, start - 35f, start - 15f);
 			Assert.Empty(exceptions);
 		}
 
