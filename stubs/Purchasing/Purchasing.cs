@@ -263,7 +263,7 @@ namespace UnityEngine.Purchasing
             return instance;
         }
 
-        /// <summary>Test-only: the store's price for a product id (USD).</summary>
+        /// <summary>The store's price for a product id (USD), as the store's own catalogue holds it.</summary>
         public static void SetPrice(string productId, decimal price)
         {
             prices[productId] = price;
