@@ -15,11 +15,6 @@ namespace UnityStandardAssets.CrossPlatformInput
 
         private static readonly Dictionary<string, VirtualButton> buttons = new Dictionary<string, VirtualButton>();
 
-        public static bool AxisExists(string name)
-        {
-            return axes.ContainsKey(name);
-        }
-
         public static bool ButtonExists(string name)
         {
             return buttons.ContainsKey(name);
@@ -104,11 +99,6 @@ namespace UnityStandardAssets.CrossPlatformInput
         public static void SetButtonDown(string name)
         {
             Button(name).Pressed();
-        }
-
-        public static void SetButtonUp(string name)
-        {
-            Button(name).Released();
         }
 
         private static VirtualAxis Axis(string name)

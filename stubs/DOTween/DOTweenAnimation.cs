@@ -123,12 +123,6 @@ namespace DG.Tweening
             GetTween().Rewind();
         }
 
-        /// <summary>Restarts the tween.</summary>
-        public void DORestart()
-        {
-            GetTween().Restart();
-        }
-
         /// <summary>Kills the tween.</summary>
         public void DOKill()
         {

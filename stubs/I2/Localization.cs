@@ -129,14 +129,6 @@ namespace I2.Loc
             }
         }
 
-        public static void RemoveSource(LanguageSourceData source)
-        {
-            if (Sources.Remove(source))
-            {
-                LocalizeAll();
-            }
-        }
-
         public static bool TryGetTranslation(string Term, out string Translation, string overrideLanguage = null)
         {
             string language = string.IsNullOrEmpty(overrideLanguage) ? currentLanguage : overrideLanguage;

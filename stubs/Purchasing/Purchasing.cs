@@ -178,10 +178,6 @@ namespace UnityEngine.Purchasing
             return m_Products.Find(p => p.definition.id == id);
         }
 
-        public Product WithStoreSpecificID(string id)
-        {
-            return m_Products.Find(p => p.definition.storeSpecificId == id);
-        }
     }
 
     /// <summary>A purchase the store reports.</summary>

@@ -28,12 +28,6 @@ namespace UnityEngine.Events
     {
         private readonly List<Delegate> m_Listeners = new List<Delegate>();
 
-        /// <summary>Number of listeners set in the inspector; always 0, as nothing is serialized.</summary>
-        public int GetPersistentEventCount()
-        {
-            return 0;
-        }
-
         /// <summary>Removes every listener added in code.</summary>
         public void RemoveAllListeners()
         {

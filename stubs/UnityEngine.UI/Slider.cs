@@ -43,12 +43,6 @@ namespace UnityEngine.UI
             set { m_OnValueChanged = value; }
         }
 
-        /// <summary>Sets the value without firing onValueChanged.</summary>
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
-        }
-
         protected virtual void Set(float input, bool sendCallback)
         {
             float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);

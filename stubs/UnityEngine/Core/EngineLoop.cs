@@ -133,18 +133,6 @@ namespace UnityEngine
             RefreshActivation(go);
         }
 
-        /// <summary>The player gains or loses focus: sends OnApplicationFocus(hasFocus) to every live script.</summary>
-        public static void ApplicationFocus(bool hasFocus)
-        {
-            BroadcastApplication("OnApplicationFocus", hasFocus);
-        }
-
-        /// <summary>The player quits: sends OnApplicationQuit to every live script (the host stops running frames).</summary>
-        public static void ApplicationQuit()
-        {
-            BroadcastApplication("OnApplicationQuit", null);
-        }
-
         #endregion
 
         #region Registry

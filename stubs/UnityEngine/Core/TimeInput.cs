@@ -120,16 +120,6 @@ namespace UnityEngine
             axes[axisName] = value;
         }
 
-        /// <summary>
-        /// Sets the fingers on the screen. After each frame, Began and Moved become Stationary and
-        /// Ended and Canceled fingers are lifted.
-        /// </summary>
-        public static void SetTouches(params Touch[] fingers)
-        {
-            touchList.Clear();
-            touchList.AddRange(fingers);
-        }
-
         /// <summary>Puts a finger on the screen (or moves or lifts it) in the given phase.</summary>
         public static void SetTouch(int fingerId, Vector2 position, TouchPhase phase)
         {
@@ -144,11 +134,6 @@ namespace UnityEngine
             {
                 touchList.Add(touch);
             }
-        }
-
-        public static void SetAcceleration(Vector3 value)
-        {
-            acceleration = value;
         }
 
         #endregion

@@ -64,15 +64,6 @@ namespace UnityEngine
             return -1;
         }
 
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer > 31)
-            {
-                return string.Empty;
-            }
-            return names[layer] ?? string.Empty;
-        }
-
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;

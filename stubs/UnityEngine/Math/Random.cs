@@ -8,12 +8,6 @@ namespace UnityEngine
     {
         private static System.Random source = new System.Random();
 
-        /// <summary>Restarts the sequence from a seed, so the same seed gives the same numbers.</summary>
-        public static void InitState(int seed)
-        {
-            source = new System.Random(seed);
-        }
-
         /// <summary>A float in [0, 1], both ends included.</summary>
         public static float value
         {

@@ -73,11 +73,6 @@ namespace UnityEngine
             return bounds.ClosestPoint(position);
         }
 
-        public Vector3 ClosestPointOnBounds(Vector3 position)
-        {
-            return bounds.ClosestPoint(position);
-        }
-
         /// <summary>Casts a ray against this collider alone.</summary>
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {

@@ -36,12 +36,6 @@ namespace UnityEngine.AI
     {
         public const int AllAreas = -1;
 
-        /// <summary>Every point lies on the (unbounded) mesh, so the nearest point is the point itself.</summary>
-        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
-        {
-            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = areaMask, hit = true };
-            return true;
-        }
     }
 
     /// <summary>
@@ -129,22 +123,6 @@ namespace UnityEngine.AI
             }
             m_Destination = target;
             m_HasPath = true;
-            return true;
-        }
-
-        public void ResetPath()
-        {
-            m_HasPath = false;
-            m_Velocity = Vector3.zero;
-        }
-
-        /// <summary>Moves the agent to the position at once and clears its path.</summary>
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            nextPosition = newPosition;
-            m_HasPath = false;
-            m_Velocity = Vector3.zero;
             return true;
         }
 

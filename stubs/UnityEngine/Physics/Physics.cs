@@ -17,7 +17,6 @@ namespace UnityEngine
 
         private static Dictionary<Pair<Collider>, bool> touching = new Dictionary<Pair<Collider>, bool>();
         private static readonly bool[,] ignoredLayers = new bool[32, 32];
-        private static readonly HashSet<Pair<Collider>> ignoredPairs = new HashSet<Pair<Collider>>();
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
@@ -32,25 +31,6 @@ namespace UnityEngine
         {
             ignoredLayers[layer1 & 31, layer2 & 31] = ignore;
             ignoredLayers[layer2 & 31, layer1 & 31] = ignore;
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return ignoredLayers[layer1 & 31, layer2 & 31];
-        }
-
-        /// <summary>Sets whether the two colliders touch each other.</summary>
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
-        {
-            Pair<Collider> pair = new Pair<Collider>(collider1, collider2);
-            if (ignore)
-            {
-                ignoredPairs.Add(pair);
-            }
-            else
-            {
-                ignoredPairs.Remove(pair);
-            }
         }
 
         #region Queries
@@ -139,18 +119,6 @@ namespace UnityEngine
                 }
             }
             return result.ToArray();
-        }
-
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            foreach (Collider c in Live())
-            {
-                if (Accepts(c, layerMask, queryTriggerInteraction) && SphereTouches(c, position, radius))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         private static bool Nearest(List<RaycastHit> hits, out RaycastHit hitInfo)
@@ -372,7 +340,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            if (ignoredLayers[a.gameObject.layer & 31, b.gameObject.layer & 31] || (ignoredPairs.Count > 0 && ignoredPairs.Contains(new Pair<Collider>(a, b))))
+            if (ignoredLayers[a.gameObject.layer & 31, b.gameObject.layer & 31])
             {
                 return false;
             }

@@ -81,11 +81,6 @@ namespace UnityEngine
             return Vector2.zero;
         }
 
-        public bool OverlapPoint(Vector2 point)
-        {
-            Bounds b = bounds;
-            return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
-        }
     }
 
     /// <summary>A 2D box collider.</summary>

@@ -25,11 +25,6 @@ namespace UnityEngine.Audio
             return _parameters.TryGetValue(name, out value);
         }
 
-        /// <summary>The groups whose path ("Master/FX") contains subPath.</summary>
-        public AudioMixerGroup[] FindMatchingGroups(string subPath)
-        {
-            return groups.FindAll(group => group.Path().Contains(subPath)).ToArray();
-        }
     }
 
     /// <summary>A group of a mixer (stand-in: made with its mixer, name and parent group).</summary>

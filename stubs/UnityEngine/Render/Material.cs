@@ -97,19 +97,6 @@ namespace UnityEngine
             return _colors.TryGetValue(name, out value) ? value : new Color(0f, 0f, 0f, 0f);
         }
 
-        /// <summary>Sets a vector value.</summary>
-        public void SetVector(string name, Vector4 value)
-        {
-            _vectors[name] = value;
-        }
-
-        /// <summary>A vector value (zero when unset).</summary>
-        public Vector4 GetVector(string name)
-        {
-            Vector4 value;
-            return _vectors.TryGetValue(name, out value) ? value : new Vector4(0f, 0f, 0f, 0f);
-        }
-
         /// <summary>Sets a texture.</summary>
         public void SetTexture(string name, Texture value)
         {
@@ -129,11 +116,5 @@ namespace UnityEngine
             _offsets[name] = value;
         }
 
-        /// <summary>A texture's offset (zero when unset).</summary>
-        public Vector2 GetTextureOffset(string name)
-        {
-            Vector2 value;
-            return _offsets.TryGetValue(name, out value) ? value : new Vector2(0f, 0f);
-        }
     }
 }
