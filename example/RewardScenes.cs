@@ -146,7 +146,10 @@ namespace Example
 			gem.GemImage = gem.gameObject.AddComponent<Image>();
 			gem.Value = 1;
 
-			// The reward boxes, one a gem target.
+			// The reward boxes, one a gem target, each holding gold.
+			GemMineBuilding mine = menu.MenuRect.gameObject.AddComponent<GemMineBuilding>();
+			mine.Rewards.Add(GoldReward("GemMineGold", 50, 10));
+			mine.CollectButtons = new GemMineCollectButton[4];
 			for(int i = 1; i <= 4; i++)
 			{
 				GameObject box = Child(menu.MenuRect, "GemMineBox" + i);
@@ -164,7 +167,7 @@ namespace Example
 				button.Icon = Child(box.transform, "GemMineBoxIcon" + i).AddComponent<Image>();
 				button.Glow = Child(box.transform, "GemMineBoxGlow" + i).AddComponent<Image>();
 				button.Button = UIButtonObject(box.transform, "GemMineBoxButton" + i);
-				button.SetGemAmount(GemMineCollectedGems.GetRequiredGems(i - 1));
+				mine.CollectButtons[i - 1] = button;
 			}
 			return menu;
 		}

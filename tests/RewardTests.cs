@@ -23,14 +23,15 @@ namespace Tests
 	{
 		/// <summary>
 		/// A new start of the app: the game's per-session statics are as at launch (unless the daily
-		/// row was already shown this session), the saved gem count (cleared with the prefs) is read
-		/// anew.
+		/// row was already shown this session), the gem mine's counts are back at zero as in the cleared
+		/// prefs.
 		/// </summary>
 		static void Start(bool rowShown = false)
 		{
 			DailyRewardModel.OnRewardClaimed = null;
 			Game.Start(rowShown);
 			GemMineCollectedGems.SubtractCollectedGem(GemMineCollectedGems.CollectedGems);
+			GemMineCollectedGems.AddCollectedReward(-GemMineCollectedGems.CollectedRewards);
 		}
 
 		static T InMenu<T>(string id) where T : Component
@@ -276,7 +277,7 @@ namespace Tests
 
 		#region J24 gem mine
 		[Fact]
-		public void J24_GemMine_GemsCountTowardTheNextTarget_AndAReachedBoxIsClaimed()
+		public void J24_GemMine_GemsCountTowardTheNextTarget_AndAReachedBoxIsClaimedOnce()
 		{
 			Start(true);
 			Program.Click("GemMineButton");
@@ -285,20 +286,21 @@ namespace Tests
 			GemMineCollectedGems.AddCollectedGem(75);
 			Assert.EndsWith(" 75/140", next.text);
 
-			GemMineGemReward reward = ScriptableObject.CreateInstance<GemMineGemReward>();
-			reward.AmountMinMax = new MinMaxInt { Min = 30, Max = 30 };
-			reward.GoldMinMax = new MinMaxInt { Min = 5, Max = 5 };
-			GeneratedRewardSaveData data = reward.GenerateRewards();
-			GemMineCollectButton box = GameObject.Find("GemMineBox1").GetComponent<GemMineCollectButton>();
-			box.Setstate(GemMineCollectedGems.CanUnlock(0) ? RewardState.UnLocked : RewardState.Locked);
-			bool claimed = false;
-			box.OnClick = () => reward.ClaimReward(data, box.transform.position, () => claimed = true);
+			GemMineCollectButton box1 = GameObject.Find("GemMineBox1").GetComponent<GemMineCollectButton>();
+			GemMineCollectButton box2 = GameObject.Find("GemMineBox2").GetComponent<GemMineCollectButton>();
+			Assert.Equal(RewardState.UnLocked, box1.CurrentState);
+			Assert.Equal(RewardState.Locked, box2.CurrentState);
+			Assert.Equal("140", box2.GemAmountText.text);
+			Assert.Equal("50", box1.ItemAmountText.text);
 			int gold = Account.Instance.HardCurrency;
 
+			Assert.True(Program.Click("GemMineBoxButton2"));
 			Assert.True(Program.Click("GemMineBoxButton1"));
+			Assert.Equal(RewardState.Collected, box1.CurrentState);
 			EngineLoop.Run(3f);
-			Assert.True(claimed);
-			Assert.Equal(gold + 35, Account.Instance.HardCurrency);
+			Assert.Equal(gold + 60, Account.Instance.HardCurrency);
+			Assert.Equal(1, GemMineCollectedGems.CollectedRewards);
+			Assert.Equal(RewardState.Locked, box2.CurrentState);
 		}
 
 		[Fact]
