@@ -17,7 +17,7 @@ using WelbeVel.UI;
 namespace Example
 {
 	/// <summary>
-	/// The store and the services in "GUI": the in-app store with its product list, the daily offer
+	/// The store and the services in "GUI": the in-app store with its product list, the offers
 	/// and the purchase messages (IAPManager with the catalogue asset Resources/IAPInfo), free gold
 	/// for a video, the leaderboard and achievement buttons, the info overlays with a localised text,
 	/// the house-ad overlay, the battle music and the sound manager.
@@ -94,6 +94,7 @@ namespace Example
 			large.Amount = 600;
 			IAPCurrencyProduct offer = StoreProduct<IAPCurrencyProduct>("gold_large_offer", "GoldLarge", "Chest of Gold", 2.99f, ProductType.Consumable, false);
 			offer.Amount = 600;
+			offer.DiscountUIText = "-40%";
 			NoAdsProduct noAds = StoreProduct<NoAdsProduct>("no_ads", "", "No Ads", 1.99f, ProductType.NonConsumable, true);
 			info.IAPProducts = new IAPProduct[] { small, large, offer, noAds };
 
@@ -177,8 +178,9 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The store: the product list, the daily offer with its timer, restore purchases (shown on
-		/// iOS only), a help overlay and a sound when it opens.
+		/// The store: the product list, whose buttons show the running offer of their product's group,
+		/// the daily offer and a random offer with their timers, restore purchases (shown on iOS only),
+		/// a help overlay and a sound when it opens.
 		/// </summary>
 		static MenuInfo StoreMenu(GameObject canvas)
 		{
@@ -192,27 +194,25 @@ namespace Example
 			Text description = Label(prefab.transform, "Description");
 			prefab.AddComponent<Image>();
 			prefab.AddComponent<UIButton>();
-			IAPButtonDefault productButton = prefab.AddComponent<IAPButtonDefault>();
+			IAPButtonSpecialOffer productButton = prefab.AddComponent<IAPButtonSpecialOffer>();
 			productButton.PriceText = price;
 			productButton.TitleText = title;
 			productButton.DescriptionText = description;
+			productButton.DefaultPriceGameObject = Child(prefab.transform, "DefaultPrice");
+			productButton.DefaultPrice = productButton.DefaultPriceGameObject.AddComponent<Text>();
+			productButton.TimerObject = Child(prefab.transform, "Timer");
+			productButton.TimerText = productButton.TimerObject.AddComponent<Text>();
+			productButton.DiscountGameObject = Child(prefab.transform, "Discount");
+			productButton.DiscountText = productButton.DiscountGameObject.AddComponent<Text>();
 			productButton.ProductPurchaseState = IAPButton.ButtonState.DisableInteractable;
 			IAPLoadUIPrefabs list = Child(menu.MenuRect, "ProductList").AddComponent<IAPLoadUIPrefabs>();
 			list.Prefab = prefab;
 			list.OrderBy = IAPLoadUIPrefabs.OrderByType.Ascend;
 
-			UIButton offerButton = UIButtonObject(menu.MenuRect, "DailyOfferButton");
-			GameObject content = Child(offerButton.transform, "DailyOfferContent");
-			content.AddComponent<SetAnalyticsPurchaseLocation>().SpecialOfferType = "Daily";
-			IAPButtonCurrentSpecialOffer offer = offerButton.gameObject.AddComponent<IAPButtonCurrentSpecialOffer>();
+			IAPButtonCurrentSpecialOffer offer = OfferButton<IAPButtonCurrentSpecialOffer>(menu.MenuRect, "DailyOffer");
 			offer.ProductId = "daily_gold";
-			offer.SpecialOfferGameObject = content;
-			offer.PriceText = Label(content.transform, "DailyOfferPrice");
-			offer.TitleText = Label(content.transform, "DailyOfferTitle");
-			offer.OldPriceObject = Child(content.transform, "DailyOfferOldPrice");
-			offer.OldPriceText = offer.OldPriceObject.AddComponent<Text>();
-			offer.TimerObject = Child(content.transform, "DailyOfferTimer");
-			offer.TimerText = offer.TimerObject.AddComponent<Text>();
+			offer.SpecialOfferGameObject.AddComponent<SetAnalyticsPurchaseLocation>().SpecialOfferType = "Daily";
+			OfferButton<IAPButtonRandomSpecialOffer>(menu.MenuRect, "RandomOffer");
 
 			UIButtonObject(menu.MenuRect, "RestorePurchasesButton").gameObject.AddComponent<IAPButtonRestorePurchases>();
 
@@ -225,6 +225,27 @@ namespace Example
 			sound.GetComponent<AudioSource>().playOnAwake = false;
 			sound.AddComponent<PlaySoundOnEnable>();
 			return menu;
+		}
+
+		/// <summary>
+		/// A button selling a running offer, with its price and title, the old price, the discount
+		/// and the time left in its content (name + "Content").
+		/// </summary>
+		static T OfferButton<T>(Transform parent, string name) where T : IAPButtonCurrentSpecialOffer
+		{
+			UIButton button = UIButtonObject(parent, name + "Button");
+			T offer = button.gameObject.AddComponent<T>();
+			offer.SpecialOfferGameObject = Child(button.transform, name + "Content");
+			Transform content = offer.SpecialOfferGameObject.transform;
+			offer.PriceText = Label(content, name + "Price");
+			offer.TitleText = Label(content, name + "Title");
+			offer.OldPriceObject = Child(content, name + "OldPrice");
+			offer.OldPriceText = offer.OldPriceObject.AddComponent<Text>();
+			offer.TimerObject = Child(content, name + "Timer");
+			offer.TimerText = offer.TimerObject.AddComponent<Text>();
+			offer.DiscountGameObject = Child(content, name + "Discount");
+			offer.DiscountText = offer.DiscountGameObject.AddComponent<Text>();
+			return offer;
 		}
 
 		/// <summary>

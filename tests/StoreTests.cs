@@ -89,7 +89,8 @@ namespace Tests
 
 			Assert.Equal("€ 0.99", TextOf("gold_small/Price"));
 			Assert.Equal("Chest of Gold", TextOf("gold_large/Title"));
-			Assert.Equal("€ 4.99", TextOf("gold_large/Price"));
+			Assert.Equal("€ 2.99", TextOf("gold_large/Price"));
+			Assert.Equal("€ 4.99", TextOf("gold_large/DefaultPrice"));
 			Assert.Equal("€ 1.99", TextOf("no_ads/Price"));
 			Assert.False(Shown("gold_large_offer"));
 			Assert.Equal("€ 2.99", TextOf("DailyOfferPrice"));
@@ -100,11 +101,28 @@ namespace Tests
 			Program.Click("gold_large");
 			EngineLoop.Run(0.5f);
 
-			Assert.Contains("[Android] paycom.paynovoff.PayCallNovOff.doCharge(1, gold_large)", log);
-			Assert.Contains("+++AdPayCallback handleResult: 0,1,gold_large", log);
+			Assert.Contains("[Android] paycom.paynovoff.PayCallNovOff.doCharge(2, gold_large_offer)", log);
+			Assert.Contains("+++AdPayCallback handleResult: 0,2,gold_large_offer", log);
 			Assert.Equal(0, Account.Instance.HardCurrency);
 			Assert.Equal(0, AdsFree);
 			Assert.False((bool)typeof(Adunion4Unity).GetField("isDebug", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Adunion4Unity.Instance));
+		}
+
+		[Fact]
+		public void Offers_ShowTheOfferProductsDiscount_AndTheRandomOfferSellsIt()
+		{
+			Start();
+			Program.Click("StoreButton");
+			EngineLoop.Run(0.5f);
+
+			Assert.Equal("-40%", TextOf("gold_large/Discount"));
+			Assert.Equal("-40%", TextOf("DailyOfferDiscount"));
+			Assert.Equal("€ 2.99", TextOf("RandomOfferPrice"));
+			Assert.Equal("-40%", TextOf("RandomOfferDiscount"));
+			Program.Click("RandomOfferButton");
+			EngineLoop.Run(0.5f);
+			Assert.Contains("[Android] paycom.paynovoff.PayCallNovOff.doCharge(2, gold_large_offer)", log);
+			Assert.Equal(0, Account.Instance.HardCurrency);
 		}
 
 		[Fact]

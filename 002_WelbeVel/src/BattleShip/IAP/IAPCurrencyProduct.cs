@@ -1,12 +1,13 @@
 using System.Collections.Generic;
 using BattleShip;
 using WelbeVel.IAP.Products;
+using WelbeVel.IAP.SpecialOffers;
 using WelbeVel.MiniGames.Treasury;
 using UnityEngine;
 
 namespace BattleShip.IAP
 {
-	public class IAPCurrencyProduct : DefaultProduct
+	public class IAPCurrencyProduct : DefaultProduct, ISpecialOffer
 	{
 		[Header("Money")]
 		public int Amount;
@@ -17,6 +18,11 @@ namespace BattleShip.IAP
 
 		[Header("SpecialOffer")]
 		public string DiscountUIText = string.Empty;
+
+		/// <summary>
+		/// The discount text shown on the offer's button.
+		/// </summary>
+		public string Discount { get { return DiscountUIText; } }
 
 		public int FreeChestIndex = -1;
 		protected override void ProductPurchase()
