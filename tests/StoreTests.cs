@@ -340,5 +340,20 @@ namespace Tests
 			Assert.True(GameObject.Find("StoreOpenSound").GetComponent<AudioSource>().isPlaying);
 			Assert.True(Sent("Screen", "Menu name:Store"));
 		}
+
+		[Fact]
+		public void BattleMusic_RestartedDuringItsIntro_PlaysTheWholeIntroAgainThenTheTheme()
+		{
+			Start();
+			AudioSource music = GameObject.Find("BattleMusic").GetComponent<AudioSource>();
+			LoadInScenes.Instance.StartGame();
+			EngineLoop.Run(1.5f);
+			LoadInScenes.Instance.StartGame();
+			EngineLoop.Run(1f);
+			Assert.Equal("BattleIntro", music.clip.name);
+			EngineLoop.Run(1.5f);
+			Assert.Equal("BattleTheme", music.clip.name);
+			Assert.DoesNotContain(log, m => m.Contains("ArgumentOutOfRangeException"));
+		}
 	}
 }

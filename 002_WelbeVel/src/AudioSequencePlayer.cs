@@ -10,6 +10,7 @@ public class AudioSequencePlayer : MonoBehaviour
 
 	AudioSource source;
 	int PlayIndex;
+	Coroutine checkTime;
 	public bool PlayOnAwake = true;
 
 	void Awake ()
@@ -43,13 +44,14 @@ public class AudioSequencePlayer : MonoBehaviour
 	{
 		AudioData d = PlayList[PlayIndex];
 		source.clip = d.Clip;
-		StopCoroutine(CheckTime());
+		if(checkTime != null)
+			StopCoroutine(checkTime);
 		// A negative EndFrame plays the whole clip, otherwise EndFrame is the wait in seconds
 		// before the next entry.
 		if(!d.Loop && d.EndFrame < 0)
-			StartCoroutine(CheckTime());
+			checkTime = StartCoroutine(CheckTime());
 		else if(!d.Loop)
-			StartCoroutine(CheckTime(d.EndFrame));
+			checkTime = StartCoroutine(CheckTime(d.EndFrame));
 		else
 			source.loop = true;
 		
