@@ -136,6 +136,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Sets the device tilt that acceleration returns, as the accelerometer reads it.</summary>
+        public static void SetAcceleration(Vector3 value)
+        {
+            acceleration = value;
+        }
+
         #endregion
 
         #region Unity API
