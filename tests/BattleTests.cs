@@ -107,7 +107,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J6_TheSpecialTurretFiresAtAnEnemyInRange_ThenCoolsDown()
+		public void J6_TheSpecialTurretFiresAtAnEnemyInRange_DamagesIt_ThenCoolsDown()
 		{
 			Game.Start();
 			ShipStats stats = CharacterShip.CreateDefaultShipsStats(true);
@@ -125,6 +125,9 @@ namespace Tests
 			Assert.Equal(new[] { TurretType.MachineGun_1 }, available);
 
 			GameObject enemy = EnemyAhead();
+			// Sturdy enough to outlast the turret's firing window.
+			Health health = enemy.GetComponent<Health>();
+			health.SetStartHealth(2000f);
 			GameObject flash = turret.Guns[0].MuzzleFlashes[0].gameObject;
 			EngineLoop.Run(1f);
 			Assert.Equal(new[] { true }, inRange);
@@ -135,6 +138,8 @@ namespace Tests
 			Click.Click("SpecialTurretButton");
 			EngineLoop.Run(2f);
 			Assert.True(flash.activeSelf);
+			// Its shells carry the special gun's damage.
+			Assert.True(health.CurrentHealth < health.StartHealth);
 			EngineLoop.Run(10f);
 			Assert.False(flash.activeSelf);
 			Assert.NotEmpty(cooldown);

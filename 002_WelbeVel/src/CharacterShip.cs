@@ -149,6 +149,8 @@ public class CharacterShip : Ship
                 foreach (TurretController controller in turret.GetComponentsInChildren<TurretController>())
                 {
                     controller.SpecialGun = specialGun;
+                    // The turret aims itself, so its shells hurt only what they hit.
+                    controller.SetGunValues(GetSpecialGunDamage(specialGun), specialGun.CalculateFireRate(), controller.GetComponent<PlayerTurretAI>().Range, false);
                 }
                 specialGuns.Add(turret);
             }
@@ -185,6 +187,14 @@ public class CharacterShip : Ship
         damage = 2;
         fireRate = 1;
         range = 400;
+    }
+
+    /// <summary>
+    /// The damage of the special gun's turret; a ship without vehicle stats, as in the garage, gives none.
+    /// </summary>
+    protected virtual float GetSpecialGunDamage(SpecialGun gun)
+    {
+        return 0f;
     }
 
     protected virtual AudioClip[] SetSoundForSlot(SlotType slot)

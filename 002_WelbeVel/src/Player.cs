@@ -301,6 +301,12 @@ public class Player : PlayerShip
 		}
 	}
 
+	protected override float GetSpecialGunDamage(SpecialGun gun)
+	{
+		// The gun's damage bar (0 to 1) is its factor of the ship's primary damage.
+		return setVehicleStats.GetPrimaryDamage(gun.DamageUI);
+	}
+
 	protected override AudioClip[] SetSoundForSlot(SlotType slot)
 	{
 		var projectileType = GetProjectileForSlot(slot);
