@@ -184,8 +184,10 @@ public class CharacterShip : Ship
 
     protected virtual void GetGunValues(SlotType slot, out float damage, out float fireRate, out float range)
     {
+        // The rate is that of the slot's projectile, as the player's guns take it; an enemy's data
+        // names no damage or range for its guns.
         damage = 2;
-        fireRate = 1;
+        fireRate = Singleton<Database>.Instance.GetProjectile(GetProjectileForSlot(slot)).ProjectileData.FireRate;
         range = 400;
     }
 
