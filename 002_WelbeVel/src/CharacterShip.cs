@@ -149,6 +149,8 @@ public class CharacterShip : Ship
                 foreach (TurretController controller in turret.GetComponentsInChildren<TurretController>())
                 {
                     controller.SpecialGun = specialGun;
+                    // The turret aims itself, so its shells hurt only what they hit.
+                    controller.SetGunValues(GetSpecialGunDamage(specialGun), specialGun.CalculateFireRate(), controller.GetComponent<PlayerTurretAI>().Range, false);
                 }
                 specialGuns.Add(turret);
             }
@@ -182,9 +184,19 @@ public class CharacterShip : Ship
 
     protected virtual void GetGunValues(SlotType slot, out float damage, out float fireRate, out float range)
     {
+        // The rate is that of the slot's projectile, as the player's guns take it; an enemy's data
+        // names no damage or range for its guns.
         damage = 2;
-        fireRate = 1;
+        fireRate = Singleton<Database>.Instance.GetProjectile(GetProjectileForSlot(slot)).ProjectileData.FireRate;
         range = 400;
+    }
+
+    /// <summary>
+    /// The damage of the special gun's turret; a ship without vehicle stats, as in the garage, gives none.
+    /// </summary>
+    protected virtual float GetSpecialGunDamage(SpecialGun gun)
+    {
+        return 0f;
     }
 
     protected virtual AudioClip[] SetSoundForSlot(SlotType slot)
