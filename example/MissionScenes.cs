@@ -147,8 +147,11 @@ namespace Example
 
 			BuildMissionSelect(menus.Find(m => m.Id == "Missions").MenuRect);
 
-			// The settings panel slides in from the right and back out.
-			GameObject settings = menus.Find(m => m.Id == "Settings").MenuRect.gameObject;
+			// The settings panel slides in from the right and back out; it wakes with the menus, so its
+			// effect is set up before the first open.
+			MenuInfo settingsMenu = menus.Find(m => m.Id == "Settings");
+			settingsMenu.InitializeMenu = true;
+			GameObject settings = settingsMenu.MenuRect.gameObject;
 			settings.AddComponent<CanvasGroup>();
 			MenuEffectLocation slide = settings.AddComponent<MenuEffectLocation>();
 			slide.MenuId = "Settings";
