@@ -91,8 +91,8 @@ namespace WelbeVel.UI
 		}
 
 		/// <summary>
-		/// Listeners are added on every Initialize and never removed from the buttons, so one click
-		/// runs a wrapper for each earlier Initialize.
+		/// Called by the first Initialize only: the wrappers invoke the events that later calls
+		/// refill, so one click runs one wrapper.
 		/// </summary>
 		protected virtual void ButtonCallBack(UIButton[] buttons , UnityEvent OnClick)
 		{
@@ -108,8 +108,7 @@ namespace WelbeVel.UI
 					delegate
 					{
 					if(OnClick != null) OnClick.Invoke();
-					// Clearing after the invoke makes later wrappers invoke empty events, so each
-					// callback fires once per click.
+					// Clearing after the invoke drops this display's callbacks.
 					ClearEvents();
 					MenuManager.Instance.CloseMenu(MenuIndex);
 					} 
@@ -140,14 +139,18 @@ namespace WelbeVel.UI
 		public virtual void Initialize(System.Action onConformClick,System.Action onCancelClick)
 		{
 			ClearEvents();
+			bool firstCall = OnConformClick == null;
 			OnConformClick = (OnConformClick == null) ? new UnityEvent() : OnConformClick;
 			OnCancelClick = (OnCancelClick == null) ? new UnityEvent() : OnCancelClick;
 
 			OnConformClick.AddListener(()=> { if(onConformClick != null) onConformClick();});
 			OnCancelClick.AddListener(()=> { if(onCancelClick != null) onCancelClick();});
 
-			ButtonCallBack(ConfirmButton, OnConformClick);
-			ButtonCallBack(CancelButton, OnCancelClick);
+			if(firstCall)
+			{
+				ButtonCallBack(ConfirmButton, OnConformClick);
+				ButtonCallBack(CancelButton, OnCancelClick);
+			}
 		}
 	}
 }
