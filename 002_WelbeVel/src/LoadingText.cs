@@ -12,8 +12,9 @@ public class LoadingText : MonoBehaviour
     // Use this for initialization
     void OnEnable()
     {
-        // The base caption is captured on each enable, and the dots are appended to it.
-        text = textComponent.text;
+        // The base caption is captured on each enable, less the dots left from the last one, and the
+        // dots are appended to it.
+        text = textComponent.text.TrimEnd('.');
         StartCoroutine(loadingTextEffect(2.0f));
     }
 
