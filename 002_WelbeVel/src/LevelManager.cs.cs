@@ -250,6 +250,10 @@ public class LevelManager : MonoBehaviour
 
     public bool DidJustComplete()
     {
+        if (LoadInScenes.Instance.isSpecialMission)
+        {
+            return LoadInScenes.Instance.CurrentSpecialMission == lastSpecialMissionCompleted;
+        }
         if (LoadInScenes.Instance.CurrentMission == lastNewCompletedLevel)
         {
             return true;
