@@ -146,6 +146,7 @@ namespace Example
 			AddCharacter(database, DialogueCharacterID.Admiral, "Admiral");
 
 			BuildMissionSelect(menus.Find(m => m.Id == "Missions").MenuRect);
+			UIButtonObject(menus.Find(m => m.Id == "MainMenu").MenuRect, "SpecialMissionButton").gameObject.AddComponent<PlaySpecialMission>();
 
 			// The settings panel slides in from the right and back out; it wakes with the menus, so its
 			// effect is set up before the first open.
