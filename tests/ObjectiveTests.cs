@@ -398,6 +398,9 @@ namespace Tests
 		public void J13_SteeringTutorialTurnsToTheRadarAndEndsWithTheMission()
 		{
 			Game.Start();
+			// A new install steers by joystick; the player picks the paddles.
+			Click("SettingsButton");
+			Click("PaddelsButton");
 			StartMission(3);
 
 			Input.SetTouch(0, new Vector2(100, 100), TouchPhase.Stationary);
