@@ -87,6 +87,24 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ASecondMessageBoxClosesOnceOnOneClick()
+		{
+			Start();
+			MenuManager menus = MenuManager.Instance;
+			int first = 0, second = 0, changes = 0;
+			menus.MessageBox("Leave?", "Quit", MessageType.Default, () => first++, null);
+			Click("ConfirmButton");
+			menus.MessageBox("Sell?", "Garage", MessageType.Default, null, () => second++);
+			menus.OnMenuChanged += m => changes++;
+			Click("CancelButton");
+
+			Assert.Equal(1, first);
+			Assert.Equal(1, second);
+			Assert.Equal(1, changes);
+			Assert.Equal("MainMenu", menus.CurrentMenuName);
+		}
+
+		[Fact]
 		public void J3_PickedMissionLoadsBehindTheLoadingScreenAndStartsTheBattle()
 		{
 			Start();

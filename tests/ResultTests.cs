@@ -119,6 +119,22 @@ namespace Tests
 			Assert.Equal(0, Shown("MissionCompleteRewardGold"));
 		}
 
+		[Fact]
+		public void J11_ASpecialMissionFromTheMainMenuPaysItsFirstClearInFull()
+		{
+			Game.Start();
+			Assert.True(Example.Program.Click("SpecialMissionButton"));
+			EngineLoop.Run(3f);
+			Assert.True(Example.Program.Click("StartBattle"));
+			EngineLoop.Run(1f);
+			MissionEvents.ExternalCompleteMission();
+			EngineLoop.Run(8f);
+
+			Assert.True(GameObject.Find("MissionComplete").activeInHierarchy);
+			Assert.Equal(1000, Shown("MissionCompleteRewardCash"));
+			Assert.Equal(5, Shown("MissionCompleteRewardGold"));
+		}
+
 		/// <summary>
 		/// Progress as LevelManager keeps it when a mission is reported complete.
 		/// </summary>
