@@ -119,6 +119,21 @@ namespace Tests
 			Assert.Equal(0, Shown("MissionCompleteRewardGold"));
 		}
 
+		[Fact]
+		public void ASkippedFirstPlayLeavesTheNextReplayItsHalfReward()
+		{
+			Game.Start();
+			StartMission(1, 0);
+			Assert.True(Example.Program.Click("SkipMissionButton"));
+			EngineLoop.Run(8f);
+			Assert.True(Example.Program.Click("RestartMissionButton"));
+			EngineLoop.Run(3f);
+			Example.Program.Click("StartBattle");
+			EngineLoop.Run(1f);
+			WinMission();
+			Assert.Equal(250, Shown("MissionCompleteRewardCash"));
+		}
+
 		/// <summary>
 		/// Progress as LevelManager keeps it when a mission is reported complete.
 		/// </summary>

@@ -42,8 +42,8 @@ public class MissionEvents
 	public static event Event OnClearEnableGameObjectsCondition;
 
 	/// <summary>
-	/// Set only by SkipMission, and nothing in this class clears it, so it stays true for the rest
-	/// of the session once set.
+	/// Set only by SkipMission; the finish screen clears it, so a skip counts for its own finish
+	/// only.
 	/// </summary>
 	public static bool Sskipped = false;
 

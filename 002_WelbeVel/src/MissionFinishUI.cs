@@ -280,12 +280,13 @@ public class MissionFinishUI : MonoBehaviour
                     if (MissionEvents.Sskipped)
                     {
                         missionMoney = 0;
-                        MissionEvents.Sskipped = false;
                         skipped = true;
                     }
                     else missionMoney = missionMoney / 2;
                     missionGold = 0;
                 }
+                // A skip counts for its own finish only.
+                MissionEvents.Sskipped = false;
 
                 CurrentCurrency.CashText.text = Account.Instance.SoftCurrency.ToString();
                 CurrentCurrency.GoldText.text = Account.Instance.HardCurrency.ToString();
