@@ -167,6 +167,7 @@ namespace Tests
 		{
 			Game.Start();
 			Complete(1, 0, true);
+			Assert.Equal(1, LevelManager.Instance.UnlockedLevels);
 			Assert.Equal(1, SecurePlayerPrefs.GetInt("completedLevel", 1));
 			Assert.Equal(0, PlayerPrefs.GetInt("Completed1Difficulty0"));
 		}

@@ -160,12 +160,12 @@ public class LevelManager : MonoBehaviour
         }
 
         // Only clearing the highest unlocked level unlocks the next one, and the count stops at
-        // 28. Replaying an earlier level changes nothing.
+        // 28. Replaying an earlier level or a daily mission changes nothing.
         if (LoadInScenes.Instance.CurrentMission == unlockedLevels && unlockedLevels < 28)
         {
-            unlockedLevels++;
             if (!LoadInScenes.Instance.isDailyMission)
             {
+                unlockedLevels++;
                 SecurePlayerPrefs.SetInt("completedLevel", unlockedLevels);
             }
         }
