@@ -476,7 +476,12 @@ public class MissionFinishUI : MonoBehaviour
                     missionCash = _specialMissionReward.SoftCurrencyReward;
                     missionGoldAmount = _specialMissionReward.HardCurrencyReward;
                 }
-                if (LevelManager.IsLevelCompleted() && !LevelManager.Instance.DidJustComplete())
+                // The copies are of the reward the bar shows: doubled cash for a daily mission.
+                if (LoadInScenes.Instance.isDailyMission)
+                {
+                    missionCash = missionCash * 2;
+                }
+                else if (LevelManager.IsLevelCompleted() && !LevelManager.Instance.DidJustComplete())
                 {
                     // A replay grants a quarter of the base cash after a skip and half otherwise,
                     // with no gold. Example: a base of 200 gives 50 or 100.
