@@ -62,6 +62,7 @@ namespace Example
 			handler.mission2Deactive = Child(daily.MenuRect, "DailyMission2Done");
 			handler.mission1Deactive.SetActive(false);
 			handler.mission2Deactive.SetActive(false);
+			handler.missionsCompletedText.SetActive(false);
 			UIButtonObject(daily.MenuRect, "DailyMission1Button").onClick.AddListener(handler.StartMission1);
 			UIButtonObject(daily.MenuRect, "DailyMission2Button").onClick.AddListener(handler.StartMission2);
 			UIButton reroll1 = UIButtonObject(daily.MenuRect, "DailyReroll1Button");
