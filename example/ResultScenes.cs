@@ -296,10 +296,16 @@ namespace Example
 		static void BuildWaveAnimation(string name, bool clear)
 		{
 			GameObject root = Root(name + "Player");
-			GameObject clip = Clip(root.transform, name, clear ? (UnityAction)EventManager.WaveClearAnimationFinished : EventManager.WaveFailAnimationFinished);
-			WaveAnimationTrigger trigger = root.AddComponent<WaveAnimationTrigger>();
-			trigger.Clip = clip;
-			trigger.OnClear = clear;
+			WaveFinishEvents events = root.AddComponent<WaveFinishEvents>();
+			GameObject clip = Clip(root.transform, name, clear ? (UnityAction)events.WaveClearAnimationFinished : events.WaveFailAnimationFinished);
+			if(clear)
+			{
+				events.enableOnWaveClear = new[] { clip };
+			}
+			else
+			{
+				events.enableOnWaveFail = new[] { clip };
+			}
 			WakeAll();
 		}
 	}
@@ -322,39 +328,6 @@ namespace Example
 		{
 			yield return new WaitForSeconds(Length);
 			OnEnd.Invoke();
-		}
-	}
-
-	/// <summary>
-	/// Stands in for the animator of an endless animation scene: it plays the clip when the wave
-	/// is cleared (or failed).
-	/// </summary>
-	public class WaveAnimationTrigger : MonoBehaviour
-	{
-		public GameObject Clip;
-		public bool OnClear;
-
-		void OnEnable()
-		{
-			if(OnClear)
-			{
-				EventManager.OnWaveClear += Play;
-			}
-			else
-			{
-				EventManager.OnWaveFailed += Play;
-			}
-		}
-
-		void OnDisable()
-		{
-			EventManager.OnWaveClear -= Play;
-			EventManager.OnWaveFailed -= Play;
-		}
-
-		void Play(int wave)
-		{
-			Clip.SetActive(true);
 		}
 	}
 }
