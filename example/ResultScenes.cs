@@ -262,7 +262,9 @@ namespace Example
 			menus.Add(waveComplete);
 
 			MenuInfo endOfEndless = Menu(canvas, "EndofEndless", 0);
-			FinishScreen<EndlessFinishUI>(endOfEndless.MenuRect, "EndlessResults", MissionFinishUI.eFailType.Failed).gameObject.SetActive(true);
+			EndlessFinishUI results = FinishScreen<EndlessFinishUI>(endOfEndless.MenuRect, "EndlessResults", MissionFinishUI.eFailType.Failed);
+			results.SpecialWeaponShopCurrency = Bar(results.transform, "EndlessResultsShop");
+			results.gameObject.SetActive(true);
 			PlayButton(endOfEndless.MenuRect, "ReplayEndlessButton", GamePlayButtonUI.ButtonType.ReplayEndless);
 			PlayButton(endOfEndless.MenuRect, "EndlessMenuButton", GamePlayButtonUI.ButtonType.LoadMenu);
 			menus.Add(endOfEndless);
