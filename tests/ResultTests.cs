@@ -252,9 +252,11 @@ namespace Tests
 			Assert.Equal(1, EndlessManager.Instance.CurrentWave);
 
 			player.RecoverHealth(1000);
+			int cash = Account.Instance.SoftCurrency;
 			player.TakeDamage(100000);
-			EngineLoop.Run(3f);
+			EngineLoop.Run(8f);
 			Assert.Equal("EndofEndless", MenuManager.Instance.CurrentMenuName);
+			Assert.Equal(cash + Shown("EndlessResultsTotalCash"), Account.Instance.SoftCurrency);
 			Assert.True(Example.Program.Click("EndlessMenuButton"));
 			EngineLoop.Run(3f);
 			Assert.True(Loaded("GUI"));

@@ -27,6 +27,8 @@ public class EndlessFinishUI : MissionFinishUI
 		if (RepairVideo != null)
 		{
 			RepairVideo.Interactable = true;
+			// The screen opens once a wave: one listener, so one press asks for one video.
+			RepairVideo.onClick.RemoveListener(OnRepairClick);
 			RepairVideo.onClick.AddListener(OnRepairClick);
 			RepairPulse.SetActive(true);
 		}
@@ -117,12 +119,18 @@ public class EndlessFinishUI : MissionFinishUI
 				SetBarStats(ItemDropsBar, Speed*3, _itemDropsMoney, _itemDropsGold);
 				SetBarStats(RepairBar, Speed*4, _repairCost, 0, true);
 	
-				// For example, 100 reward + 50 bonus + 20 drops - 30 repair + 40 kills = 180 soft.
-				int totalSoft = soft + softBonus + _itemDropsMoney - _repairCost + _unitsDestroyed;
+				// The reward holds the kills already. For example, 100 reward + 50 bonus + 20 drops
+				// - 30 repair = 140 soft.
+				int totalSoft = soft + softBonus + _itemDropsMoney - _repairCost;
 				int totalHard = hard + hardBonus + _itemDropsGold;
 
 				SetBarStats(TotalBar, Speed*5, totalSoft, totalHard);
 
+				CurrentCurrency.CurrentCashCount = Account.Instance.SoftCurrency;
+				CurrentCurrency.CurrentGoldCount = Account.Instance.HardCurrency;
+				Account.Instance.SoftCurrency += totalSoft;
+				Account.Instance.HardCurrency += totalHard;
+				PulseEffect(CurrentCurrency, Account.Instance.SoftCurrency, Account.Instance.HardCurrency, Speed * 6);
 				break;
 			case eFailType.Angels:
 				break;
@@ -150,7 +158,7 @@ public class EndlessFinishUI : MissionFinishUI
 
                 CurrentCurrency.GoldText.text = SpecialWeaponShopCurrency.GoldText.text = Account.Instance.HardCurrency.ToString();
 
-				// Of the branches here, only Complete credits the wave reward.
+				// Complete credits the wave reward; the end of a run credits its total above.
 				Account.Instance.SoftCurrency += soft;
 				Account.Instance.HardCurrency += hard;
 			    PulseEffect(CurrentCurrency, Account.Instance.SoftCurrency, Account.Instance.HardCurrency, Speed * 3);                   
