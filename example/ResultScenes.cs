@@ -62,6 +62,7 @@ namespace Example
 			handler.mission2Deactive = Child(daily.MenuRect, "DailyMission2Done");
 			handler.mission1Deactive.SetActive(false);
 			handler.mission2Deactive.SetActive(false);
+			handler.missionsCompletedText.SetActive(false);
 			UIButtonObject(daily.MenuRect, "DailyMission1Button").onClick.AddListener(handler.StartMission1);
 			UIButtonObject(daily.MenuRect, "DailyMission2Button").onClick.AddListener(handler.StartMission2);
 			UIButton reroll1 = UIButtonObject(daily.MenuRect, "DailyReroll1Button");
@@ -261,7 +262,9 @@ namespace Example
 			menus.Add(waveComplete);
 
 			MenuInfo endOfEndless = Menu(canvas, "EndofEndless", 0);
-			FinishScreen<EndlessFinishUI>(endOfEndless.MenuRect, "EndlessResults", MissionFinishUI.eFailType.Failed).gameObject.SetActive(true);
+			EndlessFinishUI results = FinishScreen<EndlessFinishUI>(endOfEndless.MenuRect, "EndlessResults", MissionFinishUI.eFailType.Failed);
+			results.SpecialWeaponShopCurrency = Bar(results.transform, "EndlessResultsShop");
+			results.gameObject.SetActive(true);
 			PlayButton(endOfEndless.MenuRect, "ReplayEndlessButton", GamePlayButtonUI.ButtonType.ReplayEndless);
 			PlayButton(endOfEndless.MenuRect, "EndlessMenuButton", GamePlayButtonUI.ButtonType.LoadMenu);
 			menus.Add(endOfEndless);
@@ -295,10 +298,16 @@ namespace Example
 		static void BuildWaveAnimation(string name, bool clear)
 		{
 			GameObject root = Root(name + "Player");
-			GameObject clip = Clip(root.transform, name, clear ? (UnityAction)EventManager.WaveClearAnimationFinished : EventManager.WaveFailAnimationFinished);
-			WaveAnimationTrigger trigger = root.AddComponent<WaveAnimationTrigger>();
-			trigger.Clip = clip;
-			trigger.OnClear = clear;
+			WaveFinishEvents events = root.AddComponent<WaveFinishEvents>();
+			GameObject clip = Clip(root.transform, name, clear ? (UnityAction)events.WaveClearAnimationFinished : events.WaveFailAnimationFinished);
+			if(clear)
+			{
+				events.enableOnWaveClear = new[] { clip };
+			}
+			else
+			{
+				events.enableOnWaveFail = new[] { clip };
+			}
 			WakeAll();
 		}
 	}
@@ -321,39 +330,6 @@ namespace Example
 		{
 			yield return new WaitForSeconds(Length);
 			OnEnd.Invoke();
-		}
-	}
-
-	/// <summary>
-	/// Stands in for the animator of an endless animation scene: it plays the clip when the wave
-	/// is cleared (or failed).
-	/// </summary>
-	public class WaveAnimationTrigger : MonoBehaviour
-	{
-		public GameObject Clip;
-		public bool OnClear;
-
-		void OnEnable()
-		{
-			if(OnClear)
-			{
-				EventManager.OnWaveClear += Play;
-			}
-			else
-			{
-				EventManager.OnWaveFailed += Play;
-			}
-		}
-
-		void OnDisable()
-		{
-			EventManager.OnWaveClear -= Play;
-			EventManager.OnWaveFailed -= Play;
-		}
-
-		void Play(int wave)
-		{
-			Clip.SetActive(true);
 		}
 	}
 }

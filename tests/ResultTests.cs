@@ -135,6 +135,21 @@ namespace Tests
 			Assert.Equal(5, Shown("MissionCompleteRewardGold"));
 		}
 
+		[Fact]
+		public void ASkippedFirstPlayLeavesTheNextReplayItsHalfReward()
+		{
+			Game.Start();
+			StartMission(1, 0);
+			Assert.True(Example.Program.Click("SkipMissionButton"));
+			EngineLoop.Run(8f);
+			Assert.True(Example.Program.Click("RestartMissionButton"));
+			EngineLoop.Run(3f);
+			Example.Program.Click("StartBattle");
+			EngineLoop.Run(1f);
+			WinMission();
+			Assert.Equal(250, Shown("MissionCompleteRewardCash"));
+		}
+
 		/// <summary>
 		/// Progress as LevelManager keeps it when a mission is reported complete.
 		/// </summary>
@@ -168,6 +183,7 @@ namespace Tests
 		{
 			Game.Start();
 			Complete(1, 0, true);
+			Assert.Equal(1, LevelManager.Instance.UnlockedLevels);
 			Assert.Equal(1, SecurePlayerPrefs.GetInt("completedLevel", 1));
 			Assert.Equal(0, PlayerPrefs.GetInt("Completed1Difficulty0"));
 		}
@@ -252,9 +268,11 @@ namespace Tests
 			Assert.Equal(1, EndlessManager.Instance.CurrentWave);
 
 			player.RecoverHealth(1000);
+			int cash = Account.Instance.SoftCurrency;
 			player.TakeDamage(100000);
-			EngineLoop.Run(3f);
+			EngineLoop.Run(8f);
 			Assert.Equal("EndofEndless", MenuManager.Instance.CurrentMenuName);
+			Assert.Equal(cash + Shown("EndlessResultsTotalCash"), Account.Instance.SoftCurrency);
 			Assert.True(Example.Program.Click("EndlessMenuButton"));
 			EngineLoop.Run(3f);
 			Assert.True(Loaded("GUI"));
