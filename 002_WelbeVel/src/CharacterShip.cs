@@ -202,11 +202,12 @@ public class CharacterShip : Ship
     }
 
     /// <summary>
-    /// Reads the stats saved under the ship's ID; a ship never saved gets the default ones.
+    /// Reads the stats saved under the ship's ID; a ship never saved gets the default ones, owned
+    /// only for the ship a new player starts with (the first of the Database's tanks).
     /// </summary>
     public void Load()
     {
-        ShipStats = SecurePlayerPrefs.GetString(ShipID + "_Stats", "").XmlDeserializeFromString<ShipStats>() ?? CreateDefaultShipsStats(false);
+        ShipStats = SecurePlayerPrefs.GetString(ShipID + "_Stats", "").XmlDeserializeFromString<ShipStats>() ?? CreateDefaultShipsStats(ShipID == Singleton<Database>.Instance.Tanks[0].ID);
     }
 
     public void Save()
