@@ -329,7 +329,11 @@ namespace Example
 			SetField(layout, "tab", tab);
 			SetField(layout, "text_description", Label(tab.transform, "UnlockMessageText"));
 			SetField(layout, "bt_cancel", UIButtonObject(tab.transform, "UnlockCancelButton"));
-			SetField(layout, "bt_checkout", UIButtonObject(tab.transform, "UnlockCheckoutButton"));
+			// The checkout also opens the garage, as the scene wires it.
+			MenuButton checkout = UIButtonObject(tab.transform, "UnlockCheckoutButton").gameObject.AddComponent<MenuButton>();
+			checkout.Type = MenuButton.ButtonType.OpenMenu;
+			checkout.MenuId = "Shop";
+			SetField(layout, "bt_checkout", checkout.GetComponent<UIButton>());
 			SetField(layout, "bt_close", UIButtonObject(tab.transform, "UnlockCloseButton"));
 			tab.SetActive(false);
 
