@@ -11,6 +11,7 @@ namespace Example
 	/// The start: does what Unity does for the game. It registers what each scene holds, loads the
 	/// first scene, runs the frame loop and delivers the player's touches given as arguments: a
 	/// number runs that many seconds of game time, a name clicks the active UI object of that name.
+	/// Then the app closes as Unity closes it.
 	/// </summary>
 	public static class Program
 	{
@@ -38,6 +39,7 @@ namespace Example
 			{
 				Console.WriteLine("Wallet: " + Account.Instance.SoftCurrency + " cash, " + Account.Instance.HardCurrency + " gold");
 			}
+			Application.Quit();
 			return 0;
 		}
 

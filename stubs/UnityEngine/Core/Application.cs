@@ -69,6 +69,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Closes the player as Unity does: every live script gets OnApplicationQuit.</summary>
+        public static void Quit()
+        {
+            EngineLoop.BroadcastApplication("OnApplicationQuit", null);
+        }
+
         internal static void RaiseLog(string message, string stackTrace, LogType type)
         {
             LogCallback handler = logMessageReceived;
