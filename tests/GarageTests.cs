@@ -71,6 +71,17 @@ namespace Tests
 			return GameObject.Find(name).GetComponent<Text>().text;
 		}
 
+		/// <summary>
+		/// A finger put on the screen at that point and lifted; a video it starts is watched.
+		/// </summary>
+		static void Touch(Vector2 point)
+		{
+			Input.SetTouch(0, point, TouchPhase.Began);
+			EngineLoop.RunFrame(1f / 30f);
+			Input.SetTouch(0, point, TouchPhase.Ended);
+			EngineLoop.Run(0.2f);
+		}
+
 		[Fact]
 		public void J18_BrowseBuyAndSelectAShip()
 		{
@@ -87,6 +98,19 @@ namespace Tests
 			Assert.Contains("<Unlocked>true</Unlocked>", SecurePlayerPrefs.GetString("T90_Stats", ""));
 			Assert.Equal(1000, Account.Instance.SoftCurrency);
 			Assert.Null(GameObject.Find("BuyShipCashButton"));
+		}
+
+		[Fact]
+		public void ANewPlayerOwnsTheShipTheyStartWith()
+		{
+			Start();
+			Click("GarageButton");
+
+			Assert.Equal(Database.Instance.Tanks[0].ID, Garage.CurrentItem.ShipID);
+			Assert.True(Garage.CurrentItem.ShipStats.Unlocked);
+			Assert.Null(GameObject.Find("BuyShipCashButton"));
+			Click("NextShipButton");
+			Assert.False(Garage.CurrentItem.ShipStats.Unlocked);
 		}
 
 		[Fact]
@@ -253,6 +277,27 @@ namespace Tests
 			Assert.Equal("Japan", Garage.CurrentItem.ShipStats.FlagId);
 			Assert.Contains("<string>Japan</string>", SecurePlayerPrefs.GetString("UnlockedFlags", ""));
 			Assert.Equal(0, Account.Instance.HardCurrency);
+		}
+
+		[Fact]
+		public void TouchesOnTheCannonIconCountDownItsVideosAndUnlockTheWeapon()
+		{
+			Start();
+			Click("GarageButton");
+			Click("WeaponsButton");
+			ClickSlot("Weapons", 1, "SkinImage");
+
+			// The ad SDK shows the icon at the bottom right; a touch beside it does nothing.
+			Touch(new Vector2(640, 360));
+			Assert.Equal(3, PlayerPrefs.GetInt("Cannon2", 3));
+			Touch(new Vector2(1155, 100));
+			Assert.Equal(2, PlayerPrefs.GetInt("Cannon2", 3));
+			Touch(new Vector2(1155, 100));
+			Touch(new Vector2(1155, 100));
+
+			Assert.Equal(0, PlayerPrefs.GetInt("Cannon2", 3));
+			Assert.Contains("<string>Mortar</string>", SecurePlayerPrefs.GetString("UnlockedWeapons", ""));
+			Assert.Equal("Mortar", Garage.CurrentItem.ShipStats.SpecialGunId);
 		}
 
 		[Fact]

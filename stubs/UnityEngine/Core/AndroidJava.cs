@@ -83,6 +83,7 @@ namespace UnityEngine
     {
         private static string adHandlerName;
         private static string payHandlerName;
+        private static Rect? videoIcon;
 
         /// <summary>
         /// When true, the payment SDK answers each charge paid ("1,…"); by default it answers unpaid ("0,…").
@@ -123,7 +124,10 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>The ad SDK: shows nothing; each requested video is reported watched at the next frame.</summary>
+        /// <summary>
+        /// The ad SDK: draws nothing, but keeps the place of the video icon shown, for checkVideoIconClick;
+        /// each requested video is reported watched at the next frame.
+        /// </summary>
         private static object AdSdk(string method, object[] args)
         {
             switch (method)
@@ -136,8 +140,17 @@ namespace UnityEngine
                     string handler = adHandlerName;
                     EngineLoop.AtNextFrame(() => Deliver(handler, "OnVideoFinished", type));
                     break;
+                case "showVideoIcon":
+                    // x and y: percent of the screen space that the icon leaves, from the top left; w and h: pixels.
+                    float w = Convert.ToSingle(args[4]), h = Convert.ToSingle(args[5]);
+                    videoIcon = new Rect(Convert.ToSingle(args[2]) / 100f * (Screen.width - w), Convert.ToSingle(args[3]) / 100f * (Screen.height - h), w, h);
+                    break;
+                case "hiddenVideoIcon":
+                    videoIcon = null;
+                    break;
                 case "checkVideoIconClick":
-                    return false;
+                    // The touch is in Unity's screen points, y from the bottom.
+                    return videoIcon.HasValue && videoIcon.Value.Contains(new Vector2(Convert.ToSingle(args[0]), Screen.height - Convert.ToSingle(args[1])));
             }
             return null;
         }
@@ -186,6 +199,7 @@ namespace UnityEngine
         {
             adHandlerName = null;
             payHandlerName = null;
+            videoIcon = null;
             PayAnswersPaid = false;
         }
     }
