@@ -270,9 +270,8 @@ namespace Tests
 			ClickSlot("Flags", 2, "SkinImage");
 			Assert.Equal("JapanFlag", FlagTexture().name);
 
-			// The player taps the video icon that the ad SDK shows.
-			Adunion4Unity.Instance.ShowVideoAd("19");
-			EngineLoop.Run(0.2f);
+			// The player taps the video icon that the ad SDK shows at the bottom right.
+			Touch(new Vector2(1130, 150));
 
 			Assert.Equal("Japan", Garage.CurrentItem.ShipStats.FlagId);
 			Assert.Contains("<string>Japan</string>", SecurePlayerPrefs.GetString("UnlockedFlags", ""));
@@ -298,6 +297,42 @@ namespace Tests
 			Assert.Equal(0, PlayerPrefs.GetInt("Cannon2", 3));
 			Assert.Contains("<string>Mortar</string>", SecurePlayerPrefs.GetString("UnlockedWeapons", ""));
 			Assert.Equal("Mortar", Garage.CurrentItem.ShipStats.SpecialGunId);
+		}
+
+		[Fact]
+		public void ASkinIconVideoGrantsNothingToAFlagPreviewedBefore()
+		{
+			Start();
+			Click("GarageButton");
+			ShowShip("Sherman");
+			Click("FlagsButton");
+			ClickSlot("Flags", 2, "SkinImage");
+			Click("FlagsBackButton");
+			Click("SkinsButton");
+			ClickSlot("Skins", 1, "SkinImage");
+			Touch(new Vector2(1130, 150));
+
+			Assert.Equal(1, PlayerPrefs.GetInt("ADS_COUNT_SKIN", 0));
+			Assert.Equal("Default", Garage.CurrentItem.ShipStats.FlagId);
+			Assert.Equal("", SecurePlayerPrefs.GetString("UnlockedFlags", ""));
+		}
+
+		[Fact]
+		public void TouchesOnTheFreeTankIconPlayVideosThatUnlockTheT90()
+		{
+			Start();
+			// As the main menu shows it, at the bottom left.
+			Adunion4Unity.Instance.showFreeTankIcon();
+			for(int i = 0; i < 3; i++)
+			{
+				Touch(new Vector2(160, 120));
+			}
+
+			Assert.Equal(3, PlayerPrefs.GetInt("ADS_COUNT", 0));
+			Click("GarageButton");
+			ShowShip("T90");
+			Assert.True(Garage.CurrentItem.ShipStats.Unlocked);
+			Assert.Equal(0, Account.Instance.SoftCurrency);
 		}
 
 		[Fact]

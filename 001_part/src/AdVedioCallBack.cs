@@ -1,10 +1,13 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using WelbeVel.Garage;
+using WelbeVel.Serialize;
 public class AdVedioCallBack : MonoBehaviour {
 
     Action callback;
     Action digitalSkinCallback;
+    Action freeFlagCallback;
     Coroutine pauseTimer;
 
     // 视频图标是否在看完视频后重新显示
@@ -33,6 +36,16 @@ public class AdVedioCallBack : MonoBehaviour {
         DontDestroyOnLoad(this.gameObject);
     }
 
+    // 游戏自己不检查的视频图标（免费皮肤、旗帜、坦克）：像武器图标一样，点中就播放视频
+    void Update()
+    {
+        string icon = Adunion4Unity.Instance.curIconName;
+        if ((icon == "freeSkinIcon" || icon == "freeflagIcon" || icon == "freeTankIcon") && Adunion4Unity.Instance.CheckInVideoIconArea())
+        {
+            Adunion4Unity.Instance.ShowVideoAd("19");
+        }
+    }
+
     // 广告SDK回调：视频看完
     public void OnVideoFinished(string type)
     {
@@ -43,7 +56,8 @@ public class AdVedioCallBack : MonoBehaviour {
             callback = null;
             cb();
         }
-        else if (Adunion4Unity.Instance.curIconName == "freeSkinIcon")
+        // 视频图标的视频（"19"）：按显示的图标发奖励
+        else if (type == "19" && Adunion4Unity.Instance.curIconName == "freeSkinIcon")
         {
             // 看满3次视频解锁Digital皮肤
             int count = PlayerPrefs.GetInt("ADS_COUNT_SKIN", 0) + 1;
@@ -54,6 +68,41 @@ public class AdVedioCallBack : MonoBehaviour {
             }
             Adunion4Unity.Instance.showFreeSkinIcon();
         }
+        else if (type == "19" && Adunion4Unity.Instance.curIconName == "freeflagIcon")
+        {
+            if (freeFlagCallback != null)
+            {
+                freeFlagCallback();
+            }
+            Adunion4Unity.Instance.HiddenVideoIcon();
+        }
+        else if (type == "19" && Adunion4Unity.Instance.curIconName == "freeTankIcon")
+        {
+            // 看满3次视频解锁T90，8次M1_Abram，18次Leopard
+            int count = PlayerPrefs.GetInt("ADS_COUNT", 0) + 1;
+            PlayerPrefs.SetInt("ADS_COUNT", count);
+            string tank = count == 3 ? "T90" : count == 8 ? "M1_Abram" : count == 18 ? "Leopard" : null;
+            if (tank != null)
+            {
+                UnlockTank(tank);
+            }
+            Adunion4Unity.Instance.showFreeTankIcon();
+        }
+    }
+
+    // 解锁坦克：车库里有它就像买下一样（车库也刷新），否则只存为已解锁
+    void UnlockTank(string id)
+    {
+        GarageMenu garage = ItemSelect<GaragePlayer>.GetInstance("Shop") as GarageMenu;
+        int index = garage == null ? -1 : garage.Items.FindIndex(p => p.ShipID == id);
+        if (index != -1)
+        {
+            garage.ItemPurchased(index);
+            return;
+        }
+        ShipStats stats = SecurePlayerPrefs.GetString(id + "_Stats", "").XmlDeserializeFromString<ShipStats>() ?? CharacterShip.CreateDefaultShipsStats(true);
+        stats.Unlocked = true;
+        SecurePlayerPrefs.SetString(id + "_Stats", stats.XmlSerializeToString());
     }
 
     public void SetCallback(Action action)
@@ -64,6 +113,15 @@ public class AdVedioCallBack : MonoBehaviour {
     public void SetDigitalSkin(Action action)
     {
         digitalSkinCallback = action;
+    }
+
+    /// <summary>
+    /// The unlock that a video of the free flag icon runs, kept apart from the callback of other
+    /// videos so that it runs for no other.
+    /// </summary>
+    public void SetFreeFlag(Action action)
+    {
+        freeFlagCallback = action;
     }
 
     // 延迟展示全屏广告

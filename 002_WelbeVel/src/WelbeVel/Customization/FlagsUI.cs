@@ -131,9 +131,9 @@ namespace WelbeVel.Customization
                 if (!ItemUnlocked(flag.ID)) 
                 {
                     Adunion4Unity.Instance.showFreeFlagIcon();
-                    // A rewarded video unlocks and equips this flag; the callback keeps this slot
-                    // index and flag.
-                    AdVedioCallBack.Instance.SetCallback (() => {
+                    // A video of the free flag icon unlocks and equips this flag; the callback keeps
+                    // this slot index and flag.
+                    AdVedioCallBack.Instance.SetFreeFlag (() => {
                         UnlockItem (flag.ID);
                         OnEquipClick (index);
                     });
