@@ -52,7 +52,7 @@ namespace WelbeVel.Customization
                     Database.Flag flag = Singleton<Database>.Instance.Flags[newIndex];
                     bool unlocked = ItemUnlocked(flag.ID);
 
-                    bool selected = _currentItemIndex == newIndex;
+                    bool selected = _currentItemIndex == i;
                     bool equipped = flag.ID == SkinId(_garagePlayer.ShipStats.FlagId);
 
                     item.SetIcon(flag.Icon);

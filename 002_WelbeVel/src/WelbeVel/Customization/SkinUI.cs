@@ -41,7 +41,7 @@ namespace WelbeVel.Customization {
                     Skin skin = _playerShipData.Skins[newIndex];
                     bool unlocked = ItemUnlocked(skin.Id);
 
-                    bool selected = _currentItemIndex == newIndex;
+                    bool selected = _currentItemIndex == i;
                     // An empty equipped id counts as the "Default" skin.
                     bool equipped = skin.Id == SkinId(_garagePlayer.ShipStats.SkinId);
 

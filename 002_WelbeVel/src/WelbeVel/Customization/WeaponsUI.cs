@@ -64,7 +64,7 @@ namespace WelbeVel.Customization
 	
 					SpecialGun gun = Database.Instance.SpecialGuns[weaponIndex];
 					bool unlocked = ItemUnlocked(gun.ID);
-					bool selectedItem = _currentItemIndex == weaponIndex;
+					bool selectedItem = _currentItemIndex == i;
 					bool equipped = gun.ID == SkinId(_garagePlayer.ShipStats.SpecialGunId);
 
 					item.SetCurrencyIcon(GetCurrencyIcon(gun.CurrencyType));
