@@ -52,7 +52,7 @@ namespace WelbeVel.Customization
                     Database.Flag flag = Singleton<Database>.Instance.Flags[newIndex];
                     bool unlocked = ItemUnlocked(flag.ID);
 
-                    bool selected = _currentItemIndex == newIndex;
+                    bool selected = _currentItemIndex == i;
                     bool equipped = flag.ID == SkinId(_garagePlayer.ShipStats.FlagId);
 
                     item.SetIcon(flag.Icon);
@@ -131,9 +131,9 @@ namespace WelbeVel.Customization
                 if (!ItemUnlocked(flag.ID)) 
                 {
                     Adunion4Unity.Instance.showFreeFlagIcon();
-                    // A rewarded video unlocks and equips this flag; the callback keeps this slot
-                    // index and flag.
-                    AdVedioCallBack.Instance.SetCallback (() => {
+                    // A video of the free flag icon unlocks and equips this flag; the callback keeps
+                    // this slot index and flag.
+                    AdVedioCallBack.Instance.SetFreeFlag (() => {
                         UnlockItem (flag.ID);
                         OnEquipClick (index);
                     });
