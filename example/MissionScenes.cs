@@ -83,13 +83,16 @@ namespace Example
 			GameObject canvas = Root("BattleCanvas");
 			canvas.AddComponent<Canvas>();
 			MenuManager menuManager = canvas.AddComponent<MenuManager>();
-			menuManager.StartupMenu = "Hud";
+			menuManager.StartupMenu = "";
 			menuManager.OutOfFocusMenu = "Pause";
-			MenuInfo hud = Menu(canvas, "Hud", 1);
-			Button(hud, "PauseButton", MenuButton.ButtonType.OpenMenu, "Pause");
+			// The HUD is no menu: with no menu open in play, Escape is the pause button's hotkey.
+			MenuButton pauseButton = UIButtonObject(Child(canvas.transform, "Hud").transform, "PauseButton").gameObject.AddComponent<MenuButton>();
+			pauseButton.MenuId = "Pause";
+			pauseButton.Hotkey = KeyCode.Escape;
 			MenuInfo pause = Menu(canvas, "Pause", 0);
-			Button(pause, "BattleResumeButton", MenuButton.ButtonType.CloseCurrentMenu, null);
-			menuManager.Menus = new MenuInfo[] { hud, pause };
+			// With no startup menu to reopen, closing the last menu brings the time scale back.
+			Button(pause, "BattleResumeButton", MenuButton.ButtonType.CloseCurrentMenu, null).CloseStartupMenu = true;
+			menuManager.Menus = new MenuInfo[] { pause };
 
 			GameObject dialogueRoot = Child(canvas.transform, "Dialogue");
 			DialogueText dialogueText = dialogueRoot.AddComponent<DialogueText>();

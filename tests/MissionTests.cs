@@ -73,17 +73,21 @@ namespace Tests
 			Assert.Equal(800f, settings.localPosition.x, 1);
 			Assert.False(settings.gameObject.activeSelf);
 
-			// In battle, Escape closes the pause menu.
+			// In battle, Escape closes the pause menu; with no menu open it pauses. The HUD stays.
 			LoadMission1();
 			Click("StartBattle");
 			Click("PauseButton");
 			Assert.Equal(0f, Time.timeScale);
-			Input.SetKey(KeyCode.Escape, true);
-			EngineLoop.RunFrame(0.1f);
-			Input.SetKey(KeyCode.Escape, false);
-			EngineLoop.RunFrame(0.1f);
-			Assert.Equal("Hud", MenuManager.Instance.CurrentMenuName);
-			Assert.Equal(1f, Time.timeScale);
+			foreach(string menu in new[] { "", "Pause" })
+			{
+				Input.SetKey(KeyCode.Escape, true);
+				EngineLoop.RunFrame(0.1f);
+				Input.SetKey(KeyCode.Escape, false);
+				EngineLoop.RunFrame(0.1f);
+				Assert.Equal(menu, MenuManager.Instance.CurrentMenuName);
+				Assert.Equal(menu == "" ? 1f : 0f, Time.timeScale);
+				Assert.True(Active("PauseButton"));
+			}
 		}
 
 		[Fact]
