@@ -412,10 +412,12 @@ namespace Tests
 				EngineLoop.RunFrame(1f / 30f);
 			}
 			Assert.True(Active("SteeringRadarPage"));
+			SteeringTutorial steering = Object.FindObjectOfType<SteeringTutorial>();
 
-			// The mission's end closes the tutorial.
+			// The mission's end closes the tutorial, its handler run once: one page on.
 			MissionEvents.MissionComplete();
 			Assert.False(Active("SteeringTutorial"));
+			Assert.True(steering.Pages[4].activeSelf);
 		}
 
 		[Fact]

@@ -55,8 +55,6 @@ public class SteeringTutorial : UIPageSequence
             tempDist = tempDist + (player.Rigidbody.velocity.z * Time.deltaTime);
             DistanceChecker = Math.Abs(tempDist);
 
-            // Rotation keeps firing every frame until ShowRadar sets rotationDone, so the tilt
-            // handlers may be added more than once; ShowRadar removes only one of each.
             if (!rotationDone && DistanceChecker > 30)
             {
                 //Nach 30 meter rotation öffnen
@@ -80,6 +78,8 @@ public class SteeringTutorial : UIPageSequence
     void Rotation()
     {
         //Rotation Text einblenden
+        // Done once: the tilt handlers are added here only, and ShowRadar removes them.
+        rotationDone = true;
         EventManager.OnYAccelerationChanged += OnTilt;
         EventManager.OnXAccelerationChanged += OnTilt;
 
