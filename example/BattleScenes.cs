@@ -249,6 +249,7 @@ namespace Example
 		{
 			// The camera wakes first: the HUD's zoom finds it as the main camera when it wakes.
 			GameObject rig = Root("CameraRig");
+			rig.tag = "GameCamera";
 			GameCamera gameCamera = rig.AddComponent<GameCamera>();
 			GameObject hud = Root("BattleHud");
 			hud.AddComponent<Canvas>();
