@@ -274,6 +274,28 @@ namespace Tests
 		}
 
 		[Fact]
+		public void J10_AnAllyShowsOnTheRadarAndTheConvoyBarAndIsCountedLostWhenSunk()
+		{
+			StartSpecialMission();
+			Assert.False(Active("ConvoyBar"));
+			GameObject tanker = new GameObject("Tanker");
+			Health health = tanker.AddComponent<Health>();
+			tanker.AddComponent<Ally>();
+			MissionDestructibles allies = new GameObject("Allies").AddComponent<MissionDestructibles>();
+			allies.DestructibleItems = new[] { tanker.transform };
+			EngineLoop.RunFrame(0.05f);
+			GameObject blip = GameObject.Find("AllyBlip(Clone)");
+			Assert.NotNull(blip);
+
+			health.Damage(40);
+			Assert.Equal(0.6f, GameObject.Find("ConvoyHealth").GetComponent<Image>().fillAmount, 3);
+			health.Damage(60);
+			EngineLoop.RunFrame(0.05f);
+			Assert.Equal(1u, allies.DestroyedItems);
+			Assert.True(blip.GetComponent<Image>() == null);
+		}
+
+		[Fact]
 		public void ProtectTargets_FailsWhenTooFewAreLeft_TimeLimitEndsAtZero_EnableObjectsWaitsForTheClear()
 		{
 			Game.Start();
