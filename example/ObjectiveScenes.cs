@@ -33,9 +33,14 @@ namespace Example
 			}
 			else if(sceneName == "Mission3")
 			{
-				// The last of the tutorial missions teaches steering and shooting.
-				BuildSteeringTutorial();
+				// The last of the tutorial missions teaches shooting.
 				BuildShootingTutorial();
+			}
+			else if(sceneName == "Mission4")
+			{
+				// Steering is taught in a mission of its own: its tutorial hides the fire control
+				// that the shooting tutorial asks for.
+				BuildSteeringTutorial();
 			}
 		}
 
@@ -54,6 +59,11 @@ namespace Example
 			status.HealthBar = Child(status.transform, "HealthBar").AddComponent<Image>();
 			status.SpeedText = Label(status.transform, "SpeedText");
 			GameObject controls = Child(canvas.transform, "NewControls");
+			// The battle HUD's radar, fire and zoom controls lie at the paths the tutorials name.
+			Transform battleHud = roots.Find(r => r.name == "BattleHud").transform;
+			battleHud.Find("Radar").SetParent(canvas.transform, false);
+			battleHud.Find("FireButton").SetParent(Child(controls.transform, "Fire").transform, false);
+			battleHud.Find("ZoomButton").SetParent(Child(controls.transform, "Zoom").transform, false);
 			Child(canvas.transform, "ObjectiveMarkers").AddComponent<HudObjective>();
 
 			PickupMessage pickupMessage = Child(canvas.transform, "PickupMessage").AddComponent<PickupMessage>();
@@ -135,7 +145,7 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The steering tutorial of the first missions: drive, steer, then find the target on the radar.
+		/// The steering tutorial: drive, steer, then find the target on the radar.
 		/// </summary>
 		static void BuildSteeringTutorial()
 		{
@@ -145,6 +155,13 @@ namespace Example
 			tutorial.Pages = new[] { Child(root.transform, "SteeringDrivePage"), Child(root.transform, "SteeringTouchPage"), Child(root.transform, "SteeringTiltPage"), Child(root.transform, "SteeringRadarPage"), Child(root.transform, "SteeringDonePage") };
 			tutorial.SkipTo(0);
 			tutorial.Target = Child(root.transform, "SteeringTarget");
+			tutorial.Target.transform.position = new Vector3(-150, 0, 50);
+
+			// The mission is won at the target that the tutorial's last page shows on the radar.
+			MissionObjective reach = new MissionObjective();
+			reach.ObjectiveDescription = "Reach the target";
+			reach.ObjectiveConditionData = new List<ObjectiveConditionData> { new ObjectiveConditionData { ConditionType = ConditionType.ReachDestination, Destination = tutorial.Target.transform } };
+			SetField(roots.Find(r => r.name == "Mission").GetComponent<Mission>(), "Objectives", new List<MissionObjective> { reach });
 		}
 
 		/// <summary>

@@ -420,7 +420,7 @@ namespace Tests
 		public void J13_SteeringTutorialTurnsToTheRadarAndEndsWithTheMission()
 		{
 			Game.Start();
-			StartMission(3);
+			StartMission(4);
 
 			Input.SetTouch(0, new Vector2(100, 100), TouchPhase.Stationary);
 			Click("ThrottleToggle");

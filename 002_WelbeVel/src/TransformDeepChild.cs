@@ -6,16 +6,15 @@ using UnityEngine;
 public static class TransformDeepChild
 {
 	/// <summary>
-	/// The first descendant named name, checking the direct children before going deeper; null when there is none.
+	/// The first descendant that Transform.Find finds by name or path (such as "NewControls/Fire"),
+	/// from the direct children before going deeper; null when there is none.
 	/// </summary>
 	public static Transform FindDeepChild(this Transform parent, string name)
 	{
-		foreach(Transform child in parent)
+		Transform direct = parent.Find(name);
+		if(direct != null)
 		{
-			if(child.name == name)
-			{
-				return child;
-			}
+			return direct;
 		}
 		foreach(Transform child in parent)
 		{
