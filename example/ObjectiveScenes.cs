@@ -180,6 +180,12 @@ namespace Example
 			tutorial.Pages = pages.ToArray();
 			tutorial.SkipTo(0);
 			BuildEnemy("TutorialTarget", new Vector3(0, 0, 80));
+
+			// The tutorial completes the mission itself: its objective has no condition to meet.
+			MissionObjective training = new MissionObjective();
+			training.ObjectiveDescription = "Complete the training";
+			training.ObjectiveConditionData = new List<ObjectiveConditionData>();
+			SetField(roots.Find(r => r.name == "Mission").GetComponent<Mission>(), "Objectives", new List<MissionObjective> { training });
 		}
 
 		/// <summary>
