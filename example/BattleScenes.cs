@@ -115,6 +115,15 @@ namespace Example
 				flames.AddComponent<AudioSource>();
 				db.Projectiles.Add(new Database.Projectile { Type = ProjectileType.Flamethrower, Shell = flames, ProjectileData = new Database.ProjectileData() });
 			}
+			// The missile that the airstrike's aircraft fires; it homes on its target.
+			GameObject missile = new GameObject("HomingMissile");
+			EngineLoop.AsPrefab(missile);
+			missile.AddComponent<Rigidbody>().useGravity = false;
+			missile.AddComponent<SphereCollider>().radius = 1f;
+			HomingAirstrike homing = missile.AddComponent<HomingAirstrike>();
+			homing.Speed = 60f;
+			homing.RotationSpeed = 10f;
+			db.Projectiles.Add(new Database.Projectile { Type = ProjectileType.HomingMissile, Shell = missile, ProjectileData = new Database.ProjectileData() });
 			if(db.Commanders.Count == 0)
 			{
 				CommanderDataObject commander = ScriptableObject.CreateInstance<CommanderDataObject>();

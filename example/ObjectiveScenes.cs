@@ -99,20 +99,17 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The airstrike: an aircraft that drops a volley of bombs on its target.
+		/// The airstrike: an aircraft that fires a homing missile of Database at its target.
 		/// </summary>
 		static void BuildAirstrike()
 		{
-			GameObject bomb = new GameObject("Bomb");
-			EngineLoop.AsPrefab(bomb);
-
 			GameObject aircraft = new GameObject("Aircraft");
 			EngineLoop.AsPrefab(aircraft);
 			BehaviorTree tree = aircraft.AddComponent<BehaviorTree>();
 			tree.SetVariable("Target", new SharedTransform());
 			tree.Tasks.Add(new AirCraftFire { Target = new SharedTransform { Name = "Target", IsShared = true } });
 			aircraft.AddComponent<AirCraftController>();
-			aircraft.AddComponent<BombDrop>().Bomb = bomb;
+			aircraft.AddComponent<HomingMissileDrop>();
 
 			Root("Airstrike").AddComponent<AirstrikeSpawner>().AircraftPrefab = aircraft;
 		}

@@ -107,6 +107,23 @@ namespace Tests
 		}
 
 		[Fact]
+		public void J7_TheAirstrikeMissileSinksTheEnemy()
+		{
+			Game.Start();
+			Player player = StartBattle();
+			// The side guns held off: only the airstrike hurts the enemy.
+			System.Array.Find(player.GetComponents<PlayerFireable>(), f => !f.Controllable).enabled = false;
+			Health health = EnemyAhead().GetComponent<Health>();
+			Account.Instance.SpecialPowerAmounts[SpecialType.Airstrike] = 1;
+			// The spawner refuses an airstrike within 3 s of the battle's start.
+			EngineLoop.Run(3f);
+			Click.Click("Airstrike");
+			EngineLoop.Run(6f);
+			Assert.False(health.IsAlive());
+			Assert.Empty(exceptions);
+		}
+
+		[Fact]
 		public void J6_TheSpecialTurretFiresAtAnEnemyInRange_ThenCoolsDown()
 		{
 			Game.Start();

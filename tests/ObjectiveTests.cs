@@ -74,7 +74,7 @@ namespace Tests
 			Assert.Equal("0", Text("AirstrikeCount"));
 			Assert.Equal(1, Count("Aircraft(Clone)"));
 			EngineLoop.Run(4f);
-			Assert.Equal(5, Count("Bomb(Clone)"));
+			Assert.True(Object.FindObjectOfType<HomingMissileDrop>().IsFiring);
 
 			// With no charge left a click does nothing.
 			Click("Airstrike");
