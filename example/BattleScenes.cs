@@ -108,11 +108,21 @@ namespace Example
 			db.Projectiles.Add(new Database.Projectile { Type = ProjectileType.MachineGun, Shell = shell, ProjectileData = new Database.ProjectileData { FireRate = 0.25f } });
 			if(db.GetProjectile(ProjectileType.Flamethrower) == null)
 			{
-				// The flames that each of the player's guns carries for the flamethrower special.
+				// The flames that each of the player's guns carries for the flamethrower special: they
+				// reach 100 ahead and burn what they hit, with an impact effect there.
 				GameObject flames = new GameObject("Flames");
 				EngineLoop.AsPrefab(flames);
-				flames.AddComponent<ParticleSystem>();
+				ParticleSystem.MainModule main = flames.AddComponent<ParticleSystem>().main;
+				main.startSpeed = 40f;
+				main.startLifetime = 2.5f;
 				flames.AddComponent<AudioSource>();
+				GameObject impact = new GameObject("FlameImpact");
+				EngineLoop.AsPrefab(impact);
+				impact.AddComponent<ParticleSystem>();
+				impact.AddComponent<AudioSource>();
+				FlamethrowerCollision burn = flames.AddComponent<FlamethrowerCollision>();
+				burn.ImpactEffectPrefab = impact;
+				burn.ImpactAudioClips = new[] { AudioClip.Create("FlameImpact", 22050, 1, 44100, false) };
 				db.Projectiles.Add(new Database.Projectile { Type = ProjectileType.Flamethrower, Shell = flames, ProjectileData = new Database.ProjectileData() });
 			}
 			// The missile that the airstrike's aircraft fires; it homes on its target.

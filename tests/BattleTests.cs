@@ -107,23 +107,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J7_TheAirstrikeMissileSinksTheEnemy()
-		{
-			Game.Start();
-			Player player = StartBattle();
-			// The side guns held off: only the airstrike hurts the enemy.
-			System.Array.Find(player.GetComponents<PlayerFireable>(), f => !f.Controllable).enabled = false;
-			Health health = EnemyAhead().GetComponent<Health>();
-			Account.Instance.SpecialPowerAmounts[SpecialType.Airstrike] = 1;
-			// The spawner refuses an airstrike within 3 s of the battle's start.
-			EngineLoop.Run(3f);
-			Click.Click("Airstrike");
-			EngineLoop.Run(6f);
-			Assert.False(health.IsAlive());
-			Assert.Empty(exceptions);
-		}
-
-		[Fact]
 		public void J6_TheSpecialTurretFiresAtAnEnemyInRange_ThenCoolsDown()
 		{
 			Game.Start();
@@ -164,6 +147,42 @@ namespace Tests
 			EventManager.OnSpecialTurretInRange -= inRange.Add;
 			EventManager.OnUpdateSpecialTurretCooldown -= cooldown.Add;
 			Assert.Equal(2, available.Count);
+			Assert.Empty(exceptions);
+		}
+
+		[Fact]
+		public void J7_TheAirstrikeMissileSinksTheEnemy()
+		{
+			Game.Start();
+			Player player = StartBattle();
+			// The side guns held off: only the airstrike hurts the enemy.
+			System.Array.Find(player.GetComponents<PlayerFireable>(), f => !f.Controllable).enabled = false;
+			Health health = EnemyAhead().GetComponent<Health>();
+			Account.Instance.SpecialPowerAmounts[SpecialType.Airstrike] = 1;
+			// The spawner refuses an airstrike within 3 s of the battle's start.
+			EngineLoop.Run(3f);
+			Click.Click("Airstrike");
+			EngineLoop.Run(6f);
+			Assert.False(health.IsAlive());
+			Assert.Empty(exceptions);
+		}
+
+		[Fact]
+		public void J7_TheFlamesBurnTheEnemyInFrontOfTheGuns()
+		{
+			Game.Start();
+			Player player = StartBattle();
+			System.Array.Find(player.GetComponents<PlayerFireable>(), f => !f.Controllable).enabled = false;
+			Health health = EnemyAhead().GetComponent<Health>();
+			Account.Instance.SpecialPowerAmounts[SpecialType.Flamethrower] = 1;
+			EngineLoop.Run(0.5f);
+			Click.Click("Flamethrower");
+			EngineLoop.Run(0.1f);
+			Assert.InRange(health.CurrentHealth, 1f, 99f);
+			// The impact effect shows where the flames meet the enemy's hull (its near end at 85).
+			Assert.Equal(85f, GameObject.Find("FlameImpact(Clone)").transform.position.z, 0.5f);
+			EngineLoop.Run(0.5f);
+			Assert.False(health.IsAlive());
 			Assert.Empty(exceptions);
 		}
 

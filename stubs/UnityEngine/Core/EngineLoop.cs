@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// Runs the engine's frames: time, fixed steps with physics, Start, Update, coroutines, Invoke,
-    /// tweens, LateUpdate, end of frame, deferred destroys and scene loads. Unity has no public call
+    /// tweens, particle collisions, LateUpdate, end of frame, deferred destroys and scene loads. Unity has no public call
     /// for this; hosts and tests use it in place of the player.
     /// </summary>
     public static class EngineLoop
@@ -46,6 +46,7 @@ namespace UnityEngine
             Coroutines.Resume(Coroutines.Phase.Frame);
             Invokes.Run();
             Guard(() => DG.Tweening.DOTween.ManualUpdate(Time.deltaTime, Time.unscaledDeltaTime));
+            Guard(ParticleSystem.SendCollisions);
             Broadcast("LateUpdate");
             Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             ProcessDestroys();

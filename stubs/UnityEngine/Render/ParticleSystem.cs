@@ -5,18 +5,21 @@ namespace UnityEngine
 {
     /// <summary>
     /// A particle system as state: whether it plays (ending after its duration plus particle lifetime
-    /// unless it loops, in scaled time) and its module settings. No particles are simulated, so there are
-    /// no collision events.
+    /// unless it loops, in scaled time) and its module settings. No particles are simulated; while it
+    /// plays, its particles hit the first solid collider within their reach (start speed times
+    /// lifetime) straight ahead of it, each frame.
     /// </summary>
     public class ParticleSystem : Component
     {
         float _duration = 5f;
         bool _loop = true;
         MinMaxCurve _startLifetime = 5f;
+        MinMaxCurve _startSpeed = 5f;
         bool _emissionEnabled = true;
         MinMaxCurve _rateOverTime = 10f;
         bool _playing;
         float _playStart;
+        readonly List<ParticleCollisionEvent> _collisions = new List<ParticleCollisionEvent>();
 
         /// <summary>A value that is a constant or lies between two constants.</summary>
         public struct MinMaxCurve
@@ -66,6 +69,9 @@ namespace UnityEngine
 
             /// <summary>Seconds each particle lives.</summary>
             public MinMaxCurve startLifetime { get { return _system._startLifetime; } set { _system._startLifetime = value; } }
+
+            /// <summary>Units a second each particle flies.</summary>
+            public MinMaxCurve startSpeed { get { return _system._startSpeed; } set { _system._startSpeed = value; } }
         }
 
         /// <summary>The emission settings; setting a property changes the system.</summary>
@@ -123,17 +129,45 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The number of collision events a GetCollisionEvents list may need (none are simulated).</summary>
+        /// <summary>The number of collision events a GetCollisionEvents list may need: those of this frame.</summary>
         public int GetSafeCollisionEventSize()
         {
-            return 0;
+            return _collisions.Count;
         }
 
-        /// <summary>Fills the list with this system's collision events with that object (none are simulated) and returns their number.</summary>
+        /// <summary>Fills the list with this system's collision events of this frame with that object and returns their number.</summary>
         public int GetCollisionEvents(GameObject go, List<ParticleCollisionEvent> collisionEvents)
         {
             collisionEvents.Clear();
-            return 0;
+            foreach (ParticleCollisionEvent e in _collisions)
+            {
+                if (e.colliderComponent.gameObject == go)
+                {
+                    collisionEvents.Add(e);
+                }
+            }
+            return collisionEvents.Count;
+        }
+
+        /// <summary>
+        /// Called by the frame loop: each playing system whose particles reach a solid collider ahead
+        /// of it records the hit and sends OnParticleCollision to its own object (with the collider's)
+        /// and to the collider's object (with its own).
+        /// </summary>
+        internal static void SendCollisions()
+        {
+            foreach (ParticleSystem system in Object.FindObjectsOfType<ParticleSystem>())
+            {
+                system._collisions.Clear();
+                Transform t = system.transform;
+                RaycastHit hit;
+                if (system.isPlaying && system._emissionEnabled && Physics.Raycast(t.position, t.forward, out hit, system._startSpeed.constantMax * system._startLifetime.constantMax, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore))
+                {
+                    system._collisions.Add(new ParticleCollisionEvent { intersection = hit.point, normal = hit.normal, velocity = t.forward * system._startSpeed.constantMax, colliderComponent = hit.collider });
+                    system.gameObject.SendMessage("OnParticleCollision", hit.collider.gameObject, SendMessageOptions.DontRequireReceiver);
+                    hit.collider.gameObject.SendMessage("OnParticleCollision", system.gameObject, SendMessageOptions.DontRequireReceiver);
+                }
+            }
         }
 
         List<ParticleSystem> Systems(bool withChildren)
