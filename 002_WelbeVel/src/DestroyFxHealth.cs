@@ -100,8 +100,8 @@ public class DestroyFxHealth : Health
     }
 
     /// <summary>
-    /// Stops the wreck from being pushed, steered or hit: rigidbody goes kinematic, the nav agent
-    /// and every child collider are turned off.
+    /// Stops the wreck from being pushed, steered or hit: rigidbody goes kinematic, the nav agent,
+    /// the behaviour tree that steers it and every child collider are turned off.
     /// </summary>
     protected virtual void DisableAllPhysics()
     {
@@ -114,6 +114,11 @@ public class DestroyFxHealth : Health
         if (meshNav != null)
         {
             meshNav.enabled = false;
+        }
+        BehaviorDesigner.Runtime.BehaviorTree tree = GetComponentInChildren<BehaviorDesigner.Runtime.BehaviorTree>();
+        if (tree != null)
+        {
+            tree.enabled = false;
         }
 
         Collider[] cols = GetComponentsInChildren<Collider>();
