@@ -99,7 +99,8 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The airstrike: an aircraft that fires a homing missile of Database at its target.
+		/// The airstrike: an aircraft that flies to its target, fires a homing missile of Database at
+		/// it within range, then pulls up and flies on.
 		/// </summary>
 		static void BuildAirstrike()
 		{
@@ -107,8 +108,17 @@ namespace Example
 			EngineLoop.AsPrefab(aircraft);
 			BehaviorTree tree = aircraft.AddComponent<BehaviorTree>();
 			tree.SetVariable("Target", new SharedTransform());
+			// Each frame: turn and throttle toward the target; within range fire; once firing, pull up
+			// and level the wings.
+			tree.Tasks.Add(new TurnToTarget { Target = new SharedTransform { Name = "Target", IsShared = true } });
+			tree.Tasks.Add(new Throttle { Target = new SharedTransform { Name = "Target", IsShared = true }, DistanceToDeAccelerate = 50 });
+			tree.Tasks.Add(new WithinRange { Target = new SharedTransform { Name = "Target", IsShared = true }, Distance = 100 });
 			tree.Tasks.Add(new AirCraftFire { Target = new SharedTransform { Name = "Target", IsShared = true } });
-			aircraft.AddComponent<AirCraftController>();
+			tree.Tasks.Add(new IsFiring());
+			tree.Tasks.Add(new TurnUp());
+			tree.Tasks.Add(new ReleaseTurn());
+			// It banks fast enough to turn onto a target off to its side.
+			aircraft.AddComponent<AirCraftController>().BankingSpeed = 400;
 			aircraft.AddComponent<HomingMissileDrop>();
 
 			Root("Airstrike").AddComponent<AirstrikeSpawner>().AircraftPrefab = aircraft;

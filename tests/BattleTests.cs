@@ -245,6 +245,32 @@ namespace Tests
 		}
 
 		[Fact]
+		public void J8_TheAirstrikeAircraftFliesToItsTarget_FiresWithinRange_AndPullsUp()
+		{
+			Game.Start();
+			Player player = StartBattle();
+			System.Array.Find(player.GetComponents<PlayerFireable>(), f => !f.Controllable).enabled = false;
+			Transform enemy = EnemyAhead().transform;
+			Account.Instance.SpecialPowerAmounts[SpecialType.Airstrike] = 1;
+			EngineLoop.Run(3f);
+			Click.Click("Airstrike");
+			Transform aircraft = GameObject.Find("Aircraft(Clone)").transform;
+			IFireLoad load = aircraft.GetComponent<IFireLoad>();
+			System.Func<float> distance = () => Vector3.Distance(aircraft.position, enemy.position);
+			Assert.True(distance() > 100f);
+			for(int frame = 0; frame < 150 && !load.IsFiring; frame++)
+			{
+				EngineLoop.RunFrame(1f / 30f);
+			}
+			Assert.True(load.IsFiring);
+			Assert.True(distance() < 100f);
+			float height = aircraft.position.y;
+			EngineLoop.Run(3f);
+			Assert.True(aircraft.position.y > height + 50f);
+			Assert.Empty(exceptions);
+		}
+
+		[Fact]
 		public void AircraftTasksTurnTowardTheTargetAndDropTheirLoad()
 		{
 			Game.Start();

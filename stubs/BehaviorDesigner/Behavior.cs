@@ -10,7 +10,8 @@ namespace BehaviorDesigner.Runtime
 {
     /// <summary>
     /// Runs its tasks while enabled: when it starts, each task is bound to the variables and
-    /// gets OnAwake (once) and OnStart; then every Update each task gets OnUpdate, in order.
+    /// gets OnAwake (once) and OnStart; then every Update the tasks get OnUpdate in order, as in a
+    /// sequence, up to the first that fails: the tasks after it wait for a later frame.
     /// Disabling it ends the tasks (OnEnd); enabling it again starts them anew.
     /// </summary>
     public abstract class Behavior : MonoBehaviour
@@ -106,7 +107,10 @@ namespace BehaviorDesigner.Runtime
                 {
                     return;
                 }
-                task.OnUpdate();
+                if (task.OnUpdate() == TaskStatus.Failure)
+                {
+                    return;
+                }
             }
         }
 
