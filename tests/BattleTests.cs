@@ -156,6 +156,42 @@ namespace Tests
 		}
 
 		[Fact]
+		public void J7_TheAirstrikeMissileSinksTheEnemy()
+		{
+			Game.Start();
+			Player player = StartBattle();
+			// The side guns held off: only the airstrike hurts the enemy.
+			System.Array.Find(player.GetComponents<PlayerFireable>(), f => !f.Controllable).enabled = false;
+			Health health = EnemyAhead().GetComponent<Health>();
+			Account.Instance.SpecialPowerAmounts[SpecialType.Airstrike] = 1;
+			// The spawner refuses an airstrike within 3 s of the battle's start.
+			EngineLoop.Run(3f);
+			Click.Click("Airstrike");
+			EngineLoop.Run(6f);
+			Assert.False(health.IsAlive());
+			Assert.Empty(exceptions);
+		}
+
+		[Fact]
+		public void J7_TheFlamesBurnTheEnemyInFrontOfTheGuns()
+		{
+			Game.Start();
+			Player player = StartBattle();
+			System.Array.Find(player.GetComponents<PlayerFireable>(), f => !f.Controllable).enabled = false;
+			Health health = EnemyAhead().GetComponent<Health>();
+			Account.Instance.SpecialPowerAmounts[SpecialType.Flamethrower] = 1;
+			EngineLoop.Run(0.5f);
+			Click.Click("Flamethrower");
+			EngineLoop.Run(0.1f);
+			Assert.InRange(health.CurrentHealth, 1f, 99f);
+			// The impact effect shows where the flames meet the enemy's hull (its near end at 85).
+			Assert.Equal(85f, GameObject.Find("FlameImpact(Clone)").transform.position.z, 0.5f);
+			EngineLoop.Run(0.5f);
+			Assert.False(health.IsAlive());
+			Assert.Empty(exceptions);
+		}
+
+		[Fact]
 		public void HudStatusShowsTheHealthFlashingRedBelowAQuarter_AndTheSpeed()
 		{
 			Game.Start();
@@ -210,6 +246,32 @@ namespace Tests
 			EngineLoop.Run(3f);
 			// Only the ground turret is left to hurt the player: some 10 a shot, one shot a second.
 			Assert.InRange(health.CurrentHealth, start - 35f, start - 15f);
+			Assert.Empty(exceptions);
+		}
+
+		[Fact]
+		public void J8_TheAirstrikeAircraftFliesToItsTarget_FiresWithinRange_AndPullsUp()
+		{
+			Game.Start();
+			Player player = StartBattle();
+			System.Array.Find(player.GetComponents<PlayerFireable>(), f => !f.Controllable).enabled = false;
+			Transform enemy = EnemyAhead().transform;
+			Account.Instance.SpecialPowerAmounts[SpecialType.Airstrike] = 1;
+			EngineLoop.Run(3f);
+			Click.Click("Airstrike");
+			Transform aircraft = GameObject.Find("Aircraft(Clone)").transform;
+			IFireLoad load = aircraft.GetComponent<IFireLoad>();
+			System.Func<float> distance = () => Vector3.Distance(aircraft.position, enemy.position);
+			Assert.True(distance() > 100f);
+			for(int frame = 0; frame < 150 && !load.IsFiring; frame++)
+			{
+				EngineLoop.RunFrame(1f / 30f);
+			}
+			Assert.True(load.IsFiring);
+			Assert.True(distance() < 100f);
+			float height = aircraft.position.y;
+			EngineLoop.Run(3f);
+			Assert.True(aircraft.position.y > height + 50f);
 			Assert.Empty(exceptions);
 		}
 
