@@ -76,7 +76,7 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The battle's own menus (a HUD with a pause button, the pause menu) and the dialogue box.
+		/// The battle's HUD with its pause button, the pause menu and the dialogue box.
 		/// </summary>
 		static void BuildEssentials()
 		{

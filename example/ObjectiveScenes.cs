@@ -226,9 +226,6 @@ namespace Example
 		}
 
 		/// <summary>
-		/// A special mission: sink the target ship, then reach the destination.
-		/// </summary>
-		/// <summary>
 		/// A campaign mission won by sinking the enemy ships that the battle content put in it.
 		/// </summary>
 		static void BuildSinkTheEnemies()

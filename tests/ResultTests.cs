@@ -120,7 +120,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J11_ASpecialMissionFromTheMainMenuPaysItsFirstClearInFull()
+		public void J11_ASpecialMissionFromTheMainMenuPaysItsFirstClearInFullAndRestartsAlone()
 		{
 			Game.Start();
 			Assert.True(Example.Program.Click("SpecialMissionButton"));
@@ -133,6 +133,10 @@ namespace Tests
 			Assert.True(GameObject.Find("MissionComplete").activeInHierarchy);
 			Assert.Equal(1000, Shown("MissionCompleteRewardCash"));
 			Assert.Equal(5, Shown("MissionCompleteRewardGold"));
+
+			Assert.True(Example.Program.Click("RestartMissionButton"));
+			EngineLoop.Run(3f);
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<SpecialMission>());
 		}
 
 		[Fact]
@@ -268,11 +272,16 @@ namespace Tests
 			Assert.Equal(1, EndlessManager.Instance.CurrentWave);
 
 			player.RecoverHealth(1000);
+			SinkTheWave();
+			Assert.True(Example.Program.Click("NextWaveButton"));
+			EngineLoop.Run(1f);
+			Assert.True(Example.Program.Click("StartBattle"));
 			int cash = Account.Instance.SoftCurrency;
 			player.TakeDamage(100000);
 			EngineLoop.Run(8f);
+			// Each wave was paid at its clear: the end of the run sums them up and pays nothing.
 			Assert.Equal("EndofEndless", MenuManager.Instance.CurrentMenuName);
-			Assert.Equal(cash + Shown("EndlessResultsTotalCash"), Account.Instance.SoftCurrency);
+			Assert.Equal(cash, Account.Instance.SoftCurrency);
 			Assert.True(Example.Program.Click("EndlessMenuButton"));
 			EngineLoop.Run(3f);
 			Assert.True(Loaded("GUI"));

@@ -115,10 +115,7 @@ public class AdVedioCallBack : MonoBehaviour {
         digitalSkinCallback = action;
     }
 
-    /// <summary>
-    /// The unlock that a video of the free flag icon runs, kept apart from the callback of other
-    /// videos so that it runs for no other.
-    /// </summary>
+    // 免费旗帜图标的视频看完后的解锁，与其他视频的回调分开，只在这个视频后执行
     public void SetFreeFlag(Action action)
     {
         freeFlagCallback = action;

@@ -45,7 +45,7 @@ public class Database : WelbeVel.Singleton<Database>
 	[Serializable]
 	public class ProjectileData
 	{
-		/// <summary>Shots a second.</summary>
+		/// <summary>Seconds between shots.</summary>
 		public float FireRate = 1f;
 		public AudioClip[] FireSounds = new AudioClip[0];
 	}

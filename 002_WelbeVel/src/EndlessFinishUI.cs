@@ -126,11 +126,6 @@ public class EndlessFinishUI : MissionFinishUI
 
 				SetBarStats(TotalBar, Speed*5, totalSoft, totalHard);
 
-				CurrentCurrency.CurrentCashCount = Account.Instance.SoftCurrency;
-				CurrentCurrency.CurrentGoldCount = Account.Instance.HardCurrency;
-				Account.Instance.SoftCurrency += totalSoft;
-				Account.Instance.HardCurrency += totalHard;
-				PulseEffect(CurrentCurrency, Account.Instance.SoftCurrency, Account.Instance.HardCurrency, Speed * 6);
 				break;
 			case eFailType.Angels:
 				break;
@@ -158,7 +153,7 @@ public class EndlessFinishUI : MissionFinishUI
 
                 CurrentCurrency.GoldText.text = SpecialWeaponShopCurrency.GoldText.text = Account.Instance.HardCurrency.ToString();
 
-				// Complete credits the wave reward; the end of a run credits its total above.
+				// Of the branches here, only Complete credits the wave reward.
 				Account.Instance.SoftCurrency += soft;
 				Account.Instance.HardCurrency += hard;
 			    PulseEffect(CurrentCurrency, Account.Instance.SoftCurrency, Account.Instance.HardCurrency, Speed * 3);                   

@@ -188,8 +188,8 @@ public class LoadInScenes : WelbeVel.Singleton<LoadInScenes>
     {
         if (!isDailyMission)
         {
-            string misScene = "Mission" + mission;
             string specialMissionScene = "SpecialMission" + CurrentSpecialMission;
+            string misScene = isSpecialMission ? specialMissionScene : "Mission" + mission;
             string levelScene = "Level_Scene";
             bool misSceneUnloaded = false;
             // Both arguments are the mission number, so this is true only in the (campaign 1,

@@ -31,6 +31,11 @@ namespace WelbeVel.Hud
 
 		protected virtual void OnDisable()
 		{
+			// A restart unloads the HUD's scene before the mission's, and its icons with it.
+			if (HudObjective.Instance == null)
+			{
+				return;
+			}
 			HudObjective.Instance.RemoveIcon(this);
 		}
 
