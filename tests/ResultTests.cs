@@ -35,6 +35,17 @@ namespace Tests
 			EngineLoop.Run(8f);
 		}
 
+		/// <summary>
+		/// Plays the mission again from its finish screen, through the loading screen.
+		/// </summary>
+		static void Replay()
+		{
+			Assert.True(Example.Program.Click("RestartMissionButton"));
+			EngineLoop.Run(3f);
+			Example.Program.Click("StartBattle");
+			EngineLoop.Run(1f);
+		}
+
 		static int Shown(string label)
 		{
 			return int.Parse(GameObject.Find(label).GetComponent<Text>().text.Replace("+ ", "").Replace("- ", ""));
@@ -110,10 +121,7 @@ namespace Tests
 			Assert.Equal(750, Shown("MissionCompleteRewardCash"));
 			Assert.Equal(10, Shown("MissionCompleteRewardGold"));
 
-			Assert.True(Example.Program.Click("RestartMissionButton"));
-			EngineLoop.Run(3f);
-			Example.Program.Click("StartBattle");
-			EngineLoop.Run(1f);
+			Replay();
 			WinMission();
 			Assert.Equal(375, Shown("MissionCompleteRewardCash"));
 			Assert.Equal(0, Shown("MissionCompleteRewardGold"));
@@ -134,8 +142,7 @@ namespace Tests
 			Assert.Equal(1000, Shown("MissionCompleteRewardCash"));
 			Assert.Equal(5, Shown("MissionCompleteRewardGold"));
 
-			Assert.True(Example.Program.Click("RestartMissionButton"));
-			EngineLoop.Run(3f);
+			Replay();
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<SpecialMission>());
 		}
 
@@ -146,10 +153,7 @@ namespace Tests
 			StartMission(1, 0);
 			Assert.True(Example.Program.Click("SkipMissionButton"));
 			EngineLoop.Run(8f);
-			Assert.True(Example.Program.Click("RestartMissionButton"));
-			EngineLoop.Run(3f);
-			Example.Program.Click("StartBattle");
-			EngineLoop.Run(1f);
+			Replay();
 			WinMission();
 			Assert.Equal(250, Shown("MissionCompleteRewardCash"));
 		}

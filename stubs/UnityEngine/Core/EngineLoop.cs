@@ -8,8 +8,8 @@ namespace UnityEngine
 {
     /// <summary>
     /// Runs the engine's frames: time, fixed steps with physics, Start, Update, coroutines, Invoke,
-    /// tweens, particle collisions, LateUpdate, end of frame, deferred destroys and scene loads. Unity has no public call
-    /// for this; hosts and tests use it in place of the player.
+    /// tweens, particle collisions, LateUpdate, end of frame, deferred destroys and scene loads. Unity
+    /// has no public call for this; hosts and tests use it in place of the player.
     /// </summary>
     public static class EngineLoop
     {
