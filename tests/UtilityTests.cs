@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -216,6 +217,32 @@ namespace Tests
 		}
 
 		[Fact]
+		public void VehicleOffItsWheelsIsRightedOnItsRoof_AndLiftedWhereItLiesOnItsSide()
+		{
+			Game.Start();
+			GameObject[] tanks = new GameObject[2];
+			for (int i = 0; i < 2; i++)
+			{
+				tanks[i] = new GameObject("Tank" + i, typeof(Rigidbody), typeof(BoxCollider), typeof(Health));
+				tanks[i].SetActive(false);
+				Transform wheel = new GameObject("Wheel").transform;
+				wheel.SetParent(tanks[i].transform);
+				wheel.localPosition = new Vector3(0, -0.4f, 0);
+				tanks[i].AddComponent<EVP.VehicleController>().wheels = new[] { new EVP.Wheel { wheelTransform = wheel } };
+				tanks[i].AddComponent<VehicleSelfRighting>();
+				tanks[i].transform.position = new Vector3(40 + i * 20, 0, 40);
+				tanks[i].SetActive(true);
+			}
+			tanks[0].transform.eulerAngles = new Vector3(0, 30, 180);
+			tanks[1].transform.eulerAngles = new Vector3(0, 30, 90);
+
+			EngineLoop.Run(1.1f);
+			Assert.Equal(new Vector3(40, 0.5f, 40), tanks[0].transform.position);
+			Assert.True(Vector3.Angle(tanks[0].transform.up, Vector3.up) < 0.1f);
+			Assert.Equal(new Vector3(60, 2, 40), tanks[1].transform.position);
+		}
+
+		[Fact]
 		public void WobbleRotatorsBlingAndVisibilityRunEachFrame()
 		{
 			Game.Start();
@@ -245,6 +272,54 @@ namespace Tests
 			Assert.True(visible);
 			go.SendMessage("OnBecameInvisible");
 			Assert.False(visible);
+		}
+
+		[Fact]
+		public void ShipHolderSwapsOnlyOnItsOwnShipsVisibility_AndRecyclesEachShipOnce()
+		{
+			Game.Start();
+			GameObject ship = new GameObject("Ship");
+			new GameObject("Hull", typeof(IsShipVisible)).transform.SetParent(ship.transform);
+			GameObject placeholder = new GameObject("Placeholder");
+			new GameObject("Hull", typeof(IsShipVisible)).transform.SetParent(placeholder.transform);
+			EngineLoop.AsPrefab(ship);
+			EngineLoop.AsPrefab(placeholder);
+			// The pool: each request a new copy, each recycled one kept to be handed out again.
+			List<GameObject> requested = new List<GameObject>();
+			List<Transform> recycled = new List<Transform>();
+			EventManager.ReturnDelegate<GameObject> request = prefab =>
+			{
+				requested.Add(Object.Instantiate(prefab));
+				return requested[requested.Count - 1];
+			};
+			EventManager.GenericDelegate<Transform> recycle = recycled.Add;
+			EventManager.OnRequestEnemy += request;
+			EventManager.OnShipRecycle += recycle;
+			try
+			{
+				GameObject enemy = new GameObject("Enemy", typeof(Health));
+				IsShipVisibleListener holder = new GameObject("Holder").AddComponent<IsShipVisibleListener>();
+				holder.transform.SetParent(enemy.transform);
+				holder.SetShipPrefabs(ship, placeholder, null);
+				EngineLoop.RunFrame(0.02f);
+
+				requested[0].GetComponentInChildren<IsShipVisible>().OnBecameVisible();
+				requested[1].GetComponentInChildren<IsShipVisible>().OnBecameInvisible();
+				Assert.Equal(3, requested.Count);
+				// The first placeholder, handed back, is seen again elsewhere.
+				requested[0].GetComponentInChildren<IsShipVisible>().OnBecameVisible();
+				Assert.Equal(3, requested.Count);
+				Assert.False(holder.VisibilityState);
+
+				holder.Recycle();
+				holder.SetShipPrefabs(ship, placeholder, null);
+				Assert.Equal(new[] { requested[0].transform, requested[1].transform, requested[2].transform }, recycled);
+			}
+			finally
+			{
+				EventManager.OnRequestEnemy -= request;
+				EventManager.OnShipRecycle -= recycle;
+			}
 		}
 
 		[Fact]

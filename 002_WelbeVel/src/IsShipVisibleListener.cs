@@ -46,19 +46,18 @@ public class IsShipVisibleListener : MonoBehaviour
     {
         ResetShip();
         EventManager.ShipRecycle(Currentship);
+        Currentship = null;
     }
 
     /// <summary>
-    /// Removes only the handler that ToggleVisibility added for the current state.
+    /// Removes both handlers, as ToggleVisibility calls this after the state has already flipped.
     /// </summary>
     private void ResetShip()
     {
         if (curShip == null)
             return;
-        if (VisibilityState)
-            curShip.BecameInVisible -= IsInvisible;
-        else
-            curShip.BecameVisible -= IsVisible;
+        curShip.BecameInVisible -= IsInvisible;
+        curShip.BecameVisible -= IsVisible;
     }
 
     private void ToggleVisibility()

@@ -16,7 +16,7 @@ public class VehicleSelfRighting : MonoBehaviour
     protected Health health;
     private bool throttle;
     private int hitCar;
-    private Vector3 resetPosition;
+    private Vector3? resetPosition;
     private bool bStuck = false;
     
     private void Start()
@@ -103,8 +103,8 @@ public class VehicleSelfRighting : MonoBehaviour
 
                 if (!isGrounded)
                 {   
-                    // Euler angles are not read here, only the quaternion's x component.
-                    if (transform.rotation.x > 120 || transform.rotation.x < -120)
+                    // Tilted more than 120 degrees from upright means it lies on its roof.
+                    if (Vector3.Angle(transform.up, Vector3.up) > 120)
                         StartCoroutine(SetVehicleUpright());
 					else
 						StartCoroutine(SetVehicleNearby());
@@ -144,8 +144,8 @@ public class VehicleSelfRighting : MonoBehaviour
         if(health != null && health.IsAlive())
         {
             Debug.Log("Checking: " + notMovingTimer);
-            // Placed two units above the last layer 25 contact point.
-            transform.position = resetPosition + Vector3.up * 2;
+            // Placed two units above the last layer 25 contact point, or above itself without one.
+            transform.position = (resetPosition ?? transform.position) + Vector3.up * 2;
 
             vehicleRigidbody.velocity = Vector3.zero;
             vehicleRigidbody.isKinematic = true;
