@@ -442,5 +442,112 @@ namespace Tests
 			Assert.NotEqual(Vector3.zero, blip.transform.localPosition);
 			Assert.Empty(exceptions);
 		}
+
+		[Fact]
+		public void AShotLongAfterTheLastShakesTheCameraNoHarderThanTheFirst()
+		{
+			Game.Start();
+			StartBattle();
+			GameObject.FindWithTag("Enemy").SetActive(false);
+			Transform camera = Camera.main.transform;
+			float[] shaken = new float[2];
+			for (int shot = 0; shot < 2; shot++)
+			{
+				Click.Click("FireButton");
+				for (int i = 0; i < 250; i++)
+				{
+					EngineLoop.RunFrame(0.002f);
+					shaken[shot] = Mathf.Max(shaken[shot], camera.localPosition.magnitude);
+				}
+				EngineLoop.Run(1.5f);
+				Assert.Equal(Vector3.zero, camera.localPosition);
+			}
+			Assert.InRange(shaken[1], 0.5f, camera.GetComponent<CameraShake>().Intensity);
+		}
+
+		[Fact]
+		public void TheFieldOfViewZoomShowsTheScope_AndLevelZeroTurnsThePitchBack()
+		{
+			Game.Start();
+			StartBattle();
+			GameCamera gameCamera = Object.FindObjectOfType<GameCamera>();
+			// A scope zoom with two levels, as the Inspector sets it.
+			CameraZoom zoom = Object.FindObjectOfType<CameraZoom>();
+			zoom.zoomtype = CameraZoom.ZoomType.FieldOfView;
+			zoom.FOVValue.Add(30f);
+			zoom.YawValue[1] = new Vector2(-40, 40);
+			zoom.YawValue.Add(new Vector2(-40, 40));
+			zoom.useScope = true;
+			zoom.scope = new GameObject("Scope");
+			zoom.VisionBlock = new GameObject("VisionBlock");
+			float pitch = gameCamera.CurrentMovementRotation.x;
+
+			Click.Click("ZoomButton");
+			Assert.Equal(pitch - 12, gameCamera.CurrentMovementRotation.x, 3);
+			Assert.True(zoom.scope.activeSelf && zoom.VisionBlock.activeSelf);
+			Click.Click("ZoomButton");
+			Assert.Equal(pitch - 12, gameCamera.CurrentMovementRotation.x, 3);
+			Click.Click("ZoomButton");
+			Assert.Equal(pitch, gameCamera.CurrentMovementRotation.x, 3);
+			Assert.False(zoom.scope.activeSelf || zoom.VisionBlock.activeSelf);
+			zoom.ResetZoom();
+			Assert.Equal(pitch, gameCamera.CurrentMovementRotation.x, 3);
+		}
+
+		[Fact]
+		public void ResettingTheRadarTakesItsBlipsOff()
+		{
+			Game.Start();
+			StartBattle();
+			Assert.NotNull(GameObject.Find("EnemyBlip(Clone)"));
+			Object.FindObjectOfType<GameRadar>().ResetRadar();
+			EngineLoop.RunFrame(0.02f);
+			Assert.Null(GameObject.Find("EnemyBlip(Clone)"));
+		}
+
+		[Fact]
+		public void ObjectiveMarkersFollowAMainCameraMadeAfterTheHud()
+		{
+			Game.Start();
+			exceptions.Clear();
+			Application.logMessageReceived -= OnLog;
+			Application.logMessageReceived += OnLog;
+			GameObject canvas = new GameObject("ObjectiveHud", typeof(Canvas), typeof(CanvasScaler));
+			new GameObject("ObjectiveMarkers").transform.SetParent(canvas.transform);
+			canvas.transform.Find("ObjectiveMarkers").gameObject.AddComponent<WelbeVel.Hud.HudObjective>();
+			GameObject cam = new GameObject("MainCamera", typeof(Camera));
+			cam.tag = "MainCamera";
+			GameObject goal = new GameObject("Goal");
+			goal.SetActive(false);
+			goal.transform.position = new Vector3(0, 0, 50);
+			WelbeVel.Hud.ObjectiveIcon icon = goal.AddComponent<WelbeVel.Hud.ObjectiveIcon>();
+			icon.UIIcon = new GameObject("GoalMarker", typeof(RectTransform)).GetComponent<RectTransform>();
+			icon.Arrow = new GameObject("GoalArrow", typeof(RectTransform)).GetComponent<RectTransform>();
+			icon.DistanceText = new GameObject("GoalDistance", typeof(RectTransform)).AddComponent<Text>();
+			goal.SetActive(true);
+
+			EngineLoop.RunFrame(0.02f);
+			Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+			Assert.Equal(new Vector2(Screen.width / 2f, Screen.height / 2f), (Vector2)icon.UIIcon.position);
+		}
+
+		[Fact]
+		public void ADestroyedPropPlaysTheEffectsUnderItsWreck()
+		{
+			Game.Start();
+			DestructiblePropHealth prop = new GameObject("Tower").AddComponent<DestructiblePropHealth>();
+			prop.PropAlive = new GameObject("TowerAlive");
+			prop.PropAlive.transform.SetParent(prop.transform);
+			prop.PropDestroyed = new GameObject("TowerWreck");
+			prop.PropDestroyed.transform.SetParent(prop.transform);
+			ParticleSystem smoke = new GameObject("Smoke").AddComponent<ParticleSystem>();
+			smoke.transform.SetParent(prop.PropDestroyed.transform);
+			EngineLoop.RunFrame(0.02f);
+			Assert.False(prop.PropDestroyed.activeSelf);
+
+			prop.TakeDamage(prop.StartHealth);
+			Assert.True(prop.PropDestroyed.activeSelf);
+			Assert.True(smoke.isPlaying);
+		}
 	}
 }

@@ -28,7 +28,7 @@ public class CameraShake : MonoBehaviour
 
     private void EventManager_OnGunsFired(float intensity)
     {
-        if (shake != null)
+        if (shake.IsActive())
         {
             // A shake during a shake adds half the previous intensity. For example, 1 then 1 gives
             // 1.5, and a third 1 gives 1.75.

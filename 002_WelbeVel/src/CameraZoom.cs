@@ -33,6 +33,8 @@ public class CameraZoom : MonoBehaviour
 
     // set rotation to rotation correspond to null rotation 
     private float rotationOffset = 12f;
+    // The pitch offset the current level has added, taken back when the level changes.
+    private float pitchOffset;
 
     private void Awake()
     {
@@ -109,9 +111,9 @@ public class CameraZoom : MonoBehaviour
                 break;
             case ZoomType.FieldOfView:
                 ZoomFoVType(_lv);
-                // Every nonzero level subtracts 12 and level 0 adds 12, so stepping through
-                // several zoom levels shifts the pitch cumulatively.
-                gameCamera.CurrentMovementRotation += _lv != 0 ? new Vector3(-rotationOffset, 0, 0) : new Vector3(rotationOffset, 0, 0);
+                // Every nonzero level turns the pitch 12 up from level 0, and level 0 turns it back.
+                gameCamera.CurrentMovementRotation += new Vector3((_lv != 0 ? -rotationOffset : 0) - pitchOffset, 0, 0);
+                pitchOffset = _lv != 0 ? -rotationOffset : 0;
                 break;
             case ZoomType.Hybrid:
                 ZoomCameraType(_lv);
@@ -159,6 +161,10 @@ public class CameraZoom : MonoBehaviour
 
     private void EnableScope()
     {
+        if (scope != null)
+        {
+            scope.SetActive(true);
+        }
         if (VisionBlock != null)
         {
             VisionBlock.SetActive(true);
@@ -170,6 +176,10 @@ public class CameraZoom : MonoBehaviour
         if (scope != null)
         {
             scope.SetActive(false);
+        }
+        if (VisionBlock != null)
+        {
+            VisionBlock.SetActive(false);
         }
     }
 

@@ -30,7 +30,7 @@ public class DestructiblePropHealth : Health
 
        
         
-        // Runs on the cached list, which includes particles under the inactive destroyed prop at
+        // Runs on the cached list, which includes particles under the destroyed prop hidden at
         // reset time.
         for (int i = 0; i < destroyFX.Length; i++)
         {
@@ -59,8 +59,7 @@ public class DestructiblePropHealth : Health
         {
             PropDestroyed.SetActive(false);
         }
-        // Cached after the destroyed prop is hidden; GetComponentsInChildren skips inactive
-        // objects by default, so particles under it are not included.
-        destroyFX = GetComponentsInChildren<ParticleSystem>();
+        // Cached after the destroyed prop is hidden, so inactive children are included.
+        destroyFX = GetComponentsInChildren<ParticleSystem>(true);
     }
 }

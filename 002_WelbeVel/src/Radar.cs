@@ -47,6 +47,10 @@ public class Radar : MonoBehaviour {
 
     public void ResetRadar()
     {
+        foreach (Blip blip in Blips)
+        {
+            Destroy(blip.image.gameObject);
+        }
         Blips.Clear();
     }
 
@@ -70,15 +74,14 @@ public class Radar : MonoBehaviour {
         if (b != null)
         {
             Blips.Remove(b);
-            // Destroys only the Image component; the blip's GameObject remains.
-            Destroy(b.image);
+            Destroy(b.image.gameObject);
         }
     }
 
     private void RemoveEntity(Blip blip)
     {
         Blips.Remove(blip);
-        Destroy(blip.image);
+        Destroy(blip.image.gameObject);
     }
 
     public void ResetBlip(Blip blip)

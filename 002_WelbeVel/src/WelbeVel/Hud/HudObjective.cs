@@ -51,6 +51,10 @@ namespace WelbeVel.Hud
 
         protected virtual void LateUpdate()
         {
+            if (Camera == null)
+            {
+                Camera = Camera.main;
+            }
             if (Camera.main == null)
             {
                 return;
