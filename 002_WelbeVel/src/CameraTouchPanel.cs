@@ -46,8 +46,8 @@ public class CameraTouchPanel : MonoBehaviour, IPointerDownHandler, IPointerUpHa
     public Quaternion GetRotation()
     {
         // Force decays by drag * deltaTime each read. With drag 50 at 60 fps that is 50/60 ≈ 0.83
-        // of it lost per frame; once drag * deltaTime goes above 1, the sign flips.
-        force -= force * (drag * Time.deltaTime);
+        // of it lost per frame; at most all of it, so the sign never flips.
+        force -= force * Mathf.Clamp01(drag * Time.deltaTime);
         float x = Invert ? -force.x : force.x;
         // Builds on the stored yaw, so the spin keeps adding up across calls and pitch and roll
         // stay zero.

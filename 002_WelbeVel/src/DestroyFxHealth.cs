@@ -75,13 +75,13 @@ public class DestroyFxHealth : Health
     }
 
     /// <summary>
-    /// The particle is spawned unparented at the world origin and only moved when the downward ray
-    /// hits, so a miss leaves it at the origin.
+    /// The particle is spawned unparented at the ship and moved onto the surface when the downward
+    /// ray hits, so a miss leaves it at the ship.
     /// </summary>
     protected virtual void PlayExplosionParticle()
     {
         GameObject instant = Instantiate(ExplosionParticlePrefab) as GameObject;
-        instant.transform.localPosition = Vector3.zero;
+        instant.transform.position = transform.position;
         explosionParticle = instant.GetComponent<ParticleSystem>();
         if (explosionParticle != null)
         {
