@@ -480,6 +480,7 @@ namespace Tests
 			zoom.useScope = true;
 			zoom.scope = new GameObject("Scope");
 			zoom.VisionBlock = new GameObject("VisionBlock");
+			zoom.ResetZoom();
 			float pitch = gameCamera.CurrentMovementRotation.x;
 
 			Click.Click("ZoomButton");

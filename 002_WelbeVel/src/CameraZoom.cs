@@ -111,9 +111,10 @@ public class CameraZoom : MonoBehaviour
                 break;
             case ZoomType.FieldOfView:
                 ZoomFoVType(_lv);
-                // Every nonzero level turns the pitch 12 up from level 0, and level 0 turns it back.
-                gameCamera.CurrentMovementRotation += new Vector3((_lv != 0 ? -rotationOffset : 0) - pitchOffset, 0, 0);
-                pitchOffset = _lv != 0 ? -rotationOffset : 0;
+                // Level 0 adds 12 to the pitch of the zoomed levels; the offset of the last level is
+                // taken back first, so it never adds up.
+                gameCamera.CurrentMovementRotation += new Vector3((_lv != 0 ? 0 : rotationOffset) - pitchOffset, 0, 0);
+                pitchOffset = _lv != 0 ? 0 : rotationOffset;
                 break;
             case ZoomType.Hybrid:
                 ZoomCameraType(_lv);
