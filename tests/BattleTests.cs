@@ -107,6 +107,57 @@ namespace Tests
 		}
 
 		[Fact]
+		public void J6_AGunWhoseArcCrossesZeroTurnsAndFiresAcrossIt()
+		{
+			Game.Start();
+			StartBattle();
+			// A gun set at yaw 20 on a mount, free 40 degrees to either side.
+			GameObject mount = new GameObject("GunMount");
+			GameObject gunObject = new GameObject("LimitedGun");
+			gunObject.transform.SetParent(mount.transform, false);
+			gunObject.transform.localEulerAngles = new Vector3(0, 20, 0);
+			Gun gun = gunObject.AddComponent<Gun>();
+			gun.HasRotationLimit = true;
+			EngineLoop.RunFrame(0.02f);
+			gun.SetRotationLimit(new Vector2(-40, 40));
+
+			gun.Rotate(350f);
+			EngineLoop.Run(0.5f);
+			Assert.Equal(350f, gunObject.transform.localEulerAngles.y, 1);
+			Assert.True(gun.CanAttack(0f));
+			// Beyond the arc it holds fire and swings back to rest.
+			gun.Rotate(330f);
+			EngineLoop.Run(0.5f);
+			Assert.Equal(20f, gunObject.transform.localEulerAngles.y, 1);
+			Assert.False(gun.CanAttack(0f));
+			Assert.Empty(exceptions);
+		}
+
+		[Fact]
+		public void J6_AnEnemyGunEnabledAgainStaysOffThePlayersCamera()
+		{
+			Game.Start();
+			StartBattle();
+			GameObject enemy = EnemyAhead();
+			Gun gun = enemy.GetComponentInChildren<Gun>();
+			gun.PitchLimit = new Vector2(-10, 10);
+			Transform barrel = gun.Barrel.transform;
+			EngineLoop.Run(0.5f);
+			float pitch = barrel.localEulerAngles.x;
+
+			enemy.SetActive(false);
+			EngineLoop.Run(0.5f);
+			enemy.SetActive(true);
+			EngineLoop.Run(0.5f);
+			EventManager.CameraPitchChanged(-7.5f);
+			Assert.Equal(pitch, barrel.localEulerAngles.x);
+			enemy.SetActive(false);
+			EventManager.CameraPitchChanged(-7.5f);
+			Assert.Equal(pitch, barrel.localEulerAngles.x);
+			Assert.Empty(exceptions);
+		}
+
+		[Fact]
 		public void J6_TheSpecialTurretFiresAtAnEnemyInRange_DamagesIt_ThenCoolsDown()
 		{
 			Game.Start();
@@ -169,6 +220,49 @@ namespace Tests
 			Click.Click("Airstrike");
 			EngineLoop.Run(6f);
 			Assert.False(health.IsAlive());
+			Assert.Empty(exceptions);
+		}
+
+		/// <summary>
+		/// A homing missile fired from the player at the enemy ahead, as a weapon fires its shells.
+		/// </summary>
+		static HomingProjectile FireHomingMissile(Player player, GameObject enemy)
+		{
+			GameObject prefab = new GameObject("HomingMissile");
+			EngineLoop.AsPrefab(prefab);
+			prefab.AddComponent<Rigidbody>().useGravity = false;
+			HomingProjectile missile = prefab.AddComponent<HomingProjectile>();
+			missile.Speed = 20f;
+			missile.RotationSpeed = 5f;
+			HomingProjectile fired = EventManager.RequestSpawnProjectile(prefab).GetComponent<HomingProjectile>();
+			fired.transform.position = player.transform.position;
+			fired.SetProjectile(player.transform, enemy.transform.position, 10f, false);
+			return fired;
+		}
+
+		[Fact]
+		public void J7_AHomingMissileWithNoEnemyLeftSelfDestructs()
+		{
+			Game.Start();
+			Player player = StartBattle();
+			System.Array.ForEach(player.GetComponents<PlayerFireable>(), f => f.enabled = false);
+			GameObject enemy = EnemyAhead();
+			EngineLoop.Run(0.5f);
+			// Its target sinks while it homes, and no other enemy is left.
+			HomingProjectile missile = FireHomingMissile(player, enemy);
+			EngineLoop.Run(2.5f);
+			Assert.True(missile.gameObject.activeSelf);
+			enemy.GetComponent<Health>().Damage(1000f);
+			EngineLoop.Run(0.5f);
+			Assert.False(missile.gameObject.activeSelf);
+			Assert.Empty(exceptions);
+
+			// No enemy at all when its climb ends.
+			EngineLoop.Run(1f);
+			missile = FireHomingMissile(player, enemy);
+			enemy.SetActive(false);
+			EngineLoop.Run(3f);
+			Assert.False(missile.gameObject.activeSelf);
 			Assert.Empty(exceptions);
 		}
 
@@ -247,6 +341,19 @@ namespace Tests
 			// Only the ground turret is left to hurt the player: some 10 a shot, one shot a second.
 			Assert.InRange(health.CurrentHealth, start - 35f, start - 15f);
 			Assert.Empty(exceptions);
+
+			// Switched off and on again, as a toggled unit, it fires on.
+			GroundFireable turret = Object.FindObjectOfType<GroundFireable>();
+			turret.enabled = false;
+			EngineLoop.Run(0.5f);
+			turret.enabled = true;
+			start = health.CurrentHealth;
+			EngineLoop.Run(3f);
+			Assert.InRange(health.CurrentHealth, start - 35f, start - 15f);
+			// Its whole object switched off: put away without a fault.
+			turret.gameObject.SetActive(false);
+			EngineLoop.Run(0.5f);
+			Assert.Empty(exceptions);
 		}
 
 		[Fact]
@@ -308,6 +415,29 @@ namespace Tests
 			Assert.Equal(BehaviorDesigner.Runtime.Tasks.TaskStatus.Success, tree.Tasks[2].OnUpdate());
 			Assert.Equal(BehaviorDesigner.Runtime.Tasks.TaskStatus.Success, tree.Tasks[4].OnUpdate());
 			Assert.NotNull(GameObject.Find("TestBomb(Clone)"));
+		}
+
+		[Fact]
+		public void AnAircraftHeadingForItsTargetKeepsItsCourse()
+		{
+			Game.Start();
+			GameObject target = new GameObject("AirTarget");
+			target.transform.position = new Vector3(300, 0, 0);
+			GameObject aircraft = new GameObject("TestAircraft");
+			aircraft.SetActive(false);
+			// Spawned facing the target, as the airstrike faces its aircraft along the camera.
+			aircraft.transform.rotation = Quaternion.Euler(0, 90, 0);
+			aircraft.AddComponent<AirCraftController>();
+			BehaviorTree tree = aircraft.AddComponent<BehaviorTree>();
+			tree.SetVariable("Target", new SharedTransform());
+			tree.Tasks.Add(new TurnToTarget { Target = new SharedTransform { Name = "Target", IsShared = true } });
+			tree.SetVariableValue("Target", target.transform);
+			aircraft.SetActive(true);
+
+			EngineLoop.Run(1f);
+			Assert.InRange(aircraft.transform.eulerAngles.y, 85f, 95f);
+			Assert.True(aircraft.transform.position.x > 50f, "position " + aircraft.transform.position);
+			Assert.InRange(aircraft.transform.position.z, -10f, 10f);
 		}
 
 		[Fact]

@@ -168,7 +168,7 @@ public class AirCraftController: MonoBehaviour
 
 			Quaternion rotateTo;
 
-			rotateTo = Quaternion.FromToRotation(transform.forward, heading);
+			rotateTo = Quaternion.FromToRotation(transform.forward, heading) * transform.rotation;
 
 
 

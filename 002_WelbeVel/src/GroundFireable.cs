@@ -26,12 +26,20 @@ public class GroundFireable : Fireable
         detection.FireOnEnemy.AddListener(AutomaticFireOnTarget);
 
     }
+    private void OnEnable()
+    {
+        // Re-adds the listener that OnDisable removed; before Start there is no detector yet.
+        var enemyDetector = GetComponentInChildren<EnemyDetection>(true);
+        if (enemyDetector != null)
+            enemyDetector.FireOnEnemy.AddListener(AutomaticFireOnTarget);
+    }
     private void OnDisable()
     {
-        // Looks up the detector built in Start; this assumes it is the first EnemyDetection among
-        // the children.
-        var enemyDetector = GetComponentInChildren<EnemyDetection>();
-        enemyDetector.FireOnEnemy.RemoveListener(AutomaticFireOnTarget);
+        // Looks up the detector built in Start, inactive ones too; this assumes it is the first
+        // EnemyDetection among the children.
+        var enemyDetector = GetComponentInChildren<EnemyDetection>(true);
+        if (enemyDetector != null)
+            enemyDetector.FireOnEnemy.RemoveListener(AutomaticFireOnTarget);
     }
 
     void AutomaticFireOnTarget (Transform target)

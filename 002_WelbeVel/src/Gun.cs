@@ -31,7 +31,7 @@ public class Gun : MonoBehaviour
     public bool canRotate = true;
     public bool CanPitch { get { return _canPitch; } set { _canPitch = value; } }
     public bool CanLock { get { return _canLock; } set { _canLock = value; } }
-    bool isPlayer;
+    bool isPlayer = true;
     bool _canPitch;
     bool _canLock;
     public bool HasRotationLimit;
@@ -42,11 +42,15 @@ public class Gun : MonoBehaviour
     #region Initialize
     void OnEnable()
     {
-        EventManager.OnCameraPitchChanged += EventManager_OnCameraPitchChanged;
-        EventManager.OnTargetChanged += EventManager_OnTargetChanged;
-        if (CanLock)
+        // Guns that Start found on other units stay off the player's events.
+        if (isPlayer)
         {
-            EventManager.OnTargetLocked += EventManager_OnTargetLocked;
+            EventManager.OnCameraPitchChanged += EventManager_OnCameraPitchChanged;
+            EventManager.OnTargetChanged += EventManager_OnTargetChanged;
+            if (CanLock)
+            {
+                EventManager.OnTargetLocked += EventManager_OnTargetLocked;
+            }
         }
         if (Barrel == null)
         {
@@ -224,10 +228,10 @@ public class Gun : MonoBehaviour
     public void SetRotationLimit(Vector2 limit)
     {
         startY = transform.localEulerAngles.y;
-        // With startY near 0 the lower limit is wrapped by adding 360, so for limit (-40, 40) the
-        // result is (320, 40) and the arc is treated as inverted.
-        float x = startY > -.01f && startY < .01f ? 360 + limit.x : startY + limit.x;
-        RotationLimit = new Vector2(x, startY + limit.y);
+        // Limits past 0 or 360 are wrapped, so start 20 with limit (-40, 40) gives (340, 60) and
+        // the arc is treated as inverted.
+        float x = startY + limit.x < 0 ? 360 + startY + limit.x : startY + limit.x;
+        RotationLimit = new Vector2(x, startY + limit.y > 360 ? startY + limit.y - 360 : startY + limit.y);
         // Inverted means the allowed arc crosses 0/360 and has to be checked as two parts.
         inverted = RotationLimit.x > RotationLimit.y;
 

@@ -90,6 +90,8 @@ public class HomingProjectile : Projectile
             if (targetHealth != null && !targetHealth.IsAlive())
             {
                 FindTarget();
+                // No other enemy: the missile self-destructed and has no target left.
+                if (target == null) return;
             }
 
 
@@ -108,7 +110,7 @@ public class HomingProjectile : Projectile
 
     /// <summary>
     /// With a current target, it switches to any other enemy or self-destructs if none exists.
-    /// Without one, it takes the first Enemy found; this throws if the scene has no Enemy.
+    /// Without one, it takes the first Enemy found or self-destructs if the scene has none.
     /// </summary>
     void FindTarget()
     {
@@ -127,7 +129,15 @@ public class HomingProjectile : Projectile
         }
         else
         {
-            SetTarget( GameObject.FindObjectOfType<Enemy>().transform );
+            Enemy enemy = GameObject.FindObjectOfType<Enemy>();
+            if( enemy != null )
+            {
+                SetTarget( enemy.transform );
+            }
+            else
+            {
+                SelfDestruct();
+            }
         }
 
     }
