@@ -123,6 +123,7 @@ public class EnemyFireable : Fireable
 
         // The 1.5 factor leads further than a straight-line intercept.
         projectedPosition = player.transform.position + speed * timeToTravel * 1.5f * dir;
+        projectTime = Time.time;
         return projectedPosition;
     }
 

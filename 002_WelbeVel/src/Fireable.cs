@@ -96,8 +96,8 @@ public class Fireable : MonoBehaviour
     protected void IncreaseDamage(float amount, float time)
     {
         damageIncrease = amount;
-        // A second call schedules another reset while the first one still runs, so the earlier
-        // timer can end the new boost early.
+        // A second call drops the reset still pending, so each boost lasts its full time.
+        CancelInvoke("ResetDamage");
         Invoke("ResetDamage", time);
     }
 

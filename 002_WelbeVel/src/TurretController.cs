@@ -272,7 +272,8 @@ public class TurretController : Fireable {
     {
         // Rocket and grenade projectiles use the selected target at the moment of the call; the
         // barrage stops early once that target dies.
-        Health targetHealth = currentSelectedTarget.root.GetComponent<Health>();
+        Transform barrageTarget = currentSelectedTarget;
+        Health targetHealth = barrageTarget.root.GetComponent<Health>();
 
         for (int i = 0; i < gun.FirePositions.Length; i++)
         {
@@ -292,10 +293,10 @@ public class TurretController : Fireable {
                     projectile.SetProjectile(gun.FirePositions[i], targetPosition + offset, dam, useDamageRadius, OnHitEnemy);
                     break;
                 case TurretType.HomingRocket_1:
-                    projectile.SetProjectile(currentSelectedTarget, currentSelectedTarget != null ? currentSelectedTarget.position + offset : targetPosition + offset, dam, useDamageRadius, OnHitEnemy);
+                    projectile.SetProjectile(barrageTarget, barrageTarget != null ? barrageTarget.position + offset : targetPosition + offset, dam, useDamageRadius, OnHitEnemy);
                     break;
                 case TurretType.HomingRocket_2:
-                    projectile.SetProjectile(currentSelectedTarget, currentSelectedTarget != null ? currentSelectedTarget.position + offset : targetPosition + offset, dam, useDamageRadius, OnHitEnemy);
+                    projectile.SetProjectile(barrageTarget, barrageTarget != null ? barrageTarget.position + offset : targetPosition + offset, dam, useDamageRadius, OnHitEnemy);
                     break;
                 case TurretType.GrenadeLauncher_1:
                     projectile.SetProjectile(gun.FirePositions[i], targetPosition + offset, dam, useDamageRadius, OnHitEnemy);

@@ -57,6 +57,7 @@ public class TurretGrenade : Projectile
     {
         base.SetProjectile(_target, targetPos, dam, useDamageRadius, onHitCallback);
         transform.LookAt(targetPos);
+        this.startpos = this.transform.position;
 
         // Restart
         if (this.tween != null)

@@ -374,9 +374,8 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
 
 			float signedAngle = sign * angle;
 
-			// Clamped into the 0 to 1 range, so any negative signed angle becomes 0 and anything
-			// above 1 becomes 1.
-			angle = Mathf.Clamp(signedAngle, 0, 1);
+			// Degrees to a fraction of a full turn from 0 to 1, e.g. -90 gives 0.75.
+			angle = Mathf.Repeat(signedAngle / 360f, 1);
 
 			timesAnglesChanged++;
 
