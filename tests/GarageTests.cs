@@ -336,11 +336,14 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AFullPageOfFlagsOrWeaponsIsTheLastPage()
+		public void AFullPageOfSkinsFlagsOrWeaponsIsTheLastPage()
 		{
 			Start();
 			Click("GarageButton");
-			foreach(string menu in new[] { "Flags", "Weapons" })
+			ShowShip("Sherman");
+			// A tank with as many skins as the menu has slots.
+			Garage.CurrentItem.PlayerShipData.Skins = Garage.CurrentItem.PlayerShipData.Skins[0..3];
+			foreach(string menu in new[] { "Skins", "Flags", "Weapons" })
 			{
 				Click(menu + "Button");
 				Assert.Equal("PAGE 1/1", Text(menu + "PageText"));

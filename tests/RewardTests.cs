@@ -157,6 +157,21 @@ namespace Tests
 			Assert.Equal(6, SavedRow().Day);
 			Assert.Equal(RewardState.Locked, final.CurrentState);
 		}
+
+		[Fact]
+		public void DailyRow_SetToCloseAfterAClaim_ClosesWithARewardPoolLargerThanTheRow()
+		{
+			Start();
+			DailyRewardsUI rewardsUI = InMenu<DailyRewardsUI>("DailyRewards");
+			rewardsUI.CloseWindowAfterClaim = true;
+			rewardsUI.DailyRewardsData.RandomRewards.Add(rewardsUI.DailyRewardsData.RandomRewards[0]);
+			EngineLoop.Run(1f);
+
+			Assert.True(Program.Click("DailyClaimButton"));
+			EngineLoop.Run(4f);
+			Assert.Equal(RewardState.Collected, SavedRow().GenerateRewards[0].State);
+			Assert.False(MenuManager.Instance.GetMenuInfo("DailyRewards").MenuRect.gameObject.activeSelf);
+		}
 		#endregion
 
 		#region J23 daily reward cards
@@ -240,6 +255,8 @@ namespace Tests
 		{
 			Start(true);
 			Program.Click("DailyCardsButton");
+			DailyRewardUI first = InMenu<DailyRewardUI>("DailyCards");
+			Assert.Single(DailyRewardModel.OnRewardClaimed.GetInvocationList(), d => d.Target == first);
 			SceneManager.LoadScene("GUI");
 			EngineLoop.Run(1f);
 			string errors = string.Empty;
@@ -256,6 +273,7 @@ namespace Tests
 			Application.logMessageReceived -= log;
 
 			Assert.Equal(string.Empty, errors);
+			Assert.DoesNotContain(DailyRewardModel.OnRewardClaimed.GetInvocationList(), d => d.Target == first);
 			Assert.Equal(500, Account.Instance.SoftCurrency);
 			Assert.Equal(new[] { false, false, false }, CardsClickable());
 		}
@@ -347,6 +365,19 @@ namespace Tests
 			Assert.False(gem.IsPlaying());
 			Assert.Equal(box.transform.position, gem.GemImage.transform.position);
 			Assert.False(gem.GemImage.enabled);
+		}
+
+		[Fact]
+		public void GemMine_ABoxWithoutItsOptionalGlowStillTakesItsState()
+		{
+			Start(true);
+			GemMineCollectButton box1 = InMenu<GemMineBuilding>("GemMine").CollectButtons[0];
+			box1.Glow = null;
+			Program.Click("GemMineButton");
+			GemMineCollectedGems.AddCollectedGem(75);
+
+			Assert.Equal(RewardState.UnLocked, box1.CurrentState);
+			Assert.False(box1.LockImage.gameObject.activeSelf);
 		}
 		#endregion
 

@@ -132,9 +132,8 @@ namespace WelbeVel.Customization {
 
         protected override int CalcMaxPages()
         {
-            // Integer division happens before the cast, giving the last page index; 7 skins in 4
-            // slots gives 1.
-            return Mathf.CeilToInt((float)((_playerShipData != null ? _playerShipData.Skins.Length : 0) / ListItems.Length));
+            // The last page index: 8 skins in 4 slots make 2 pages, so 1.
+            return Mathf.CeilToInt((float)(_playerShipData != null ? _playerShipData.Skins.Length : 0) / ListItems.Length) - 1;
         }
 
         void unlockDigital(){

@@ -149,6 +149,10 @@ namespace WelbeVel.DailyReward
                     button.onClick.RemoveListener(OnButtonClick);
                 }
             }
+            if (_animTween != null)
+            {
+                _animTween.Kill();
+            }
             // Resetting to None makes the next Setstate after re-enabling apply fully, even if the
             // state has not changed.
             _currentState = RewardState.None;
@@ -184,7 +188,7 @@ namespace WelbeVel.DailyReward
                         // after UnlockDelay. SetUpdate(true) keeps the delay running when
                         // timeScale is 0.
                         Animator.Play("LockedButtonAnim", -1, 0f);
-                        DOVirtual.DelayedCall(UnlockDelay, () => Animator.Play("Unlock", -1, 0f)).SetUpdate(true);
+                        _animTween = DOVirtual.DelayedCall(UnlockDelay, () => Animator.Play("Unlock", -1, 0f)).SetUpdate(true);
                         break;
                     }
                 case RewardState.Collected:

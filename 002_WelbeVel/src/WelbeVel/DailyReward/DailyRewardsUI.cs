@@ -325,9 +325,7 @@ namespace WelbeVel.DailyReward
             }
 
             bool allCollected = true;
-            // This loop is bounded by the RandomRewards count, not by the GenerateRewards length,
-            // so the two must agree.
-            for (int i = 0; i < DailyRewardsData.RandomRewards.Count; ++i)
+            for (int i = 0; i < _saveData.GenerateRewards.Length; ++i)
             {
                 if (_saveData.GenerateRewards[i].State == RewardState.UnLocked)
                 {

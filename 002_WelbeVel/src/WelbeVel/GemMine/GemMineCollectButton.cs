@@ -88,47 +88,46 @@ namespace WelbeVel.GemMine
 
         void stateLocked()
         {
-            // Each target passes through a null check, yet reading .gameObject on an unassigned
-            // field here throws first.
-            setGameobjectState(CollectedText.gameObject, false);
-            setGameobjectState(ItemNameText.gameObject, false);
-            setGameobjectState(Glow.gameObject, false);
-            setGameobjectState(CollectText.gameObject, true);
-            setGameobjectState(Icon.gameObject, true);
-            setGameobjectState(LockImage.gameObject, true);
-            setGameobjectState(BlackAndWhiteOverlay.gameObject, true);
-            setGameobjectState(GemIcon.gameObject, true);
+            // Each target passes through a null check, so an unassigned one is skipped.
+            setGameobjectState(CollectedText, false);
+            setGameobjectState(ItemNameText, false);
+            setGameobjectState(Glow, false);
+            setGameobjectState(CollectText, true);
+            setGameobjectState(Icon, true);
+            setGameobjectState(LockImage, true);
+            setGameobjectState(BlackAndWhiteOverlay, true);
+            setGameobjectState(GemIcon, true);
         }
 
         void stateUnlocked()
         {
-            setGameobjectState(CollectedText.gameObject, false);
-            setGameobjectState(ItemNameText.gameObject, true);
-            setGameobjectState(Glow.gameObject, true);
-            setGameobjectState(CollectText.gameObject, false);
-            setGameobjectState(Icon.gameObject, true);
-            setGameobjectState(LockImage.gameObject, false);
-            setGameobjectState(BlackAndWhiteOverlay.gameObject, false);
-            setGameobjectState(GemIcon.gameObject, false);
+            setGameobjectState(CollectedText, false);
+            setGameobjectState(ItemNameText, true);
+            setGameobjectState(Glow, true);
+            setGameobjectState(CollectText, false);
+            setGameobjectState(Icon, true);
+            setGameobjectState(LockImage, false);
+            setGameobjectState(BlackAndWhiteOverlay, false);
+            setGameobjectState(GemIcon, false);
         }
 
         void stateCollected()
         {
-            setGameobjectState(CollectedText.gameObject, true);
-            setGameobjectState(ItemNameText.gameObject, false);
-            setGameobjectState(Glow.gameObject, true);
-            setGameobjectState(CollectText.gameObject, false);
-            setGameobjectState(Icon.gameObject, true);
-            setGameobjectState(LockImage.gameObject, false);
-            setGameobjectState(BlackAndWhiteOverlay.gameObject, false);
-            setGameobjectState(GemIcon.gameObject, false);
+            setGameobjectState(CollectedText, true);
+            setGameobjectState(ItemNameText, false);
+            setGameobjectState(Glow, true);
+            setGameobjectState(CollectText, false);
+            setGameobjectState(Icon, true);
+            setGameobjectState(LockImage, false);
+            setGameobjectState(BlackAndWhiteOverlay, false);
+            setGameobjectState(GemIcon, false);
         }
 
-        void setGameobjectState(GameObject obj, bool state)
+        void setGameobjectState(Component obj, bool state)
         {
             if (obj != null)
             {
-                obj.SetActive(state);
+                obj.gameObject.SetActive(state);
             }
         }
 

@@ -41,8 +41,7 @@ namespace WelbeVel.GamerServices.DailyReward.View
 
 			service.LoadSave = new PlayerPrefsLoadSave();
 
-			// Together with the subscription in OnEnable, UpdateView can be registered twice while
-			// enabled.
+			// OnEnable removes this before it subscribes, so UpdateView is registered once.
 			DailyRewardModel.OnRewardClaimed += view.UpdateView;
 
 
@@ -61,6 +60,7 @@ namespace WelbeVel.GamerServices.DailyReward.View
 				controller.OnRewarded += controller_OnRewarded;
 				controller.OnRewardedResult += controller_OnRewardedResult;
 
+				DailyRewardModel.OnRewardClaimed -= view.UpdateView;
 				DailyRewardModel.OnRewardClaimed += view.UpdateView;
 			}
 		}
