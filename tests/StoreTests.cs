@@ -12,6 +12,8 @@ using WelbeVel.Audio;
 using WelbeVel.DailyReward;
 using WelbeVel.IAP;
 using WelbeVel.IAP.Products;
+using WelbeVel.IAP.SpecialOffers;
+using WelbeVel.IAP.SpecialOffers.UI;
 using WelbeVel.TimeHelper;
 using WelbeVel.UI;
 using Xunit;
@@ -123,6 +125,33 @@ namespace Tests
 			EngineLoop.Run(0.5f);
 			Assert.Contains("[Android] paycom.paynovoff.PayCallNovOff.doCharge(2, gold_large_offer)", log);
 			Assert.Equal(0, Account.Instance.HardCurrency);
+		}
+
+		[Fact]
+		public void ProductButtons_LeaveNoOfferHandlersWhenClosed_AndSellTheirOwnProductWhenTheOfferHasNone()
+		{
+			Start();
+			SpecialOfferBase daily = IAPManager.Instance.GetSpecialOffers()[0];
+			FieldInfo handlers = typeof(SpecialOfferBase).GetField("OnNewOffer", BindingFlags.NonPublic | BindingFlags.Instance);
+			for(int i = 0; i < 2; i++)
+			{
+				Program.Click("StoreButton");
+				EngineLoop.Run(0.5f);
+				Program.Click("StoreBackButton");
+			}
+			Delegate left = (Delegate)handlers.GetValue(daily);
+			Assert.True(left == null || left.GetInvocationList().All(d => !(d.Target is IAPButtonSpecialOffer)));
+
+			Program.Click("StoreButton");
+			EngineLoop.Run(0.5f);
+			Assert.Equal("€ 2.99", TextOf("gold_large/Price"));
+			// The next day's offer names a product that the catalogue does not hold.
+			((DailyOffer)daily).ProductId = "gold_huge_offer";
+			daily.Initialize();
+			Assert.Equal("€ 4.99", TextOf("gold_large/Price"));
+			Program.Click("gold_large");
+			EngineLoop.Run(0.5f);
+			Assert.Contains("[Android] paycom.paynovoff.PayCallNovOff.doCharge(1, gold_large)", log);
 		}
 
 		[Fact]

@@ -98,6 +98,7 @@ namespace WelbeVel.IAP.SpecialOffers.UI
 			{
 				if (product == null || isSpecialOffer == false)
 				{
+					IAPProduct = defaultProduct;
 					SetSpecialOfferInformation(false);
 					SetButtonInfo();
 
@@ -207,6 +208,7 @@ namespace WelbeVel.IAP.SpecialOffers.UI
 			{
 				foreach (SpecialOfferBase specialOffer in Singleton<IAPManager>.Instance.GetSpecialOffers())
 				{
+					specialOffer.OnNewOffer -= OnSpecialOffer;
 					specialOffer.OnNewOffer += OnSpecialOffer;
 					OnSpecialOffer(specialOffer, specialOffer.IsSpecialOffer);
 				}
@@ -245,6 +247,7 @@ namespace WelbeVel.IAP.SpecialOffers.UI
 				{
 					foreach (SpecialOfferBase specialOffer in specialOffers)
 					{
+						specialOffer.OnNewOffer -= OnSpecialOffer;
 						specialOffer.OnNewOffer += OnSpecialOffer;
 						OnSpecialOffer(specialOffer, specialOffer.IsSpecialOffer);
 					}
