@@ -77,9 +77,11 @@ public class AudioSequencePlayer : MonoBehaviour
 
 	void Next ()
 	{
-		// Looping entries never reach Next, so the sequence stops advancing there.
+		// Looping entries never reach Next, so the sequence stops advancing there; after the last
+		// entry it ends.
 		PlayIndex++;
-		Play();
+		if(PlayIndex < PlayList.Count)
+			Play();
 	}
 
 	void OnDisable()

@@ -148,7 +148,7 @@ public class ChangeSpinType : MonoBehaviour
         }
         // The incoming wheel starts edge-on at -90, so it can turn into view once the outgoing
         // wheel is hidden.
-        backWheel.transform.eulerAngles = new Vector3(0f, -90f, backWheel.transform.rotation.z);
+        backWheel.transform.eulerAngles = new Vector3(0f, -90f, backWheel.transform.eulerAngles.z);
 
         FlipWheel = true;
         frontrotation = true;
@@ -236,7 +236,7 @@ public class ChangeSpinType : MonoBehaviour
         {
             if (frontrotation)
             {
-                front = frontWheel.transform.DORotate(new Vector3(0f, -90f, frontWheel.transform.rotation.z), 0.75f).SetUpdate(true);
+                front = frontWheel.transform.DORotate(new Vector3(0f, -90f, frontWheel.transform.eulerAngles.z), 0.75f).SetUpdate(true);
                 frontrotation = false;
                 isSpinButtonInteracableUpdate = true;
             }
@@ -253,7 +253,7 @@ public class ChangeSpinType : MonoBehaviour
 
             if (backrotation)
             {
-                back = backWheel.transform.DORotate(new Vector3(0f, 0f, backWheel.transform.rotation.z), 0.75f).SetUpdate(true);
+                back = backWheel.transform.DORotate(new Vector3(0f, 0f, backWheel.transform.eulerAngles.z), 0.75f).SetUpdate(true);
                 backrotation = false;
             }
 

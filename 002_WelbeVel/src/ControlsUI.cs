@@ -12,6 +12,9 @@ public class ControlsUI : MonoBehaviour
     public WelbeVel.UI.UIButton TouchButton;
     public WelbeVel.UI.UIButton AimToggleButton;
 
+    // The listeners added in OnEnable, kept so that OnDisable removes the same ones.
+    UnityEngine.Events.UnityAction onPaddels, onJoystick, onTilt, onTouch;
+
     public void Awake()
     {
         // Runs once per install: the flag stored afterwards stops later launches from overwriting
@@ -31,21 +34,19 @@ public class ControlsUI : MonoBehaviour
         EventManager.GetMovementControl(a => OnMovementControls((ThrottleType)a));
         if (PaddelsButton != null)
         {
-            // Each lambda is a fresh delegate, so the RemoveListener calls in OnDisable get
-            // different instances than the ones added here.
-            PaddelsButton.onClick.AddListener(() => OnMovementControls(ThrottleType.Paddels)); 
+            PaddelsButton.onClick.AddListener(onPaddels = () => OnMovementControls(ThrottleType.Paddels));
         }
         if (JoystickButton != null)
         {
-            JoystickButton.onClick.AddListener(() => OnMovementControls(ThrottleType.Joystick));
+            JoystickButton.onClick.AddListener(onJoystick = () => OnMovementControls(ThrottleType.Joystick));
         }
         if (TiltButton != null)
         {
-            TiltButton.onClick.AddListener(() => OnRotateControls(ControlType.Tilt));
+            TiltButton.onClick.AddListener(onTilt = () => OnRotateControls(ControlType.Tilt));
         }
         if (TouchButton != null)
         {
-            TouchButton.onClick.AddListener(() => OnRotateControls(ControlType.Touch));
+            TouchButton.onClick.AddListener(onTouch = () => OnRotateControls(ControlType.Touch));
         }
         if (AimToggleButton != null)
         {
@@ -80,21 +81,19 @@ public class ControlsUI : MonoBehaviour
     {
         if (PaddelsButton != null)
         {
-            // This lambda is a new instance and is not the one added in OnEnable, so the removal
-            // finds no match.
-            PaddelsButton.onClick.RemoveListener(() => OnMovementControls(ThrottleType.Paddels));
+            PaddelsButton.onClick.RemoveListener(onPaddels);
         }
         if (JoystickButton != null)
         {
-            JoystickButton.onClick.RemoveListener(() => OnMovementControls(ThrottleType.Joystick));
+            JoystickButton.onClick.RemoveListener(onJoystick);
         }
         if (TiltButton != null)
         {
-            TiltButton.onClick.RemoveListener(() => OnRotateControls(ControlType.Tilt));
+            TiltButton.onClick.RemoveListener(onTilt);
         }
         if (TouchButton != null)
         {
-            TouchButton.onClick.RemoveListener(() => OnRotateControls(ControlType.Touch));
+            TouchButton.onClick.RemoveListener(onTouch);
         }
         if (AimToggleButton != null)
         {

@@ -232,7 +232,7 @@ namespace WelbeVel.Customization {
             {
                 _currentPageIndex++;
                 UpdateItems(_currentPageIndex);
-                PreviewButton.Interactable = true;
+                if (PreviewButton != null) PreviewButton.Interactable = true;
             }
             NextButton.Interactable = _currentPageIndex < maxPages;
         }
@@ -243,7 +243,7 @@ namespace WelbeVel.Customization {
             {
                 _currentPageIndex--;
                 UpdateItems(_currentPageIndex);
-                NextButton.Interactable = true;
+                if (NextButton != null) NextButton.Interactable = true;
             }
             else
             {

@@ -136,7 +136,7 @@ namespace WelbeVel.IAP.SpecialOffers.UI
                     TimerObject.SetActive(true);
                 }
 
-                SetButtonState(isSpecialOffer && !IAPProduct.IsPurchased);
+                SetButtonState(isSpecialOffer && IAPProduct != null && !IAPProduct.IsPurchased);
 
                 if (!isSpecialOffer)
                 {
