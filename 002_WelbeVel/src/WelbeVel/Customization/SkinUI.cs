@@ -132,8 +132,9 @@ namespace WelbeVel.Customization {
 
         protected override int CalcMaxPages()
         {
-            // The last page index: 8 skins in 4 slots make 2 pages, so 1.
-            return Mathf.CeilToInt((float)(_playerShipData != null ? _playerShipData.Skins.Length : 0) / ListItems.Length) - 1;
+            // The last page index: 8 skins in 4 slots make 2 pages, so 1; a tank without skins
+            // still shows one page.
+            return Mathf.Max(Mathf.CeilToInt((float)(_playerShipData != null ? _playerShipData.Skins.Length : 0) / ListItems.Length) - 1, 0);
         }
 
         void unlockDigital(){
