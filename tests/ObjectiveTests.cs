@@ -312,15 +312,26 @@ namespace Tests
 			EngineLoop.RunFrame(0.6f);
 			timed.UpdateObjective();
 			Assert.Null(result[0]);
+			Assert.Equal(0, timed.ObjectiveConditionCompleteCount());
 			Assert.Equal(" <color=red>00:00</color>", timed.objectiveConditions[0].GetSuffix()[0]);
 			EngineLoop.RunFrame(0.6f);
 			timed.UpdateObjective();
 			Assert.Equal("fail", result[0]);
+			Assert.Equal(1, timed.ObjectiveConditionCompleteCount());
 			result[0] = null;
 			timed = Begin(result, new ObjectiveConditionData { ConditionType = ConditionType.TimeLimit, TimeLimit = 0.5f, SuccessOnZero = true });
 			EngineLoop.RunFrame(0.6f);
 			timed.UpdateObjective();
 			Assert.Equal("success", result[0]);
+			// A success-on-zero timer heard only for its failure reports none at zero.
+			result[0] = null;
+			TimeLimitCondition timer = new TimeLimitCondition(0.5f, true);
+			timer.GlobalConditionFail += () => result[0] = "fail";
+			timer.ConditionFail += () => result[0] = "fail";
+			timer.Begin();
+			EngineLoop.RunFrame(0.6f);
+			timer.UpdateCondition();
+			Assert.Null(result[0]);
 
 			result[0] = null;
 			GameObject reinforcements = new GameObject("Reinforcements");
@@ -330,6 +341,47 @@ namespace Tests
 			Assert.Null(result[0]);
 			MissionEvents.ClearEnableGameObjectsCondition();
 			Assert.Equal("success", result[0]);
+		}
+
+		[Fact]
+		public void ConvoyArrivalsCountOnlyWhileTheConditionRunsAndEndItOnce()
+		{
+			Game.Start();
+			ConvoyObjective convoy = new GameObject("Convoy").AddComponent<ConvoyObjective>();
+			convoy.DestructibleItems = new[] { new GameObject("Truck0").transform, new GameObject("Truck1").transform, new GameObject("Truck2").transform };
+			GameObject waypoint = new GameObject("Waypoint");
+			waypoint.transform.SetParent(convoy.transform);
+			waypoint.AddComponent<TriggerObject>();
+			convoy.enabled = false;
+			convoy.enabled = true;
+			ProtectTargetsCondition protect = new ProtectTargetsCondition(new MissionDestructibles[] { convoy }, 1);
+			DestroyTargetsCondition destroy = new DestroyTargetsCondition(new MissionDestructibles[] { convoy }, 1, false, null);
+			int successes = 0;
+			int fails = 0;
+			protect.ConditionSuccess += () => successes++;
+			protect.GlobalConditionSuccess += () => successes++;
+			destroy.ConditionFail += () => fails++;
+			destroy.GlobalConditionFail += () => fails++;
+			System.Action<int> arrive = (truck) =>
+			{
+				GameObject item = convoy.DestructibleItems[truck].gameObject;
+				item.AddComponent<Rigidbody>().useGravity = false;
+				item.AddComponent<SphereCollider>();
+				EngineLoop.RunFrame(0.05f);
+			};
+
+			// A truck in port before the conditions run counts for neither.
+			arrive(0);
+			Assert.Equal(0, successes);
+			Assert.Equal(0, fails);
+			protect.Begin();
+			destroy.Begin();
+			arrive(1);
+			Assert.Equal(2, successes);
+			Assert.Equal(2, fails);
+			arrive(2);
+			Assert.Equal(2, successes);
+			Assert.Equal(2, fails);
 		}
 
 		[Fact]
@@ -449,6 +501,9 @@ namespace Tests
 		public void J13_TutorialsAdvanceStepByStep()
 		{
 			Game.Start();
+			// The player owns a flamethrower but no repair: the tutorial lends the repair as well.
+			Account.Instance.SpecialPowerAmounts[SpecialType.Flamethrower] = 1;
+			Account.Instance.SpecialPowerAmounts[SpecialType.Repair] = 0;
 			StartMission(3);
 
 			// The pause menu's help shows itself the first time and the help button pages through it.

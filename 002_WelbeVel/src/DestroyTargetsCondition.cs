@@ -100,8 +100,9 @@ public class DestroyTargetsCondition : ObjectiveCondition
 
 	private void TargetsReachedDestination(Transform target)
 	{
-		// Ignores convoy arrivals of transforms that are not targets of this condition.
-		if (targets.FirstOrDefault(x => x == target) == null)
+		// Ignores convoy arrivals of transforms that are not targets of this condition, and any
+		// arrival while the condition does not run.
+		if (!_active || targets.FirstOrDefault(x => x == target) == null)
 		{
 			return;
 		}
@@ -112,6 +113,8 @@ public class DestroyTargetsCondition : ObjectiveCondition
 		// use.
 		if (destinationReachedTargets >= requiredTargets)
 		{
+			// Fails once: later arrivals are no longer heard.
+			StopConvoyArrivals();
 			if (GlobalConditionFail != null)
 				GlobalConditionFail();
 			if (ConditionFail != null)
@@ -175,12 +178,22 @@ public class DestroyTargetsCondition : ObjectiveCondition
 
 	private void TargetsDestroyed()
 	{
-		// Unsubscribes so later kills raise no further success events.
+		// Unsubscribes so later kills raise no further success events, and later arrivals no fail.
 		EventManager.OnEnemyKilled -= OnTargetKilled;
+		StopConvoyArrivals();
 
 		if (GlobalConditionSuccess != null) GlobalConditionSuccess();
 		if (ConditionSuccess != null) ConditionSuccess();
 
+	}
+
+	private void StopConvoyArrivals()
+	{
+		for (int i = 0; i < destructibles.Length; i++)
+		{
+			if (destructibles[i] is ConvoyObjective)
+				(destructibles[i] as ConvoyObjective).TargetsReachedDestinationChanged -= TargetsReachedDestination;
+		}
 	}
 
 	public override int GetConditionAmount()

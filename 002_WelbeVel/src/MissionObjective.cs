@@ -18,15 +18,16 @@ public class MissionObjective
     public	ObjectiveCondition[] objectiveConditions { get; protected set; }
 
 	/// <summary>
-	/// Counts every slot in the array, including null or unfinished conditions, so the result
-	/// always equals the array length. Throws if Begin has not run yet.
+	/// Counts the conditions that are complete; null slots and unfinished conditions are not
+	/// counted. Throws if Begin has not run yet.
 	/// </summary>
 	public int ObjectiveConditionCompleteCount()
 	{
 		int count = 0;
 		foreach(ObjectiveCondition condition in objectiveConditions)
 		{
-			count++;
+			if (condition != null && condition.Complete)
+				count++;
 		}
 
 		return count;

@@ -73,7 +73,8 @@ public class ProtectTargetsCondition : ObjectiveCondition
 
 	private void TargetsReachedDestination(Transform target)
 	{
-		if (targets.FirstOrDefault(x => x == target) == null)
+		// Arrivals count only while the condition runs.
+		if (!_active || targets.FirstOrDefault(x => x == target) == null)
 		{
 			return;
 		}
@@ -82,6 +83,12 @@ public class ProtectTargetsCondition : ObjectiveCondition
 
 		if (destinationReachedTargets >= requiredAliveTargets)
 		{
+			// Succeeds once: later arrivals are no longer heard.
+			for (int i = 0; i < destructibles.Length; i++)
+			{
+				if (destructibles[i] is ConvoyObjective)
+					(destructibles[i] as ConvoyObjective).TargetsReachedDestinationChanged -= TargetsReachedDestination;
+			}
 			if (GlobalConditionSuccess != null)
 				GlobalConditionSuccess();
 			if (ConditionSuccess != null)

@@ -72,14 +72,11 @@ public class ShootingTutorial : UIPageSequence
 		}
 		
 		int Cnt2 = WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Repair];
-		// An empty repair is lent a charge only when the flamethrower was empty too. In either
-		// case it is marked empty, so nothing is kept from the loan.
+		// An empty repair is lent a charge like the others and marked empty, so nothing is kept
+		// from the loan.
 		if (Cnt2 <= 0)
 		{
-			if (torpedoWasEmpty)
-			{
-				WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Repair] = 1;
-			}
+			WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Repair] = 1;
 			RepairWasEmtpy = true;
 		}
 		else

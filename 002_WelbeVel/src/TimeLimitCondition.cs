@@ -42,13 +42,20 @@ public class TimeLimitCondition : ObjectiveCondition
         // again.
         if (remainingTime <= 0)
         {
-            if (successOnZero && GlobalConditionSuccess != null)
-				GlobalConditionSuccess();
+            // A success-on-zero timer raises success only, even when no one listens for it.
+            if (successOnZero)
+            {
+				if (GlobalConditionSuccess != null)
+					GlobalConditionSuccess();
+            }
 			else if(GlobalConditionFail != null)
             	GlobalConditionFail();
 
-			if(successOnZero && ConditionSuccess != null)
-				ConditionSuccess();
+			if(successOnZero)
+			{
+				if (ConditionSuccess != null)
+					ConditionSuccess();
+			}
 			else if(ConditionFail != null)
 				ConditionFail();
 
