@@ -184,6 +184,19 @@ namespace Tests
 			Assert.Equal(1, LevelManager.Instance.GetDifficultyUnlocked(1));
 			Assert.Equal(1, LevelManager.Instance.GetDifficultyUnlocked(3));
 			Assert.Equal(0, LevelManager.Instance.GetDifficultyUnlocked(4));
+
+			// A replay on an easier difficulty keeps the harder unlock.
+			Complete(3, 1);
+			Complete(3, 0);
+			Assert.Equal(2, LevelManager.Instance.GetDifficultyUnlocked(1));
+
+			// A special mission records its own difficulty and leaves the campaign's.
+			EventManager.SetSpecialMission(1);
+			EventManager.SetDifficulty(0);
+			EventManager.MissionComplete();
+			Assert.Equal(1, LevelManager.Instance.GetSpecialDifficultyUnlocked(1));
+			Assert.Equal(2, LevelManager.Instance.GetDifficultyUnlocked(1));
+			Assert.NotEqual(string.Empty, PlayerPrefs.GetString("SpecialDifficultyUnlocked", string.Empty));
 		}
 
 		[Fact]
@@ -245,18 +258,33 @@ namespace Tests
 			Assert.Equal(125 + 25 + 2 * 100, Shown("WaveClearedTotalCash"));
 			Assert.Equal(cash + Shown("WaveClearedTotalCash"), Account.Instance.SoftCurrency);
 
-			bool repaired = false;
-			EventManager.OnSpecialUsed += (type, amount) => repaired |= type == SpecialType.Repair;
-			Assert.True(Example.Program.Click("RepairVideoButton"));
-			EngineLoop.Run(1f);
-			Assert.True(repaired);
+			int repairs = 0;
+			EventManager.GenericDoubleDelegate<SpecialType, int> onRepair = (type, amount) => repairs += type == SpecialType.Repair ? 1 : 0;
+			EventManager.OnSpecialUsed += onRepair;
+			try
+			{
+				Assert.True(Example.Program.Click("RepairVideoButton"));
+				EngineLoop.Run(1f);
+				Assert.Equal(1, repairs);
 
-			Assert.True(Example.Program.Click("NextWaveButton"));
-			EngineLoop.Run(1f);
-			Assert.True(Example.Program.Click("StartBattle"));
-			EngineLoop.Run(6f);
-			Assert.Equal(2, EndlessManager.Instance.CurrentWave);
-			Assert.Equal(110f, UnityEngine.Object.FindObjectOfType<EndlessAI>().GetComponent<Health>().StartHealth, 3);
+				Assert.True(Example.Program.Click("NextWaveButton"));
+				EngineLoop.Run(1f);
+				Assert.True(Example.Program.Click("StartBattle"));
+				EngineLoop.Run(6f);
+				Assert.Equal(2, EndlessManager.Instance.CurrentWave);
+				Assert.Equal(110f, UnityEngine.Object.FindObjectOfType<EndlessAI>().GetComponent<Health>().StartHealth, 3);
+
+				// The screen opened again after the second wave: one press asks for one repair.
+				SinkTheWave();
+				Assert.Equal("WaveComplete", MenuManager.Instance.CurrentMenuName);
+				Assert.True(Example.Program.Click("RepairVideoButton"));
+				EngineLoop.Run(1f);
+				Assert.Equal(2, repairs);
+			}
+			finally
+			{
+				EventManager.OnSpecialUsed -= onRepair;
+			}
 		}
 
 		[Fact]
@@ -333,6 +361,14 @@ namespace Tests
 
 			Assert.Equal(2 * 500, Shown("MissionCompleteRewardCash"));
 			Assert.Equal(cash + Shown("MissionCompleteTotalCash"), Account.Instance.SoftCurrency);
+
+			// The video adds copies of the doubled reward that the bar shows.
+			cash = Account.Instance.SoftCurrency;
+			int copies = GameObject.Find("Text").GetComponent<Text>().text == "ADS 5X REWARD" ? 4 : 1;
+			Assert.True(Example.Program.Click("MissionCompleteVideoButton"));
+			EngineLoop.Run(3f);
+			Assert.Equal(cash + copies * 2 * 500, Account.Instance.SoftCurrency);
+			Assert.Equal((copies + 1) * 2 * 500, Shown("MissionCompleteRewardCash"));
 			Assert.Null(GameObject.Find("NextMissionButton"));
 			Assert.Equal(1, SecurePlayerPrefs.GetInt("dailyMission1Completed"));
 			Assert.Equal(1, SecurePlayerPrefs.GetInt("completedLevel", 1));

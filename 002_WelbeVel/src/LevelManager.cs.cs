@@ -190,9 +190,9 @@ public class LevelManager : MonoBehaviour
             lastSpecialMissionCompleted = LoadInScenes.Instance.CurrentSpecialMission;
         }
 
-        // lastSpecialMissionCompleted is either -1 or the mission number that equals
-        // unlockedSpecialMissions, so this condition is never true.
-        if (LoadInScenes.Instance.CurrentSpecialMission == unlockedSpecialMissions && unlockedSpecialMissions < lastSpecialMissionCompleted)
+        // As with levels, only clearing the highest unlocked special mission unlocks the next,
+        // up to the last one.
+        if (LoadInScenes.Instance.CurrentSpecialMission == unlockedSpecialMissions && unlockedSpecialMissions < LastSpecialMissionIndex)
         {
             unlockedSpecialMissions++;
             if (!LoadInScenes.Instance.isDailyMission)
@@ -204,7 +204,13 @@ public class LevelManager : MonoBehaviour
         if (!LoadInScenes.Instance.isDailyMission)
         {
             PlayerPrefs.SetInt("CompletedSpecial" + LoadInScenes.Instance.CurrentSpecialMission + "Difficulty" + LoadInScenes.Instance.Difficulty, 1);
-            UnlockedDifficulty(LoadInScenes.Instance.CurrentSpecialMission, (DifficultyType)LoadInScenes.Instance.Difficulty);
+            // Recorded in the special list, indexed by special mission number, as in the campaign
+            // list: the highest difficulty cleared plus one.
+            int special = LoadInScenes.Instance.CurrentSpecialMission;
+            while (_specialDifficultyUnlocked.Count <= special)
+                _specialDifficultyUnlocked.Add(0);
+            _specialDifficultyUnlocked[special] = Math.Max(_specialDifficultyUnlocked[special], LoadInScenes.Instance.Difficulty + 1);
+            PlayerPrefs.SetString("SpecialDifficultyUnlocked", SerializeToString.XmlSerializeToString(_specialDifficultyUnlocked));
         }
 
         PlayerPrefs.SetInt("AskToRate", PlayerPrefs.GetInt("AskToRate", 0) + 1);
@@ -236,9 +242,8 @@ public class LevelManager : MonoBehaviour
             if (campaignLevels[i] < _difficultyUnlocked.Count)
             {
                 // Example: finishing campaign 2 at difficulty value 1 stores 2 for levels 4 to 10.
-                // The value is overwritten, not maxed, so clearing at a lower difficulty lowers
-                // it.
-                _difficultyUnlocked[campaignLevels[i]] = (int)difficulty + 1; //0 means unknown , 1 means easy , 2 is medium , 3 is hard
+                // The highest is kept, so clearing at a lower difficulty lowers nothing.
+                _difficultyUnlocked[campaignLevels[i]] = Math.Max(_difficultyUnlocked[campaignLevels[i]], (int)difficulty + 1); //0 means unknown , 1 means easy , 2 is medium , 3 is hard
             }
             else
             {

@@ -455,6 +455,8 @@ public class MissionFinishUI : MonoBehaviour
                 GoldReward = 5;
                 WelbeVel.Singleton<Account>.Instance.HardCurrency += GoldReward;
                 PulseEffect(CurrentCurrency, Account.Instance.SoftCurrency, Account.Instance.HardCurrency, 0.2f);
+                // Once per showing, as after a win.
+                RewardVideo.Interactable = false;
                 AnalyticsManager.CreateEvent("VideoRewards", "2 Gold after Loss");
                 break;
             case eFailType.Complete:
