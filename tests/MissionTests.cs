@@ -163,6 +163,13 @@ namespace Tests
 			Assert.False(SceneManager.GetSceneByName("FakeLoading").isLoaded);
 			Assert.False(loading.OverLay.activeSelf);
 			Assert.False(loading.BlackOverLay.activeSelf);
+
+			// Within the ad's cooldown a fake load shows no ad and still calls back when it ends.
+			int called = 0;
+			loading.LoadFake(() => called++);
+			EngineLoop.Run(3f);
+			Assert.Equal(1, called);
+			Assert.False(loading.OverLay.activeSelf);
 		}
 
 		[Fact]

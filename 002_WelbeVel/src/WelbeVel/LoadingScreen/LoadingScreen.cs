@@ -36,6 +36,7 @@ namespace WelbeVel.LoadingScreen
         private float FakeLoad;
         private bool isFakeLoading;
         private bool forceAd;
+        private System.Action fakeLoadCallback;
 
         [Header("Loading bar")]
         public Image loadingBar;
@@ -235,7 +236,7 @@ namespace WelbeVel.LoadingScreen
         void ShowAdInvoked()
         {
             // A forced ad, or one 180 seconds after the last, is shown and closes the overlay when
-            // it ends; otherwise the overlay closes at once.
+            // it ends; otherwise the fake load ends at once, as if its ad had closed.
             if (ad != null && (forceAd || lastAd + AdCooldownInSeconds < Time.realtimeSinceStartup))
             {
                 ad.Show();
@@ -243,7 +244,9 @@ namespace WelbeVel.LoadingScreen
             }
             else
             {
-                UnscaledInvoke("SafetyClose", 0.1f);
+                if (fakeLoadCallback != null)
+                    fakeLoadCallback();
+                OnFakeLoadClose();
             }
         }
 
@@ -303,12 +306,13 @@ namespace WelbeVel.LoadingScreen
 
         /// <summary>
         /// The caller's callback is added to both the close and the fail events, so it runs
-        /// whichever way the ad ends.
+        /// whichever way the ad ends, or at the end of the fake load when no ad is shown.
         /// </summary>
         public void LoadFake(System.Action cb, bool forceAd = false)
         {
             FakeLoad = 0;
             this.forceAd = forceAd;
+            fakeLoadCallback = cb;
 
             if (ad != null)
             {
