@@ -348,7 +348,7 @@ namespace Tests
 		{
 			Game.Start();
 			ConvoyObjective convoy = new GameObject("Convoy").AddComponent<ConvoyObjective>();
-			convoy.DestructibleItems = new[] { new GameObject("Truck0").transform, new GameObject("Truck1").transform, new GameObject("Truck2").transform };
+			convoy.DestructibleItems = new[] { new GameObject("Truck0").transform, new GameObject("Truck1").transform, new GameObject("Truck2").transform, new GameObject("Truck3").transform };
 			GameObject waypoint = new GameObject("Waypoint");
 			waypoint.transform.SetParent(convoy.transform);
 			waypoint.AddComponent<TriggerObject>();
@@ -362,6 +362,11 @@ namespace Tests
 			protect.GlobalConditionSuccess += () => successes++;
 			destroy.ConditionFail += () => fails++;
 			destroy.GlobalConditionFail += () => fails++;
+			// A condition won by sinking a truck fails on no later arrival.
+			DestroyTargetsCondition sunk = new DestroyTargetsCondition(new MissionDestructibles[] { convoy }, 1, false, null);
+			int sunkResults = 0;
+			sunk.ConditionSuccess += () => sunkResults++;
+			sunk.ConditionFail += () => sunkResults--;
 			System.Action<int> arrive = (truck) =>
 			{
 				GameObject item = convoy.DestructibleItems[truck].gameObject;
@@ -374,6 +379,9 @@ namespace Tests
 			arrive(0);
 			Assert.Equal(0, successes);
 			Assert.Equal(0, fails);
+			sunk.Begin();
+			EventManager.EnemyKilled(convoy.DestructibleItems[3]);
+			Assert.Equal(1, sunkResults);
 			protect.Begin();
 			destroy.Begin();
 			arrive(1);
@@ -382,6 +390,7 @@ namespace Tests
 			arrive(2);
 			Assert.Equal(2, successes);
 			Assert.Equal(2, fails);
+			Assert.Equal(1, sunkResults);
 		}
 
 		[Fact]
