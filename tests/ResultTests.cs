@@ -259,13 +259,17 @@ namespace Tests
 			Assert.Equal(cash + Shown("WaveClearedTotalCash"), Account.Instance.SoftCurrency);
 
 			int repairs = 0;
+			int videos = 0;
 			EventManager.GenericDoubleDelegate<SpecialType, int> onRepair = (type, amount) => repairs += type == SpecialType.Repair ? 1 : 0;
+			Application.LogCallback onVideo = (message, stack, type) => videos += message == "VideoAdHandler.ShowRewardVideo()" ? 1 : 0;
 			EventManager.OnSpecialUsed += onRepair;
+			Application.logMessageReceived += onVideo;
 			try
 			{
 				Assert.True(Example.Program.Click("RepairVideoButton"));
 				EngineLoop.Run(1f);
 				Assert.Equal(1, repairs);
+				Assert.Equal(1, videos);
 
 				Assert.True(Example.Program.Click("NextWaveButton"));
 				EngineLoop.Run(1f);
@@ -274,16 +278,18 @@ namespace Tests
 				Assert.Equal(2, EndlessManager.Instance.CurrentWave);
 				Assert.Equal(110f, UnityEngine.Object.FindObjectOfType<EndlessAI>().GetComponent<Health>().StartHealth, 3);
 
-				// The screen opened again after the second wave: one press asks for one repair.
+				// The screen opened again after the second wave: one press asks for one video.
 				SinkTheWave();
 				Assert.Equal("WaveComplete", MenuManager.Instance.CurrentMenuName);
 				Assert.True(Example.Program.Click("RepairVideoButton"));
 				EngineLoop.Run(1f);
 				Assert.Equal(2, repairs);
+				Assert.Equal(2, videos);
 			}
 			finally
 			{
 				EventManager.OnSpecialUsed -= onRepair;
+				Application.logMessageReceived -= onVideo;
 			}
 		}
 
