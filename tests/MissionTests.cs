@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Example;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using WelbeVel.LoadingScreen;
 using WelbeVel.UI;
@@ -106,6 +107,141 @@ namespace Tests
 			Assert.Equal(1, second);
 			Assert.Equal(1, changes);
 			Assert.Equal("MainMenu", menus.CurrentMenuName);
+		}
+
+		/// <summary>
+		/// A menu's own script, told of each state by the interface of that state.
+		/// </summary>
+		class MenuHandlers : MonoBehaviour, IMenuOpen, IMenuClose, IMenuDisable
+		{
+			public List<string> Heard;
+			public void MenuOpen() { Heard.Add(name + " opens"); }
+			public void MenuClose() { Heard.Add(name + " closes"); }
+			public void MenuDisable() { Heard.Add(name + " is disabled"); }
+		}
+
+		static bool Shown(string menu)
+		{
+			return MenuManager.Instance.GetMenuInfo(menu).MenuRect.gameObject.activeSelf;
+		}
+
+		/// <summary>
+		/// A second effect of the menu beside what the scene gives it: open, close and disable of 0.5 s,
+		/// none waited on.
+		/// </summary>
+		static MenuEffectLocation AddSlide(string menu)
+		{
+			GameObject go = new GameObject(menu + "Slide", typeof(RectTransform));
+			go.AddComponent<CanvasGroup>();
+			go.SetActive(false);
+			MenuEffectLocation slide = go.AddComponent<MenuEffectLocation>();
+			slide.MenuId = menu;
+			slide.OpenEffect = new MenuEffectTransform.TransformEffect(ActiveState.None) { Duration = 0.5f };
+			slide.CloseEffect = new MenuEffectTransform.TransformEffect(ActiveState.Disable) { Duration = 0.5f };
+			slide.DisableEffect = new MenuEffectTransform.TransformEffect(ActiveState.Disable) { Duration = 0.5f };
+			go.SetActive(true);
+			return slide;
+		}
+
+		[Fact]
+		public void MenuScriptsAndEventsHearEachStateOnceWithOrWithoutEffects()
+		{
+			Start();
+			MenuManager menus = MenuManager.Instance;
+			List<string> heard = new List<string>();
+			foreach(string id in new[] { "Missions", "Settings" })
+			{
+				MenuInfo menu = menus.GetMenuInfo(id);
+				menu.MenuRect.gameObject.AddComponent<MenuHandlers>().Heard = heard;
+				menu.MenuOpen = new UnityEvent();
+				menu.MenuClosed = new UnityEvent();
+				menu.MenuDisable = new UnityEvent();
+				menu.MenuOpen.AddListener(() => heard.Add(id + " open event"));
+				menu.MenuClosed.AddListener(() => heard.Add(id + " closed event"));
+				menu.MenuDisable.AddListener(() => heard.Add(id + " disable event"));
+			}
+			// Missions has no effect; Settings has its slide and one more.
+			AddSlide("Settings");
+
+			Click("PlayButton");
+			menus.OpenMenu("Settings", true);
+			EngineLoop.Run(1f);
+			Click("SettingsBackButton");
+			EngineLoop.Run(1f);
+			Click("MissionsBackButton");
+			Assert.Equal(new[] {
+				"Missions opens", "Missions open event",
+				"Missions is disabled", "Missions disable event", "Settings opens", "Settings open event",
+				"Settings closes", "Settings closed event", "Missions opens", "Missions open event",
+				"Missions closes", "Missions closed event" }, heard);
+		}
+
+		[Fact]
+		public void AMenuChangeWaitsForTheWaitedEffectsBeforeIt()
+		{
+			// Both settings effects waited on, the second longer: a box asked for opens when both end.
+			Start();
+			MenuManager menus = MenuManager.Instance;
+			MenuEffectLocation slide = menus.GetMenuInfo("Settings").MenuRect.GetComponent<MenuEffectLocation>();
+			MenuEffectLocation second = AddSlide("Settings");
+			slide.OpenEffect.WaitToFinish = second.OpenEffect.WaitToFinish = true;
+			second.OpenEffect.Duration = 1.5f;
+			Click("SettingsButton");
+			EngineLoop.Run(1f);
+			menus.MessageBox("Leave?", "Quit");
+			Assert.False(Shown("MessageBox"));
+			EngineLoop.Run(1f);
+			Assert.True(Shown("MessageBox"));
+
+			// Only the second waited on: its end, not the first's, lets the main menu back.
+			Start();
+			menus = MenuManager.Instance;
+			second = AddSlide("Settings");
+			second.OpenEffect.WaitToFinish = second.CloseEffect.WaitToFinish = true;
+			Click("SettingsButton");
+			EngineLoop.Run(1f);
+			Click("SettingsBackButton");
+			EngineLoop.Run(1f);
+			Assert.True(Shown("MainMenu"));
+			Assert.False(Shown("Settings"));
+
+			// A waited slide in and none out: the main menu is back at once.
+			Start();
+			menus = MenuManager.Instance;
+			slide = menus.GetMenuInfo("Settings").MenuRect.GetComponent<MenuEffectLocation>();
+			slide.OpenEffect.WaitToFinish = true;
+			slide.CloseEffect.enable = false;
+			Click("SettingsButton");
+			EngineLoop.Run(1f);
+			Click("SettingsBackButton");
+			Assert.True(Shown("MainMenu"));
+
+			// The box that waited for the settings slide slides in itself, and the next menu waits for it.
+			Start();
+			menus = MenuManager.Instance;
+			menus.GetMenuInfo("Settings").MenuRect.GetComponent<MenuEffectLocation>().OpenEffect.WaitToFinish = true;
+			AddSlide("MessageBox").OpenEffect.WaitToFinish = true;
+			Click("SettingsButton");
+			menus.MessageBox("Leave?", "Quit");
+			EngineLoop.Run(0.6f);
+			Assert.True(Shown("MessageBox"));
+			menus.OpenMenu("Missions");
+			Assert.False(Shown("Missions"));
+			EngineLoop.Run(1f);
+			Assert.True(Shown("Missions"));
+		}
+
+		[Fact]
+		public void ClosingAllMenusKeepsTheStartupMenuUnlessToldToCloseIt()
+		{
+			Start();
+			MenuManager menus = MenuManager.Instance;
+			menus.MessageBox("Leave?", "Quit");
+			menus.CloseAllMenus();
+			Assert.True(Shown("MainMenu"));
+			Assert.False(Shown("MessageBox"));
+			menus.CloseAllMenus(true);
+			Assert.False(Shown("MainMenu"));
 		}
 
 		[Fact]

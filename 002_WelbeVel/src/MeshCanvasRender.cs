@@ -43,8 +43,8 @@ public class MeshCanvasRender : Graphic {
         var vList = new List<UIVertex>(indices.Length);
         UIVertex v;
 
-        // Only the first hoi triangle indices are emitted, one vertex per index; hoi must not
-        // exceed indices.Length.
+        // Only the first hoi triangle indices are emitted, one vertex per index, each three
+        // making a triangle; hoi must not exceed indices.Length.
         for (int i = 0; i < hoi; i++) {
             v = new UIVertex();
             var index = indices[i];
@@ -54,6 +54,8 @@ public class MeshCanvasRender : Graphic {
             v.uv0 = uvs[index];
             v.normal = normals[index];
             vh.AddVert(v);
+            if (i % 3 == 2)
+                vh.AddTriangle(i - 2, i - 1, i);
         }
     }
 

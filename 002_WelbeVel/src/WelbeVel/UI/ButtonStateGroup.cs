@@ -54,12 +54,10 @@ namespace WelbeVel.UI
             button.gameObject.SetActive(value);
             if (useEvent)
             {
-                // Listener is removed whenever the variant is hidden, so only the visible one
-                // relays.
+                // Listener is removed first, so only the visible variant relays, and once.
+                button.onClick.RemoveListener(OnButtonClick);
                 if (value)
                     button.onClick.AddListener(OnButtonClick);
-                else
-                    button.onClick.RemoveListener(OnButtonClick);
             }
         }
 

@@ -84,7 +84,9 @@ namespace WelbeVel.UI {
                 case SelectionState.Disabled:
                     tintColor = colors.disabledColor;
                     break;
-                // Includes Selected, which in this switch tints the button black.
+                case SelectionState.Selected:
+                    tintColor = colors.selectedColor;
+                    break;
                 default:
                     tintColor = Color.black;
                     break;

@@ -19,7 +19,7 @@ namespace WelbeVel.UI {
 
     public class DialogueText : MonoBehaviour {
         /// <summary>
-        /// Latest-awake singleton; a duplicate is destroyed but still replaces Instance.
+        /// First-awake singleton; a duplicate destroys itself and leaves Instance as it is.
         /// </summary>
         public static DialogueText Instance;
         [SerializeField] private float TextRate = .04f;
@@ -41,8 +41,10 @@ namespace WelbeVel.UI {
         public Action OnDialogueComplete;
 
         void Awake() {
-            if (Instance != null)
+            if (Instance != null) {
                 Destroy(gameObject);
+                return;
+            }
             Instance = this;
             TextboxPanel.SetActive(false);
         }

@@ -19,8 +19,11 @@ namespace WelbeVel.UI {
         }
 
         public override void PlayEffect(TransformEffect transformEffect) {
-            if (!transformEffect.enable)
+            // A disabled effect is not waited on, whatever the last played one asked.
+            if (!transformEffect.enable) {
+                waitforEffectToFinish = false;
                 return;
+            }
 
             SetActiveState(transformEffect.BeginState);
 

@@ -103,7 +103,7 @@ namespace WelbeVel.UI
 				}
 				case MenuState.Close:
 				{
-					MenuUtilitys.InterfaceFunctionCall<IMenuOpen>(MenuRect, "MenuClose");
+					MenuUtilitys.InterfaceFunctionCall<IMenuClose>(MenuRect, "MenuClose");
 
 					InvokeMenuState(MenuClosed);
 					break;
@@ -134,33 +134,17 @@ namespace WelbeVel.UI
 						{
 							ei.Effect.MenuOpen();
 
-							MenuUtilitys.InterfaceFunctionCall<IMenuClose>(MenuRect, "MenuClose");
-
-							InvokeMenuState(MenuOpen);
-
-                            if (menuOrder >= 0)
-                            {
-                                MenuRect.SetSiblingIndex(menuOrder);
-                            }
-
 							break; 
 						}
 					case MenuState.Close:
 						{
 							ei.Effect.MenuClose();
-							MenuUtilitys.InterfaceFunctionCall<IMenuDisable>(MenuRect, "MenuDisable");
-
-							InvokeMenuState(MenuDisable);
 
 							break; 
 						}
 					case MenuState.Disable:
 						{
 							ei.Effect.MenuDisable();
-
-							MenuUtilitys.InterfaceFunctionCall<IMenuOpen>(MenuRect, "MenuOpen");
-
-							InvokeMenuState(MenuClosed);
 
 							break; 
 						}
@@ -170,6 +154,35 @@ namespace WelbeVel.UI
 					if(ei.WaitForEffectFinish)
 						haveWaitforEffectFinishSetTo1 = true;
 				}
+
+				// The menu's handlers and events run once, however many effects it has.
+				MenuUtilitys.InterfaceFunctionCall(MenuRect, state);
+				switch(state)
+				{
+				case MenuState.Open:
+					{
+						InvokeMenuState(MenuOpen);
+
+                        if (menuOrder >= 0)
+                        {
+                            MenuRect.SetSiblingIndex(menuOrder);
+                        }
+
+						break; 
+					}
+				case MenuState.Close:
+					{
+						InvokeMenuState(MenuClosed);
+
+						break; 
+					}
+				case MenuState.Disable:
+					{
+						InvokeMenuState(MenuDisable);
+
+						break; 
+					}
+				}
 				// The menu is busy only if at least one effect asked to be waited on.
 				IsPlayingEffect = (effects.Count > 0 && haveWaitforEffectFinishSetTo1) ? true : false; 
 			}
@@ -178,8 +191,7 @@ namespace WelbeVel.UI
 
 
 		/// <summary>
-		/// Completion is reported only once no registered effect is still waiting. The loop returns
-		/// at the first one that is.
+		/// Completion is reported only once no registered effect is still waiting.
 		/// </summary>
 		protected void EffectFinish(IMenuEffect effect)
 		{
@@ -187,12 +199,12 @@ namespace WelbeVel.UI
 			{
 				if(ei.Effect == effect)
 				{
-					ei.WaitForEffectFinish = effect.WaitforEffectToFinish;
+					ei.WaitForEffectFinish = false;
 				}
-
-				if(!ei.WaitForEffectFinish)
-					return;
 			}
+
+			if(effects.Exists(e => e.WaitForEffectFinish))
+				return;
 
 			IsPlayingEffect = false;
 			EffectFinishCallback();

@@ -244,7 +244,7 @@ namespace WelbeVel.UI
 
 			foreach(MenuInfo menu in Menus)
 			{
-				if(closeStartUpMenu && menu.Id == StartupMenu)
+				if(!closeStartUpMenu && menu.Id == StartupMenu)
 				{
 					continue;
 				}
@@ -608,9 +608,9 @@ namespace WelbeVel.UI
 			_pendingMenu.SetMenuState(_pendingMenuState);
 
 			menu.OnEffectFinish -= MenuEffectFinish;
-			_pendingMenu = null;
-
 			_currentEffectMenu = _pendingMenu;
+			_currentEffectMenu.OnEffectFinish += MenuEffectFinish;
+			_pendingMenu = null;
 
 		}
 

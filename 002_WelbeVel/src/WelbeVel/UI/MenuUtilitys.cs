@@ -10,17 +10,17 @@ namespace WelbeVel.UI
 			{
 			case MenuState.Open:
 			{
-				InterfaceFunctionCall<IMenuClose>(transform, "MenuOpen");
+				InterfaceFunctionCall<IMenuOpen>(transform, "MenuOpen");
 				break;
 			}
 			case MenuState.Close:
 			{
-				InterfaceFunctionCall<IMenuDisable>(transform, "MenuClose");
+				InterfaceFunctionCall<IMenuClose>(transform, "MenuClose");
 				break;
 			}
 			case MenuState.Disable:
 			{
-				InterfaceFunctionCall<IMenuOpen>(transform, "MenuDisable");
+				InterfaceFunctionCall<IMenuDisable>(transform, "MenuDisable");
 				break;
 			}
 

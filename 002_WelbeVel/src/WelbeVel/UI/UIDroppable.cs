@@ -87,9 +87,9 @@ namespace WelbeVel.UI
             Vector2 end = moveTarget.transform.position;
 
             float startTime = Time.time; //Time.time contains current frame time, so remember starting point
-            float journeyLength = Vector3.Distance(transform.position, start); // Find the distance to travel
+            float journeyLength = Vector3.Distance(end, start); // Find the distance to travel
 
-            while (((Vector2)transform.position) != start)
+            while (((Vector2)moveTarget.transform.position) != start)
             {
                 float distCovered = (Time.time - startTime);
                 float fracJourney = distCovered /  journeyLength;

@@ -19,10 +19,12 @@ namespace WelbeVel.InfoScreens.Impl
 
 		protected virtual void Awake()
 		{
-			// Destroy takes effect at the end of the frame and the assignment still runs, so a
-			// duplicate briefly replaces the instance.
+			// A duplicate destroys itself and leaves the instance as it is.
 			if (_instance != null)
+			{
 				Destroy(gameObject);
+				return;
+			}
 			_instance = this;
 		}
 
