@@ -306,7 +306,9 @@ namespace Tests
 			Program.Click("InfoCloseButton");
 			Assert.False(Shown("MainMenuHelpOverlay"));
 
-			// In the store, the info button shows the store's own help.
+			// In the store, the info button shows the store's own help, also after a second info manager
+			// woke and gave way to the scene's.
+			new GameObject("SecondInfoScreens").AddComponent<WelbeVel.InfoScreens.Impl.InfoScreenManager>();
 			Program.Click("StoreButton");
 			EngineLoop.Run(0.2f);
 			Program.Click("InfoButton");

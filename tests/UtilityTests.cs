@@ -52,6 +52,59 @@ namespace Tests
 			EngineLoop.Run(0.2f);
 			card.OnPointerUp(finger);
 			Assert.Null(slot.curDragable);
+
+			// Moved into the slot, the card glides there, a unit a second, and then hangs under it.
+			slot.StartCoroutine(slot.MoveToPosition(card.transform));
+			EngineLoop.Run(1f);
+			Assert.InRange(card.transform.position.x, 0.8f, 1.2f);
+			Assert.NotSame(slot.transform, card.transform.parent);
+			EngineLoop.Run(2.5f);
+			Assert.True(Vector3.Distance(new Vector3(3, 0, 0), card.transform.position) < 0.01f);
+			Assert.Same(slot.transform, card.transform.parent);
+		}
+
+		[Fact]
+		public void AButtonGroupSetActiveTwiceRelaysEachClickOnce()
+		{
+			Game.Start();
+			GameObject go = UI("Mission1", Vector2.one, Vector3.zero);
+			go.SetActive(false);
+			ButtonStateGroup group = go.AddComponent<ButtonStateGroup>();
+			GameObject button = UI("Mission1Button", Vector2.one, Vector3.zero);
+			button.transform.SetParent(go.transform);
+			button.AddComponent<Image>();
+			group.ActiveButton = button.AddComponent<UIButton>();
+			int clicks = 0;
+			group.OnClick = new UnityEngine.Events.UnityEvent();
+			group.OnClick.AddListener(() => clicks++);
+			// Active from the Inspector, then again as the mission select sets each unlocked mission.
+			Set(group, "_buttonState", State.Active);
+			go.SetActive(true);
+			group.SetState(State.Active);
+			Assert.True(Example.Program.Click("Mission1Button"));
+			Assert.Equal(1, clicks);
+		}
+
+		[Fact]
+		public void APadButtonSelectedTintsItsGraphicsWithTheSelectedColour()
+		{
+			Game.Start();
+			GameObject go = UI("CrossFireButton", Vector2.one, Vector3.zero);
+			go.SetActive(false);
+			go.transform.SetParent(GameObject.Find("Canvas").transform, false);
+			Image image = go.AddComponent<Image>();
+			CrossPlatformButton button = go.AddComponent<CrossPlatformButton>();
+			button.buttonInput = ButtonInputs.Fire;
+			button.targetGraphic = image;
+			go.SetActive(true);
+			EngineLoop.RunFrame(0.1f);
+			PointerEventData data = new PointerEventData(EventSystem.current);
+			ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
+			ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
+			ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
+			EngineLoop.Run(0.5f);
+			Assert.Same(go, EventSystem.current.currentSelectedGameObject);
+			Assert.Equal(button.colors.selectedColor * button.colors.colorMultiplier, image.canvasRenderer.GetColor());
 		}
 
 		[Fact]
@@ -253,6 +306,9 @@ namespace Tests
 			Game.Start();
 			SceneManager.LoadScene("Essentials", LoadSceneMode.Additive);
 			EngineLoop.Run(0.2f);
+			// A second dialogue box that wakes gives way to the scene's.
+			Object.Instantiate(DialogueText.Instance.gameObject);
+			EngineLoop.RunFrame(0.03f);
 			ExampleDialogue data = ScriptableObject.CreateInstance<ExampleDialogue>();
 			data.Dialogue = new ExampleDialogue.DialogueSequenceData { Dialogues = new[] { new ExampleDialogue.DialogueInfo { Name = "Captain", Text = "Hi" } } };
 			new GameObject("DialogueTest").AddComponent<DisplayDialogueTest>().Dialogue = data;
@@ -319,6 +375,7 @@ namespace Tests
 			UIVertex v = new UIVertex();
 			vh.PopulateUIVertex(ref v, 1);
 			Assert.Equal(3, vh.currentVertCount);
+			Assert.Equal(3, vh.currentIndexCount);
 			Assert.Equal(new Vector3(2, -2, 0), v.position);
 			Assert.Equal(new Vector3(4, 0, 0), render.UpdateScale().vertices[1]);
 			Assert.Equal(new Vector3(2, 0, 0), mesh.vertices[1]);
