@@ -242,6 +242,14 @@ namespace Tests
 			Assert.False(Shown("MessageBox"));
 			menus.CloseAllMenus(true);
 			Assert.False(Shown("MainMenu"));
+
+			// Also when the menu above it had disabled it: the startup menu is back on top.
+			menus.OpenMenu("MainMenu");
+			Click("PlayButton");
+			menus.CloseAllMenus();
+			Assert.True(Shown("MainMenu"));
+			Assert.False(Shown("Missions"));
+			Assert.Equal("MainMenu", menus.CurrentMenuName);
 		}
 
 		[Fact]

@@ -258,6 +258,12 @@ namespace WelbeVel.UI
 			_history.Clear();
 
 			MenuChanged(null);
+
+			// The startup menu that stays is opened again, as the menu above it may have disabled it.
+			if(!closeStartUpMenu)
+			{
+				OpenMenu(StartupMenu, false, true);
+			}
 		}
 
 
