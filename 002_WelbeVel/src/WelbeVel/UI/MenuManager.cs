@@ -244,7 +244,7 @@ namespace WelbeVel.UI
 
 			foreach(MenuInfo menu in Menus)
 			{
-				if(closeStartUpMenu && menu.Id == StartupMenu)
+				if(!closeStartUpMenu && menu.Id == StartupMenu)
 				{
 					continue;
 				}
@@ -258,6 +258,12 @@ namespace WelbeVel.UI
 			_history.Clear();
 
 			MenuChanged(null);
+
+			// The startup menu that stays is opened again, as the menu above it may have disabled it.
+			if(!closeStartUpMenu)
+			{
+				OpenMenu(StartupMenu, false, true);
+			}
 		}
 
 
@@ -608,9 +614,9 @@ namespace WelbeVel.UI
 			_pendingMenu.SetMenuState(_pendingMenuState);
 
 			menu.OnEffectFinish -= MenuEffectFinish;
-			_pendingMenu = null;
-
 			_currentEffectMenu = _pendingMenu;
+			_currentEffectMenu.OnEffectFinish += MenuEffectFinish;
+			_pendingMenu = null;
 
 		}
 
