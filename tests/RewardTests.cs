@@ -273,7 +273,7 @@ namespace Tests
 			Application.logMessageReceived -= log;
 
 			Assert.Equal(string.Empty, errors);
-			Assert.DoesNotContain(DailyRewardModel.OnRewardClaimed.GetInvocationList(), d => d.Target == first);
+			Assert.DoesNotContain(DailyRewardModel.OnRewardClaimed.GetInvocationList(), d => ReferenceEquals(d.Target, first));
 			Assert.Equal(500, Account.Instance.SoftCurrency);
 			Assert.Equal(new[] { false, false, false }, CardsClickable());
 		}
