@@ -43,11 +43,11 @@ public class TimeLimitCondition : ObjectiveCondition
         if (remainingTime <= 0)
         {
             // A success-on-zero timer raises success only, even when no one listens for it.
-            if (successOnZero)
-            {
+			if(successOnZero)
+			{
 				if (GlobalConditionSuccess != null)
 					GlobalConditionSuccess();
-            }
+			}
 			else if(GlobalConditionFail != null)
             	GlobalConditionFail();
 

@@ -232,7 +232,10 @@ namespace WelbeVel.Customization {
             {
                 _currentPageIndex++;
                 UpdateItems(_currentPageIndex);
-                if (PreviewButton != null) PreviewButton.Interactable = true;
+                if (PreviewButton != null)
+                {
+                    PreviewButton.Interactable = true;
+                }
             }
             NextButton.Interactable = _currentPageIndex < maxPages;
         }
@@ -243,7 +246,10 @@ namespace WelbeVel.Customization {
             {
                 _currentPageIndex--;
                 UpdateItems(_currentPageIndex);
-                if (NextButton != null) NextButton.Interactable = true;
+                if (NextButton != null)
+                {
+                    NextButton.Interactable = true;
+                }
             }
             else
             {
