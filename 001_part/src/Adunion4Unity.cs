@@ -182,7 +182,7 @@ public class Adunion4Unity
     {
         DateTime time = new DateTime(1970, 1, 1); // new DateTime(1970, 1, 1)是我们为客户端设定的初始时间
         TimeSpan span = DateTime.Now - time;  // 获取系统当前时间与客户端设定的初始时间的时间差
-        long ts = span.Ticks / 10000000;  // Ticks的值是以100纳秒计时的，所以要除以10000000得到秒数
+        long ts = span.Ticks / TimeSpan.TicksPerSecond;  // Ticks的值是以100纳秒计时的，所以要除以10000000得到秒数
         return ts; //返回秒为单位的时间
     }
     public void Toast(string msg)
