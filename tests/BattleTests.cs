@@ -50,7 +50,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J5_PaddlesMoveTheShip_AndTheControlsSettingsAreSaved()
+		public void PaddlesMoveTheShip_AndTheControlsSettingsAreSaved()
 		{
 			Game.Start();
 			Click.Click("SettingsButton");
@@ -80,7 +80,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J6_GunsFireAtTheTarget_ShellsHit_AndTheEnemyDies()
+		public void GunsFireAtTheTarget_ShellsHit_AndTheEnemyDies()
 		{
 			Game.Start();
 			Player player = StartBattle();
@@ -107,7 +107,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J6_AGunWhoseArcCrossesZeroTurnsAndFiresAcrossIt()
+		public void AGunWhoseArcCrossesZeroTurnsAndFiresAcrossIt()
 		{
 			Game.Start();
 			StartBattle();
@@ -134,7 +134,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J6_AnEnemyGunEnabledAgainStaysOffThePlayersCamera()
+		public void AnEnemyGunEnabledAgainStaysOffThePlayersCamera()
 		{
 			Game.Start();
 			StartBattle();
@@ -158,7 +158,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J6_TheSpecialTurretFiresAtAnEnemyInRange_DamagesIt_ThenCoolsDown()
+		public void TheSpecialTurretFiresAtAnEnemyInRange_DamagesIt_ThenCoolsDown()
 		{
 			Game.Start();
 			ShipStats stats = CharacterShip.CreateDefaultShipsStats(true);
@@ -207,7 +207,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J7_TheAirstrikeMissileSinksTheEnemy()
+		public void TheAirstrikeMissileSinksTheEnemy()
 		{
 			Game.Start();
 			Player player = StartBattle();
@@ -241,7 +241,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J7_AHomingMissileWithNoEnemyLeftSelfDestructs()
+		public void AHomingMissileWithNoEnemyLeftSelfDestructs()
 		{
 			Game.Start();
 			Player player = StartBattle();
@@ -267,7 +267,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J7_TheFlamesBurnTheEnemyInFrontOfTheGuns()
+		public void TheFlamesBurnTheEnemyInFrontOfTheGuns()
 		{
 			Game.Start();
 			Player player = StartBattle();
@@ -307,7 +307,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J8_TheEnemyShipCirclesThePlayerAndFiresAtIt()
+		public void TheEnemyShipCirclesThePlayerAndFiresAtIt()
 		{
 			Game.Start();
 			Player player = StartBattle();
@@ -321,7 +321,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J8_TheGroundTurretFiresAtThePlayerInRange()
+		public void TheGroundTurretFiresAtThePlayerInRange()
 		{
 			Game.Start();
 			EventManager.SetMission(2);
@@ -357,7 +357,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J8_TheAirstrikeAircraftFliesToItsTarget_FiresWithinRange_AndPullsUp()
+		public void TheAirstrikeAircraftFliesToItsTarget_FiresWithinRange_AndPullsUp()
 		{
 			Game.Start();
 			Player player = StartBattle();
@@ -548,7 +548,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J12_TheCameraFollowsZoomsAndShakes_AndTheRadarShowsTheEnemy()
+		public void TheCameraFollowsZoomsAndShakes_AndTheRadarShowsTheEnemy()
 		{
 			Game.Start();
 			Player player = StartBattle();

@@ -12,8 +12,8 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The garage (J18), the customisation menus (J19), the commanders (J20) and the wallet counters
-	/// with their fly-in icons (J21), as the example's "GUI" scene joins them.
+	/// The garage, the customisation menus, the commanders and the wallet counters
+	/// with their fly-in icons, as the example's "GUI" scene joins them.
 	/// </summary>
 	public class GarageTests
 	{
@@ -83,7 +83,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J18_BrowseBuyAndSelectAShip()
+		public void BrowseBuyAndSelectAShip()
 		{
 			Start();
 			Account.Instance.SoftCurrency = 6000;
@@ -114,7 +114,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J18_UnlockReminderShowsTheAffordableTankEveryThirdLoad()
+		public void UnlockReminderShowsTheAffordableTankEveryThirdLoad()
 		{
 			Start();
 			Account.Instance.SoftCurrency = 6000;
@@ -131,7 +131,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J19_PreviewBuyAndEquipASkin()
+		public void PreviewBuyAndEquipASkin()
 		{
 			Start();
 			Account.Instance.HardCurrency = 20;
@@ -152,7 +152,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J20_BuyAndSelectACommander()
+		public void BuyAndSelectACommander()
 		{
 			Start();
 			Account.Instance.HardCurrency = 30;
@@ -170,7 +170,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J21_CountersFollowTheWalletAndIconsAddWhatTheyCarry()
+		public void CountersFollowTheWalletAndIconsAddWhatTheyCarry()
 		{
 			Start();
 			Account.Instance.SoftCurrency = 1500;

@@ -45,7 +45,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J2_MenusOpenByIdGoBackCloseOnEscapeAndAskByMessageBox()
+		public void MenusOpenByIdGoBackCloseOnEscapeAndAskByMessageBox()
 		{
 			Start();
 			MenuManager menus = MenuManager.Instance;
@@ -253,7 +253,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J3_PickedMissionLoadsBehindTheLoadingScreenAndStartsTheBattle()
+		public void PickedMissionLoadsBehindTheLoadingScreenAndStartsTheBattle()
 		{
 			Start();
 			Click("PlayButton");
@@ -283,7 +283,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J4_LoadingBarReachesReadyAndTheFakeLoadCallsBack()
+		public void LoadingBarReachesReadyAndTheFakeLoadCallsBack()
 		{
 			Start();
 			LoadingScreen loading = LoadingScreen.Instance;
@@ -317,7 +317,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J14_BriefingIsFilledAndDialogueLinesAreShownAndAdvanced()
+		public void BriefingIsFilledAndDialogueLinesAreShownAndAdvanced()
 		{
 			Start();
 			EventManager.SetMission(2);

@@ -50,7 +50,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J7_PowersAreBoughtSpentRefusedWithARefundAndUsed()
+		public void PowersAreBoughtSpentRefusedWithARefundAndUsed()
 		{
 			StartSpecialMission();
 			Dictionary<SpecialType, int> powers = Account.Instance.SpecialPowerAmounts;
@@ -83,7 +83,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J7_FlamethrowerUsedWhileBurningIsRefunded()
+		public void FlamethrowerUsedWhileBurningIsRefunded()
 		{
 			StartSpecialMission();
 			Dictionary<SpecialType, int> powers = Account.Instance.SpecialPowerAmounts;
@@ -99,7 +99,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J7_RepairRestoresTheDamagedShip()
+		public void RepairRestoresTheDamagedShip()
 		{
 			StartSpecialMission();
 			Account.Instance.SpecialPowerAmounts[SpecialType.Repair] = 1;
@@ -112,7 +112,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J9_PickupsCreditTheirKindAndTheSpeedBoostEnds()
+		public void PickupsCreditTheirKindAndTheSpeedBoostEnds()
 		{
 			StartSpecialMission();
 			Transform player = GameObject.FindWithTag("Player").transform;
@@ -139,7 +139,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J10_J11_SpecialMissionObjectivesCompleteInTurnAndUnlockTheNext()
+		public void SpecialMissionObjectivesCompleteInTurnAndUnlockTheNext()
 		{
 			StartSpecialMission();
 			List<string> caught = CaughtExceptions();
@@ -210,7 +210,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J10_CampaignMissionIsWonOnceItsEnemyShipsAreSunk()
+		public void CampaignMissionIsWonOnceItsEnemyShipsAreSunk()
 		{
 			Game.Start();
 			StartMission(2);
@@ -274,7 +274,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J10_AnAllyShowsOnTheRadarAndTheConvoyBarAndIsCountedLostWhenSunk()
+		public void AnAllyShowsOnTheRadarAndTheConvoyBarAndIsCountedLostWhenSunk()
 		{
 			StartSpecialMission();
 			Assert.False(Active("ConvoyBar"));
@@ -478,7 +478,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J13_SteeringTutorialTurnsToTheRadarAndEndsWithTheMission()
+		public void SteeringTutorialTurnsToTheRadarAndEndsWithTheMission()
 		{
 			Game.Start();
 			// A new install steers by joystick; the player picks the paddles.
@@ -507,7 +507,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J13_TutorialsAdvanceStepByStep()
+		public void TutorialsAdvanceStepByStep()
 		{
 			Game.Start();
 			// The player owns a flamethrower but no repair: the tutorial lends the repair as well.

@@ -8,8 +8,8 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// After a battle: the finish screens and progress (J15), endless mode (J16) and the daily
-	/// missions (J17).
+	/// After a battle: the finish screens and progress, endless mode and the daily
+	/// missions.
 	/// </summary>
 	public class ResultTests
 	{
@@ -57,7 +57,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J15_VictoryCreditsTheRewardOnceSavesProgressAndNextLoadsTheNextMission()
+		public void VictoryCreditsTheRewardOnceSavesProgressAndNextLoadsTheNextMission()
 		{
 			Game.Start();
 			StartMission(1, 0);
@@ -87,7 +87,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J15_DefeatShowsTheRetryAndMenuButtonsAndAbortReturnsToTheMenu()
+		public void DefeatShowsTheRetryAndMenuButtonsAndAbortReturnsToTheMenu()
 		{
 			Game.Start();
 			StartMission(1, 0);
@@ -128,7 +128,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J11_ASpecialMissionFromTheMainMenuPaysItsFirstClearInFullAndRestartsAlone()
+		public void ASpecialMissionFromTheMainMenuPaysItsFirstClearInFullAndRestartsAlone()
 		{
 			Game.Start();
 			Assert.True(Example.Program.Click("SpecialMissionButton"));
@@ -244,7 +244,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J16_EndlessWavesSpawnGrowAndClearWithTheirReward()
+		public void EndlessWavesSpawnGrowAndClearWithTheirReward()
 		{
 			Game.Start();
 			StartEndless();
@@ -341,7 +341,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J17_DailyMissionRerolledByVideoPlayedOncePaysDouble()
+		public void DailyMissionRerolledByVideoPlayedOncePaysDouble()
 		{
 			Game.Start();
 			OpenDailyMissions();

@@ -54,9 +54,9 @@ namespace Tests
 			InMenu<DailyRewardsUI>("DailyRewards").Load();
 		}
 
-		#region J22 daily reward row
+		#region Daily reward row
 		[Fact]
-		public void J22_DailyRow_OpensAtStart_SlotIsClaimed_NextSlotUnlocksADayLater()
+		public void DailyRow_OpensAtStart_SlotIsClaimed_NextSlotUnlocksADayLater()
 		{
 			Start();
 			EngineLoop.Run(1f);
@@ -174,7 +174,7 @@ namespace Tests
 		}
 		#endregion
 
-		#region J23 daily reward cards
+		#region Daily reward cards
 		/// <summary>
 		/// The cards' saved progress, as a past session left it: the day reached, when it was
 		/// counted, and the cards claimed.
@@ -192,7 +192,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J23_DailyCards_TodaysCardIsClaimedOnce_AndGrantsItsMoney()
+		public void DailyCards_TodaysCardIsClaimedOnce_AndGrantsItsMoney()
 		{
 			Start(true);
 			Program.Click("DailyCardsButton");
@@ -293,9 +293,9 @@ namespace Tests
 		}
 		#endregion
 
-		#region J24 gem mine
+		#region Gem mine
 		[Fact]
-		public void J24_GemMine_GemsCountTowardTheNextTarget_AndAReachedBoxIsClaimedOnce()
+		public void GemMine_GemsCountTowardTheNextTarget_AndAReachedBoxIsClaimedOnce()
 		{
 			Start(true);
 			Program.Click("GemMineButton");
@@ -381,9 +381,9 @@ namespace Tests
 		}
 		#endregion
 
-		#region J25 spin the wheel
+		#region Spin the wheel
 		[Fact]
-		public void J25_Wheels_SwitchBetweenDailyAndPremium_AndAVideoGivesAFreeSpin()
+		public void Wheels_SwitchBetweenDailyAndPremium_AndAVideoGivesAFreeSpin()
 		{
 			Start(true);
 			Program.Click("SpinTheWheelButton");

@@ -7,7 +7,7 @@ namespace Tests
 	public class StartTests
 	{
 		[Fact]
-		public void J1_FirstSceneWakesAndOpensTheStartupMenu()
+		public void FirstSceneWakesAndOpensTheStartupMenu()
 		{
 			Game.Start();
 

@@ -22,7 +22,7 @@ using Program = Example.Program;
 namespace Tests
 {
 	/// <summary>
-	/// The store, the ads, the services, the info overlays and the sounds (J26–J30), from the GUI.
+	/// The store, the ads, the services, the info overlays and the sounds, from the GUI.
 	/// </summary>
 	public class StoreTests : IDisposable
 	{
@@ -83,7 +83,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J26_StoreListsProductsAndOffer_UnpaidPurchaseGrantsNothing()
+		public void StoreListsProductsAndOffer_UnpaidPurchaseGrantsNothing()
 		{
 			Start();
 			Program.Click("StoreButton");
@@ -219,7 +219,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J27_FreeGoldVideoRewardsOnceAfterTheVideo_VideoIcons()
+		public void FreeGoldVideoRewardsOnceAfterTheVideo_VideoIcons()
 		{
 			Start();
 			Assert.Contains(log, m => m.Contains("showVideoIcon(T90VideoIcon3"));
@@ -304,7 +304,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J28_LeaderboardsAskToSignInFirst_AchievementsOpen()
+		public void LeaderboardsAskToSignInFirst_AchievementsOpen()
 		{
 			Start();
 			Local social = (Local)Social.Active;
@@ -318,7 +318,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J29_InfoOverlaysShowPageAndHide_WithTheLocalisedText()
+		public void InfoOverlaysShowPageAndHide_WithTheLocalisedText()
 		{
 			Start();
 			Program.Click("InfoButton");
@@ -348,7 +348,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J30_BattleMusicPlaysItsSequence_OneShotsSound_EventsRecorded()
+		public void BattleMusicPlaysItsSequence_OneShotsSound_EventsRecorded()
 		{
 			Start();
 			AudioSource music = GameObject.Find("BattleMusic").GetComponent<AudioSource>();
