@@ -19,7 +19,7 @@ public class AirCraftFire: Action
 
 
 
-	private IFireLoad fl;
+	private IFireLoad fireLoad;
 
 
 
@@ -27,7 +27,7 @@ public class AirCraftFire: Action
 
 	{
 
-		fl = gameObject.GetComponent<IFireLoad>();
+		fireLoad = gameObject.GetComponent<IFireLoad>();
 
 	}
 
@@ -37,13 +37,13 @@ public class AirCraftFire: Action
 
 	{
 
-		if(fl != null)
+		if(fireLoad != null)
 
 		{
 
 			// Succeeds whenever a fire load exists, even if it is busy firing or reloading and
 			// ignores the call.
-			fl.Use( Target.Value );
+			fireLoad.Use( Target.Value );
 
 			return TaskStatus.Success;
 

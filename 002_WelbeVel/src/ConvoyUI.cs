@@ -9,11 +9,11 @@ public class ConvoyUI : MonoBehaviour
 {
     public GameObject ConvoySliderObj;
     public UnityEngine.UI.Image ConvoySlider;
-    protected List<Health> _enemysHealth = new List<Health>();
+    protected List<Health> _alliesHealth = new List<Health>();
 
     protected void OnEnable()
     {
-        EventManager.OnRegisterAlly += RegisterEnemy;
+        EventManager.OnRegisterAlly += RegisterAlly;
         if(ConvoySliderObj != null)
         {
             ConvoySliderObj.SetActive(false);
@@ -22,19 +22,19 @@ public class ConvoyUI : MonoBehaviour
 
     protected void OnDisable()
     {
-        EventManager.OnRegisterAlly -= RegisterEnemy;
+        EventManager.OnRegisterAlly -= RegisterAlly;
     }
 
     /// <summary>
     /// An ally registered twice is added twice and then counts double in the average.
     /// </summary>
-    protected void RegisterEnemy(Transform trans)
+    protected void RegisterAlly(Transform trans)
     {
         Health health = trans.GetComponent<Health>();
         if (health != null)
         {
-            _enemysHealth.Add(health);
-            health.OnHit += OnEnemyHit;
+            _alliesHealth.Add(health);
+            health.OnHit += OnAllyHit;
             if (ConvoySliderObj != null)
             {
                 ConvoySliderObj.SetActive(true);
@@ -46,13 +46,13 @@ public class ConvoyUI : MonoBehaviour
     /// Averages per-ally fractions, so each ally weighs the same whatever its StartHealth. Example:
     /// 50/100 and 30/30 give (0.5 + 1) / 2 = 0.75.
     /// </summary>
-    protected void OnEnemyHit()
+    protected void OnAllyHit()
     {
         float healthPercentage = 0;
         int count = 0;
-        for (int i = 0; i < _enemysHealth.Count; i++)
+        for (int i = 0; i < _alliesHealth.Count; i++)
         {
-            Health health = _enemysHealth[i];
+            Health health = _alliesHealth[i];
             if (health != null)
             {
                 count++;
