@@ -83,7 +83,7 @@ public class AirstrikeSpawner : MonoBehaviour
 
 			Quaternion rotation = Quaternion.Euler (0, camTransform.eulerAngles.y, 0);
 
-			GameObject obj = Object.Instantiate (AircraftPrefab, new Vector3 (staringPos.x, camTransform.position.y + 20, staringPos.z), rotation) as GameObject;
+			GameObject obj = Object.Instantiate (AircraftPrefab, new Vector3 (staringPos.x, camTransform.position.y + 20, staringPos.z), rotation);
 
 			obj.GetComponent<BehaviorTree> ().GetVariable ("Target").SetValue (currentTarget);
 		}

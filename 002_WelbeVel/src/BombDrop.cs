@@ -102,7 +102,7 @@ public class BombDrop: MonoBehaviour, IFireLoad
 
 
 
-			GameObject projectile = (GameObject)Instantiate( Bomb, transform.position, Quaternion.identity ) as GameObject;
+			GameObject projectile = Instantiate( Bomb, transform.position, Quaternion.identity );
 
 
 

@@ -74,8 +74,7 @@ public class DailyMissionsHandler : MonoBehaviour {
 
         // This is checked every frame, so the day refreshes while the screen is open as soon as
         // the saved reset time passes.
-        TimeSpan runDuation2 = (currentTime.Subtract(tomorrow));
-        if (runDuation2.TotalSeconds > 0)
+        if (currentTime.Subtract(tomorrow).TotalSeconds > 0)
         {
             RefreshDay();
         }
@@ -125,8 +124,7 @@ public class DailyMissionsHandler : MonoBehaviour {
 
         // The reset time is stored as the string form of DateTime.ToBinary so it survives a round
         // trip through string prefs.
-        long temp = Convert.ToInt64(SecurePlayerPrefs.GetString("tomorrow", string.Empty));
-        tomorrow = DateTime.FromBinary(temp);
+        tomorrow = DateTime.FromBinary(Convert.ToInt64(SecurePlayerPrefs.GetString("tomorrow", string.Empty)));
 
         missionRerolls = SecurePlayerPrefs.GetInt("missionRerolls", 0);
 

@@ -80,7 +80,7 @@ public class DestroyFxHealth : Health
     /// </summary>
     protected virtual void PlayExplosionParticle()
     {
-        GameObject instant = Instantiate(ExplosionParticlePrefab) as GameObject;
+        GameObject instant = Instantiate(ExplosionParticlePrefab);
         instant.transform.position = transform.position;
         explosionParticle = instant.GetComponent<ParticleSystem>();
         if (explosionParticle != null)

@@ -50,8 +50,7 @@ public class DestroyTargetsCondition : ObjectiveCondition
 			// fail.
 			if(_destructibles[i] is ConvoyObjective)
 			{
-				var obj = _destructibles[i] as ConvoyObjective;
-				obj.TargetsReachedDestinationChanged += TargetsReachedDestination;
+				(_destructibles[i] as ConvoyObjective).TargetsReachedDestinationChanged += TargetsReachedDestination;
 			}
 		}
 
