@@ -176,8 +176,8 @@ public class EnemyFireable : Fireable
         bool isPassible = true;
         for (int i = 0; i < Guns.Count; i++)
         {
-            bool didRot = Guns[i].CanHitTarget(target, layerMask);
-            if (!didRot)
+            bool canHit = Guns[i].CanHitTarget(target, layerMask);
+            if (!canHit)
             {
                 isPassible = false;
             }

@@ -61,7 +61,7 @@ public class FeedBackManager : MonoBehaviour
 
     private IEnumerator spawnCurrencyFeedbackTimed(FeedBackInfo info, RectTransform endPosition, Sprite feedbackSprite)
     {
-        Vector3 transform = calculateUIPosition(endPosition);
+        Vector3 targetPosition = calculateUIPosition(endPosition);
         // Worked example: Amount 25, LimitAmount 10, LimitFeedback on gives 10 icons worth 2 each
         // (20). The remaining 5 are credited after the loop, so the total is still 25.
         int spawnAmount = calculateSpawnAmount(info);
@@ -73,7 +73,7 @@ public class FeedBackManager : MonoBehaviour
             // Keeps the pooled icon flat on its canvas by zeroing local z after reparenting.
             feedback.GetComponent<RectTransform>().localPosition = new Vector3(feedback.GetComponent<RectTransform>().localPosition.x, feedback.GetComponent<RectTransform>().localPosition.y, 0);
             
-            feedback.GetComponent<FeedBackObject>().init(transform, info.Type, info.Speed, amountPerFeedbackObject, info.CurveOffsetX, info.CurveOffsetY);
+            feedback.GetComponent<FeedBackObject>().init(targetPosition, info.Type, info.Speed, amountPerFeedbackObject, info.CurveOffsetX, info.CurveOffsetY);
             // Icons are staggered by TimeBetweenDeploy, so the remainder below is credited only
             // after the last icon has launched.
             yield return new WaitForSeconds(info.TimeBetweenDeploy);

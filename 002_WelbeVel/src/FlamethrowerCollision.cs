@@ -11,7 +11,7 @@ public class FlamethrowerCollision : MonoBehaviour
     private int currentImpactEffect;
 
     private ParticleSystem collisionParticles;
-    private float emmissionRate;
+    private float emissionInterval;
     private float damageStartTime;
     private Health collisionHealth;
     private Vector3 collisionHitLoc;
@@ -42,7 +42,7 @@ public class FlamethrowerCollision : MonoBehaviour
 
         // This is the seconds between particles, not a rate. For example, 20 particles per second
         // gives 0.05 s. An emission rate of 0 gives infinity.
-        emmissionRate = 1f / collisionParticles.emission.rate.constant;
+        emissionInterval = 1f / collisionParticles.emission.rate.constant;
         int safeLength = collisionParticles.GetSafeCollisionEventSize();
         // Grows the buffer to the safe size the particle system reports.
         if (collisionEvents.Count < safeLength)
@@ -76,7 +76,7 @@ public class FlamethrowerCollision : MonoBehaviour
     {
         // Damage continues only for one particle interval after the last hit, so it stops soon
         // after the flame stops touching.
-        if (collisionHealth == null || Time.time - damageStartTime > emmissionRate)
+        if (collisionHealth == null || Time.time - damageStartTime > emissionInterval)
             return;
         // damage is per second, scaled here by frame time.
         collisionHealth.Damage(damage * Time.deltaTime);

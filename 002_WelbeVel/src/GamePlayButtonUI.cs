@@ -40,7 +40,7 @@ public class GamePlayButtonUI : MonoBehaviour
             }
           }else{
             int currentMission = Singleton<LoadInScenes>.Instance.CurrentSpecialMission;
-            if(currentMission == 1){
+            if(currentMission == LevelManager.LastSpecialMissionIndex){
               Type = ButtonType.CompletedDifficulty;
             }
           }

@@ -349,8 +349,8 @@ public class Gun : MonoBehaviour
     {
         if (!lockedTarget && Barrel != null)
         {
-            float y = Mathf.Lerp(PitchLimit.x, PitchLimit.y, pitch);
-            Barrel.transform.localEulerAngles = new Vector3(y, Barrel.transform.localEulerAngles.y, Barrel.transform.localEulerAngles.z);
+            float xAngle = Mathf.Lerp(PitchLimit.x, PitchLimit.y, pitch);
+            Barrel.transform.localEulerAngles = new Vector3(xAngle, Barrel.transform.localEulerAngles.y, Barrel.transform.localEulerAngles.z);
         }
     }
     #endregion
@@ -360,19 +360,19 @@ public class Gun : MonoBehaviour
     {
         if (target == null)
             return false;
-        BoundsBox database = target.GetComponent<BoundsBox>();
+        BoundsBox boundsBox = target.GetComponent<BoundsBox>();
         // Aims at the closest point of the target's bounds box when it has one, otherwise at its
         // pivot.
-        Vector3 position = database != null ? database.ClosestPoint(FirePositions[0].position) : target.position;
+        Vector3 position = boundsBox != null ? boundsBox.ClosestPoint(FirePositions[0].position) : target.position;
         Vector3 relativePos = Vector3.Normalize(position - transform.position);
         return Rotate(Quaternion.LookRotation(relativePos));
     }
 
     public bool CanHitTarget(Transform target, LayerMask layerMask)
     {
-        BoundsBox database = target.GetComponent<BoundsBox>();
+        BoundsBox boundsBox = target.GetComponent<BoundsBox>();
         Vector3 fromPosition = FirePositions[0].position;
-        Vector3 position = database != null ? database.ClosestPoint(FirePositions[0].position) : target.position;
+        Vector3 position = boundsBox != null ? boundsBox.ClosestPoint(FirePositions[0].position) : target.position;
         // The ray reaches 5 units past the target point so it is not cut short just in front of
         // the surface.
         float range = Vector3.Distance(position, fromPosition) + 5;

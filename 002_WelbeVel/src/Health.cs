@@ -83,9 +83,9 @@ public class Health : MonoBehaviour, BehaviorDesigner.Runtime.Tactical.IDamageab
         StartHealth = amount;
         ResetHealth();
     }
-    public virtual void SetHealth(float peek)
+    public virtual void SetHealth(float amount)
     {
-        currentHealth = Mathf.Clamp(peek, 0, StartHealth);
+        currentHealth = Mathf.Clamp(amount, 0, StartHealth);
         OnHealthChanged();
     }
     public virtual void TakeDamage(float amount)
