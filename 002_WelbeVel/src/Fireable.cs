@@ -202,7 +202,7 @@ public class Fireable : MonoBehaviour
     // -------------------------------------------------------------------------
 	protected virtual GameObject SpawnProjectile()
 	{
-		GameObject proj = Instantiate(shell, transform.position + Vector3.up * 10f, Quaternion.identity) as GameObject;
+		GameObject proj = Instantiate(shell, transform.position + Vector3.up * 10f, Quaternion.identity);
 		SetLayer(proj);
 		return proj;
 	}

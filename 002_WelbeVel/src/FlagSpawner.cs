@@ -28,7 +28,7 @@ public class FlagSpawner : MonoBehaviour
     {
         // Parenting keeps the flag moving with the mast; position and rotation are then matched
         // exactly.
-        GameObject flag = Instantiate(FlagPrefab, transform) as GameObject;
+        GameObject flag = Instantiate(FlagPrefab, transform);
         if (flag != null)
         {
             flag.transform.position = transform.position;

@@ -26,7 +26,7 @@ public class FlamethrowerFire : MonoBehaviour
         List<ParticleSystem> particleSystems = new List<ParticleSystem>();
         for (int i = 0; i < gun.FirePositions.Length; i++)
         {
-            GameObject shell = Instantiate(Singleton<Database>.Instance.GetProjectile(ProjectileType.Flamethrower).Shell, gun.FirePositions[i].position, gun.FirePositions[i].rotation, gun.FirePositions[i]) as GameObject;
+            GameObject shell = Instantiate(Singleton<Database>.Instance.GetProjectile(ProjectileType.Flamethrower).Shell, gun.FirePositions[i].position, gun.FirePositions[i].rotation, gun.FirePositions[i]);
             flamethrowerInstances[i] = shell;
             // Particle systems from every shell are flattened into one array so start and stop
             // loop over all of them at once.
@@ -65,8 +65,7 @@ public class FlamethrowerFire : MonoBehaviour
         // Every gun of the ship has one; the charge spent once is refunded once, by the first.
         else if (GetComponentInParent<Player>().GetComponentInChildren<FlamethrowerFire>() == this)
         {
-            Dictionary<SpecialType, int> allSpecialPowers = Singleton<Account>.Instance.SpecialPowerAmounts;
-            allSpecialPowers[SpecialType.Flamethrower]++;
+            Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Flamethrower]++;
         }
     }
 

@@ -92,10 +92,8 @@ public class GameCamera : RCCCamera
         // The curve is evaluated on magnitude, and the sign is restored afterward, so YawCurve
         // only needs non-negative inputs.
         float multiplier = YawCurve.Evaluate(inputX * sign);
-        float speedMod = HoriontalSpeed;
-        float cumulative = multiplier * sign * speedMod;
         // The yaw change is applied per frame, not scaled by deltaTime.
-        yaw += cumulative;
+        yaw += multiplier * sign * HoriontalSpeed;
         
         Vector3 currentRotation = transform.eulerAngles;
         EventManager.CameraYawChanged(currentRotation.y);
@@ -121,9 +119,7 @@ public class GameCamera : RCCCamera
                 input = Mathf.Clamp((result / hMod) - 1, -sensitivity, sensitivity);
                 
                 sign = Mathf.Sign(input);
-                var mult = YawCurve.Evaluate(input * sign);
-
-                multiplier = mult;
+                multiplier = YawCurve.Evaluate(input * sign);
                 break;
             
             case ControlType.Touch:

@@ -220,8 +220,7 @@ public class LoadInScenes : WelbeVel.Singleton<LoadInScenes>
         {
             // Daily missions unload by dmNumber and always unload Level_Scene, without first
             // checking that either scene is loaded.
-            string missionNscene = "Mission" + dmNumber;
-            SceneManager.UnloadSceneAsync(missionNscene);
+            SceneManager.UnloadSceneAsync("Mission" + dmNumber);
             SceneManager.UnloadSceneAsync("Level_Scene");
         }
     }
