@@ -98,12 +98,12 @@ namespace WelbeVel.DailyReward
             }
 
             bool allCollected = true;
-            bool lockAFreeSpot;
+            bool unlockOneSlot;
             bool newRewardsSpawned = false;
             bool freeSpot = false;
             // An expired LastUnlockTime allows at most one Locked slot to unlock, and it also
             // restarts the 24-hour timer.
-            lockAFreeSpot = newRewardsSpawned = _saveData.LastUnlockTime < ProtectedTime.GetUTCTime().Ticks;
+            unlockOneSlot = newRewardsSpawned = _saveData.LastUnlockTime < ProtectedTime.GetUTCTime().Ticks;
 
             for (int i = 0; i < _saveData.GenerateRewards.Length; ++i)
             {
@@ -112,9 +112,9 @@ namespace WelbeVel.DailyReward
                     allCollected = false;
                 }
 
-                if (lockAFreeSpot && _saveData.GenerateRewards[i].State == RewardState.Locked)
+                if (unlockOneSlot && _saveData.GenerateRewards[i].State == RewardState.Locked)
                 {
-                    lockAFreeSpot = false;
+                    unlockOneSlot = false;
                     _saveData.GenerateRewards[i].State = RewardState.UnLocked;
                 }
 
@@ -136,9 +136,9 @@ namespace WelbeVel.DailyReward
 
                 for (int i = 0; i < _saveData.GenerateRewards.Length; ++i)
                 {
-                    if (lockAFreeSpot && _saveData.GenerateRewards[i].State == RewardState.Locked)
+                    if (unlockOneSlot && _saveData.GenerateRewards[i].State == RewardState.Locked)
                     {
-                        lockAFreeSpot = false;
+                        unlockOneSlot = false;
                         _saveData.GenerateRewards[i].State = RewardState.UnLocked;
                         freeSpot = true;
                         break;
@@ -183,8 +183,8 @@ namespace WelbeVel.DailyReward
             _collectButtons = new DailyRewardCollectButton[MaxDays + 1];
             for (int i = 0; i < MaxDays; ++i)
             {
-                _collectButtons[i] = Instantiate(CollectButtonPrefab, new Vector3(0, 0, 0), Quaternion.identity, SpawnParent) as DailyRewardCollectButton;
-                _collectButtons[i].gameObject.transform.localScale = new Vector3(1, 1, 1);
+                _collectButtons[i] = Instantiate(CollectButtonPrefab, Vector3.zero, Quaternion.identity, SpawnParent);
+                _collectButtons[i].gameObject.transform.localScale = Vector3.one;
                 RectTransform clone = _collectButtons[i].GetComponent<RectTransform>();
                 _collectButtons[i].GetComponent<RectTransform>().localPosition = new Vector3(clone.localPosition.x, clone.localPosition.y , 0);
                 SetupButton(i);
@@ -275,8 +275,7 @@ namespace WelbeVel.DailyReward
             DOVirtual.DelayedCall(0.3f, () =>
             {
                 Canvas.ForceUpdateCanvases();        
-                Vector2 v = ScrollRect.content.sizeDelta;
-                float targetNormPos = Mathf.Clamp01(item.anchoredPosition.x / Mathf.Abs(v.x));
+                float targetNormPos = Mathf.Clamp01(item.anchoredPosition.x / Mathf.Abs(ScrollRect.content.sizeDelta.x));
                 ScrollRect.normalizedPosition = new Vector2(1, 0);
             });
         }

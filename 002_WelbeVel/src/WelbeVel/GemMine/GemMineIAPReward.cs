@@ -58,16 +58,16 @@ namespace WelbeVel.GemMine
             // Persist before touching the garage so the unlock survives even if the shop instance
             // is absent.
             ZPlayerPrefs.Save();
-            GarageMenu garageMenuTest = ItemSelect<GaragePlayer>.GetInstance("Shop") as GarageMenu;
-            if (garageMenuTest != null)
+            GarageMenu garageMenu = ItemSelect<GaragePlayer>.GetInstance("Shop") as GarageMenu;
+            if (garageMenu != null)
             {
                 // The shop copy is updated only when a "Shop" GarageMenu exists and lists the
                 // ship; otherwise only the saved prefs change.
-                int index = garageMenuTest.Items.FindIndex((GaragePlayer x) => { return x.ShipID == "Ger_Panther"; });
+                int index = garageMenu.Items.FindIndex((GaragePlayer x) => { return x.ShipID == "Ger_Panther"; });
                 if (index != -1)
                 {
-                    garageMenuTest.ItemPurchased(index);
-                    garageMenuTest.Items[index].ShipStatsChanged();
+                    garageMenu.ItemPurchased(index);
+                    garageMenu.Items[index].ShipStatsChanged();
                 }
             }
             // Both waits here are 2.5s and unscaled, so the callback fires about 5s after the

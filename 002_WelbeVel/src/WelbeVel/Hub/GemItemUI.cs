@@ -89,8 +89,7 @@ namespace WelbeVel.Hub
                 pos.x = Mathf.Lerp(startPos.x, endPos.position.x, t);
                 // Only y comes from the cubic with doubled endpoints, giving an eased vertical
                 // path while x and z move linearly.
-                Vector3 p = Math3D.CubicInterpolate(startPos, startPos, endPos.position, endPos.position, t);
-                pos.y = p.y;
+                pos.y = Math3D.CubicInterpolate(startPos, startPos, endPos.position, endPos.position, t).y;
                 pos.z = Mathf.Lerp(startPos.z, endPos.position.z, t);
                 GemImage.transform.position = pos;
             });

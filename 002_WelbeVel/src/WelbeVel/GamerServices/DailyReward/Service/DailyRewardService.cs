@@ -43,8 +43,7 @@ namespace WelbeVel.GamerServices.DailyReward.Service
 		/*Get date from user's local time.*/
 		public DateTime GetSecureTime()
 		{
-			System.DateTime now = System.DateTime.Now;
-			return now;
+			return System.DateTime.Now;
 		}
 
 		/// <summary>

@@ -99,24 +99,24 @@ namespace WelbeVel.GamerServices.DailyReward.View
         {
             // The ship stats are saved under ShipName + "_Stats" as unlocked, then the garage list
             // is refreshed if it is loaded.
-            ShipStats d_ss = CharacterShip.CreateDefaultShipsStats(true/*receiving is unlocked*/);
-            d_ss.Unlocked = true;/*Saving it as unlocked*/
+            ShipStats shipStats = CharacterShip.CreateDefaultShipsStats(true/*receiving is unlocked*/);
+            shipStats.Unlocked = true;/*Saving it as unlocked*/
 
-            SecurePlayerPrefs.SetString(ShipName + "_Stats", SerializeToString.XmlSerializeToString<ShipStats>(d_ss));
+            SecurePlayerPrefs.SetString(ShipName + "_Stats", SerializeToString.XmlSerializeToString<ShipStats>(shipStats));
             ZPlayerPrefs.Save();//Save changes
 
             //Updating class
-            GarageMenu gM = ((GarageMenu)ItemSelect<GaragePlayer>.GetInstance("Shop"));
-            if (gM != null)//Checking in case it's a test in the garage
+            GarageMenu garageMenu = ((GarageMenu)ItemSelect<GaragePlayer>.GetInstance("Shop"));
+            if (garageMenu != null)//Checking in case it's a test in the garage
             {
-                var index = gM.Items.FindIndex(x => x.ShipID == ShipName);
+                var index = garageMenu.Items.FindIndex(x => x.ShipID == ShipName);
 
                 // A ship name not found in the garage list is saved but not marked purchased
                 // there.
                 if (index != -1)
                 {
-                    gM.ItemPurchased(index);
-                    gM.Items[index].ShipStatsChanged();//Updating static variables
+                    garageMenu.ItemPurchased(index);
+                    garageMenu.Items[index].ShipStatsChanged();//Updating static variables
                 }
 
             }
@@ -133,7 +133,7 @@ namespace WelbeVel.GamerServices.DailyReward.View
             bool UnclaimedReward = false;/*Checking if there's any claimable reward unclaimed*/
             for (int i = 0; i < dailyCardsLength; i++)
             {
-                var selected_DailyCard = (DailyCard)dailyCards[i];
+                var selected_DailyCard = dailyCards[i];
                 // Day CurrentDay covers card indexes 0 to CurrentDay - 1; for example, on day 3
                 // cards 0, 1 and 2 are claimable.
                 int days = model.CurrentDay - 1;
@@ -168,9 +168,9 @@ namespace WelbeVel.GamerServices.DailyReward.View
             }
         }
 
-        public void UpdateClaimButton(bool p_bool)
+        public void UpdateClaimButton(bool canClaim)
         {
-            ClaimAllButton.SetInteractable(p_bool);
+            ClaimAllButton.SetInteractable(canClaim);
             // The animation may sit on a parent or on the button itself; with neither, only
             // interactability changes.
             var ClaimAllDOT = ClaimAllButton.GetComponentInParent<DOTweenAnimation>();
@@ -181,7 +181,7 @@ namespace WelbeVel.GamerServices.DailyReward.View
             }
             if(ClaimAllDOT!=null)
             {
-                if (p_bool)//If can claim make button animative
+                if (canClaim)//If can claim make button animative
                 {
                     ClaimAllDOT.DOPlay();
                 }
