@@ -13,16 +13,16 @@ public class ShootingTutorial : UIPageSequence
 	private int TargetCount;
 	private bool IsMovingScreen = false;
 	private float ScreenTimer = 0f;
-	private bool torpedoWasEmpty = false;
+	private bool flamethrowerWasEmpty = false;
 	private bool RepairWasEmtpy = false;
 	private bool AirWasEmtpy = false;
-	private int torpedoCount = 1;
+	private int flamethrowerCount = 1;
 	private int repairCount = 1;
 	private int airCount = 1;
-	private int pickupTorpedo = 0;
+	private int pickupFlamethrower = 0;
 	private int pickupAir = 0;
 	private int pickupRepair = 0;
-	private Health h;
+	private Health health;
 	private Transform target;
 
 
@@ -43,7 +43,7 @@ public class ShootingTutorial : UIPageSequence
 		{
 			player = GameObject.FindGameObjectWithTag("Player").GetComponent<Player>();
 		}
-		h = player.GetComponent<Health>();
+		health = player.GetComponent<Health>();
 
 		
 		GUIInputController.Instance.TurnOffByName("MissionObjectives");
@@ -60,21 +60,21 @@ public class ShootingTutorial : UIPageSequence
 
 		// Each empty power-up is lent one charge so it can be tried. Stock above zero is
 		// remembered so it can be restored later.
-		int Cnt = WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Flamethrower];
-		if (Cnt <= 0)
+		int flamethrowerStock = WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Flamethrower];
+		if (flamethrowerStock <= 0)
 		{
 			WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Flamethrower] = 1;
-			torpedoWasEmpty = true;
+			flamethrowerWasEmpty = true;
 		}
 		else
 		{
-			torpedoCount = WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Flamethrower];
+			flamethrowerCount = WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Flamethrower];
 		}
 		
-		int Cnt2 = WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Repair];
+		int repairStock = WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Repair];
 		// An empty repair is lent a charge like the others and marked empty, so nothing is kept
 		// from the loan.
-		if (Cnt2 <= 0)
+		if (repairStock <= 0)
 		{
 			WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Repair] = 1;
 			RepairWasEmtpy = true;
@@ -84,8 +84,8 @@ public class ShootingTutorial : UIPageSequence
 			repairCount = WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Repair];
 		}
 		
-		int Cnt3 = WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Airstrike];
-		if (Cnt3 <= 0)
+		int airstrikeStock = WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Airstrike];
+		if (airstrikeStock <= 0)
 		{
 			WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Airstrike] = 1;
 			AirWasEmtpy = true;
@@ -110,7 +110,7 @@ public class ShootingTutorial : UIPageSequence
 				pickupRepair++;
 				break;
 			case(PickupType.Flamethrower):
-				pickupTorpedo++;
+				pickupFlamethrower++;
 				break;
 		}		
 		Debug.Log(item1);
@@ -175,7 +175,7 @@ public class ShootingTutorial : UIPageSequence
 		switch (item1)
 		{
 			case(SpecialType.Flamethrower):
-				WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Flamethrower] = torpedoCount + pickupTorpedo;
+				WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Flamethrower] = flamethrowerCount + pickupFlamethrower;
 				break;
 			case(SpecialType.Repair):
 				WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Repair] = repairCount + pickupRepair;
@@ -207,7 +207,7 @@ public class ShootingTutorial : UIPageSequence
 		GUIInputController.Instance.TurnOnByName("NewControls/Power-Ups/Repair");
 
 		// The player is set to half health so the repair step has something to heal.
-		h.SetHealth(h.StartHealth * .5f);
+		health.SetHealth(health.StartHealth * .5f);
 		EventManager.OnSpecialUsed += OnRepair;
 
 	}
@@ -236,9 +236,9 @@ public class ShootingTutorial : UIPageSequence
 	private void Update()
 	{
 		// Keeps health at or above half, so the player cannot die during the tutorial.
-		if (h != null && h.CurrentHealth < h.StartHealth * .5f)
+		if (health != null && health.CurrentHealth < health.StartHealth * .5f)
 		{
-			h.RecoverHealth(h.StartHealth * .5f);
+			health.RecoverHealth(health.StartHealth * .5f);
 		}
 	}
 
@@ -260,7 +260,7 @@ public class ShootingTutorial : UIPageSequence
 		WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Airstrike] =
 			(AirWasEmtpy ? 0 : airCount) + pickupAir;
 		WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Flamethrower] =
-			(torpedoWasEmpty ? 0 : torpedoCount) + pickupTorpedo;
+			(flamethrowerWasEmpty ? 0 : flamethrowerCount) + pickupFlamethrower;
 		WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Repair] =
 			(RepairWasEmtpy ? 0 : repairCount) + pickupRepair;
 
@@ -276,7 +276,7 @@ public class ShootingTutorial : UIPageSequence
 		WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Airstrike] =
 			(AirWasEmtpy ? 0 : airCount) + pickupAir;
 		WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Flamethrower] =
-			(torpedoWasEmpty ? 0 : torpedoCount) + pickupTorpedo;
+			(flamethrowerWasEmpty ? 0 : flamethrowerCount) + pickupFlamethrower;
 		WelbeVel.Singleton<Account>.Instance.SpecialPowerAmounts[SpecialType.Repair] =
 			(RepairWasEmtpy ? 0 : repairCount) + pickupRepair;
 

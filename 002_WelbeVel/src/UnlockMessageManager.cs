@@ -91,7 +91,7 @@ public class UnlockMessageManager : MonoBehaviour
             if (!shop.ShopItem)
                 continue;
 
-            GameObject item = Instantiate(shopItem, this.transform) as GameObject;
+            GameObject item = Instantiate(shopItem, this.transform);
             item.name = shop.ID;
             GaragePlayer tank = item.GetComponent<GaragePlayer>();
             tank.SpawnShip(shop.ID); 
@@ -124,20 +124,20 @@ public class UnlockMessageManager : MonoBehaviour
             }
         }
 
-        PlayerShipData min = null;
+        PlayerShipData mostExpensive = null;
         for (int i = 0; i < tempList.Count; i++)
         {
             PlayerShipData data = tempList[i];
-            // Keeps the most expensive vehicle the player can afford, despite the variable name.
-            if (min == null || min.SoftCurrency < data.SoftCurrency)
+            // Keeps the most expensive vehicle the player can afford.
+            if (mostExpensive == null || mostExpensive.SoftCurrency < data.SoftCurrency)
             {
-                min = data;
+                mostExpensive = data;
             }
         }
 
-        if (min != null)
+        if (mostExpensive != null)
         {
-            setCurrentIndex(min);
+            setCurrentIndex(mostExpensive);
             acivateMessage();
             return;
         }
@@ -157,19 +157,19 @@ public class UnlockMessageManager : MonoBehaviour
             }
         }
 
-        PlayerShipData min = null;
+        PlayerShipData mostExpensive = null;
         for (int i = 0; i < tempList.Count; i++)
         {
             PlayerShipData data = tempList[i];
-            if (min == null || min.HardCurrency < data.HardCurrency)
+            if (mostExpensive == null || mostExpensive.HardCurrency < data.HardCurrency)
             {
-                min = data;
+                mostExpensive = data;
             }
         }
 
-        if (min != null)
+        if (mostExpensive != null)
         {
-            setCurrentIndex(min);
+            setCurrentIndex(mostExpensive);
             acivateMessage();
             return;
         }
@@ -197,8 +197,7 @@ public class UnlockMessageManager : MonoBehaviour
         int total = garageIndexList.Count;
         for (int i = 0; i < total; i++)
         {
-            PlayerShipData item = garageIndexList[i];
-            if (item == search)
+            if (garageIndexList[i] == search)
             {
                 currentIndex = i;
                 return;

@@ -105,7 +105,7 @@ namespace WelbeVel.Customization {
 
             if (PreviewButton != null)
             {
-                PreviewButton.onClick.AddListener(OnPreviewClick);
+                PreviewButton.onClick.AddListener(OnPreviousPageClick);
             }
 
             ListItems = new SkinItem[TotalItems];
@@ -240,7 +240,7 @@ namespace WelbeVel.Customization {
             NextButton.Interactable = _currentPageIndex < maxPages;
         }
 
-        protected virtual void OnPreviewClick()
+        protected virtual void OnPreviousPageClick()
         {
             if (_currentPageIndex - 1 >= 0)
             {
