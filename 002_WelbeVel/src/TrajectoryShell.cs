@@ -16,7 +16,7 @@ public class TrajectoryShell : Projectile
 
     private Vector3 _target;
 
-    private float speed;
+    private float flightTime;
 
     private float targetY;
     private float startY;
@@ -40,26 +40,26 @@ public class TrajectoryShell : Projectile
 
         float _dist = Vector3.Distance(transform.position, target);
         // The tween time grows with distance: a target 600 away gives a flight of 2 seconds.
-        speed = _dist / 300f;
+        flightTime = _dist / 300f;
 
         // Targets farther than 400 use TrajectoryCurve, and nearer ones use the close-range curve.
         AnimationCurve t_curve = (_dist > 400) ? this.TrajectoryCurve : this.CloseDistanceTrajectory;
 
         // The Y tween's end value is the target height plus a value between 20 and 80, for example
         // 80 when the target is 400 away, and the curve shapes the arc toward it.
-        float m = Mathf.Clamp(_dist / 8f, 20f, 80f);
+        float arcHeight = Mathf.Clamp(_dist / 8f, 20f, 80f);
 
-        targetY = target.y + m;
+        targetY = target.y + arcHeight;
 
-        step = (target - transform.position).normalized * speed;
+        step = (target - transform.position).normalized * flightTime;
 
-        this.transform.DOMoveX(target.x, speed, false).SetEase(Ease.OutCubic);
-        this.transform.DOMoveZ(target.z, speed, false).SetEase(Ease.OutCubic);
+        this.transform.DOMoveX(target.x, flightTime, false).SetEase(Ease.OutCubic);
+        this.transform.DOMoveZ(target.z, flightTime, false).SetEase(Ease.OutCubic);
 
         startY = this.transform.position.y;
         lastPos = this.transform.position;
         trajTween =
-            this.transform.DOMoveY(this.targetY, speed, false)
+            this.transform.DOMoveY(this.targetY, flightTime, false)
                          .SetEase(t_curve)
                          .OnUpdate(TrajectoryUpdate)
                          .OnComplete(OnComplete);

@@ -43,8 +43,8 @@ public class TurretController : Fireable {
     // Sepcial Turrets
     float cooldownTime;
     float durationTime;
-    float currentCooldown;
-    float currentDuration;
+    float cooldownStartTime;
+    float firingStartTime;
     bool turretReady;
     bool turretFiring;
 
@@ -137,35 +137,35 @@ public class TurretController : Fireable {
         }
         else {
             //Reset Y Axis With a Curve
-            Turret.TurretYaxis.localRotation = Quaternion.Slerp(Turret.TurretYaxis.localRotation, Quaternion.Euler(0,0,0), RotateSpeed * Time.deltaTime);
+            Turret.TurretYaxis.localRotation = Quaternion.Slerp(Turret.TurretYaxis.localRotation, Quaternion.identity, RotateSpeed * Time.deltaTime);
             //Reset Xaxis
-            Turret.TurretXaxis.localRotation = Quaternion.Slerp(Turret.TurretXaxis.localRotation, Quaternion.Euler(0,0,0), RotateSpeed * Time.deltaTime);
+            Turret.TurretXaxis.localRotation = Quaternion.Slerp(Turret.TurretXaxis.localRotation, Quaternion.identity, RotateSpeed * Time.deltaTime);
         }
 
 
 
         if (turretFiring) {
            // When the firing window ends, the cooldown clock starts and this frame is skipped.
-           if (Time.time - currentDuration > durationTime) {
+           if (Time.time - firingStartTime > durationTime) {
                 turretFiring = false;
-                currentCooldown = Time.time;
+                cooldownStartTime = Time.time;
                 return;
            }
 
            // Progress runs from 0 to 1 over the firing window; for example, 3 s into a 10 s
            // duration reports 0.3.
-           EventManager.UpdateSpecialTurretDuration((Time.time - currentDuration) / durationTime);
+           EventManager.UpdateSpecialTurretDuration((Time.time - firingStartTime) / durationTime);
            CanFire();
         }
         else {
             if (!turretReady) {
-                if (Time.time - currentCooldown > cooldownTime) {
+                if (Time.time - cooldownStartTime > cooldownTime) {
                     turretReady = true;
                     EventManager.SpecialTurretAvailable(TurretType);
                 }
                 else {
                     // Cooldown progress is reported the same way, 0 to 1, until it finishes.
-                    EventManager.UpdateSpecialTurretCooldown((Time.time - currentCooldown) / cooldownTime);
+                    EventManager.UpdateSpecialTurretCooldown((Time.time - cooldownStartTime) / cooldownTime);
                 }
             }
         }
@@ -332,8 +332,8 @@ public class TurretController : Fireable {
         // A fire request is ignored until the cooldown has finished.
         if (!turretReady) return;
 
-        currentDuration = Time.time;
-        EventManager.UpdateSpecialTurretDuration((Time.time - currentDuration) / durationTime);
+        firingStartTime = Time.time;
+        EventManager.UpdateSpecialTurretDuration((Time.time - firingStartTime) / durationTime);
         turretFiring = true;
         turretReady = false;
     }

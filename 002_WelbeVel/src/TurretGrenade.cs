@@ -73,15 +73,15 @@ public class TurretGrenade : Projectile
         // clusters of 50.
         for (int i = 0; i < 5; i++)
         {
-            var cl = EventManager.RequestSpawnProjectile(this.GrenadeClusterPrefab);
-            var grenade = cl.GetComponent<TurretGrenadeCluster>();
+            var clusterObject = EventManager.RequestSpawnProjectile(this.GrenadeClusterPrefab);
+            var cluster = clusterObject.GetComponent<TurretGrenadeCluster>();
 
-            grenade.SetProjectile(collision.transform, collision.transform.position, this.damage * this.ClusterDamageMultiplier, true);
+            cluster.SetProjectile(collision.transform, collision.transform.position, this.damage * this.ClusterDamageMultiplier, true);
                        
             // The clusters take the grenade's layer, so their splash hits the same layer that the
             // grenade's own splash hits.
-            cl.SetLayerRecursively(this.gameObject.layer);
-            cl.transform.position = this.transform.position;
+            clusterObject.SetLayerRecursively(this.gameObject.layer);
+            clusterObject.transform.position = this.transform.position;
         }
 
         // The clusters are spawned before the base handler despawns this grenade, while its

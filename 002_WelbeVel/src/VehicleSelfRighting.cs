@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class VehicleSelfRighting : MonoBehaviour
 {
-    private const float UPDATE_FREQUENCY = 1f;
+    private const float UPDATE_INTERVAL = 1f;
 
     private float notMovingTimer;
     private Rigidbody vehicleRigidbody;
@@ -72,7 +72,7 @@ public class VehicleSelfRighting : MonoBehaviour
 
     private IEnumerator SelfRightingCheck()
     {
-        yield return new WaitForSeconds(UPDATE_FREQUENCY);
+        yield return new WaitForSeconds(UPDATE_INTERVAL);
         if (health != null && health.IsAlive())
         {
             bool isGrounded = false;

@@ -169,7 +169,7 @@ namespace UnityStandardAssets.CrossPlatformInput {
                 newDragPos.y = (int)(data.position.y - startPos.y);
             }
 
-            stickMovement.position = Vector3.ClampMagnitude(new Vector3(newDragPos.x, newDragPos.y, newDragPos.z),
+            stickMovement.position = Vector3.ClampMagnitude(newDragPos,
                 MovementRange) + startPos;
             UpdateAxes(stickMovement.position);
         }
@@ -190,7 +190,7 @@ namespace UnityStandardAssets.CrossPlatformInput {
             // The press point moves the stick at once, so a tap without a drag still produces
             // input.
             Vector3 initPos = new Vector2(data.position.x - startPos.x, data.position.y - startPos.y);
-            stickMovement.position = Vector3.ClampMagnitude(new Vector3(initPos.x, initPos.y, initPos.z), MovementRange) + startPos;
+            stickMovement.position = Vector3.ClampMagnitude(initPos, MovementRange) + startPos;
             UpdateAxes(stickMovement.position);
         }
 
