@@ -36,7 +36,7 @@ public class vg_interstitialingame : MonoBehaviour
 
     public GameObject instcanvas;
 
-    private string blink;
+    private string bannerLink;
 
     private string spotid;
 
@@ -95,10 +95,10 @@ public class vg_interstitialingame : MonoBehaviour
                 UnityEngine.SystemInfo.deviceUniqueIdentifier
 			}));
         yield return wwwRequest;
-        Debug.Log("click command " + blink);
+        Debug.Log("click command " + bannerLink);
         // The link is expected as "IAP:item" for an in-app command. Any other link simply closes
         // the ad.
-        string[] CommandText = blink.Split(new char[] { ':' });
+        string[] CommandText = bannerLink.Split(new char[] { ':' });
         if (CommandText[0] == "IAP")
         {
             Debug.Log("show inapp -> " + CommandText[1]);
@@ -145,13 +145,12 @@ public class vg_interstitialingame : MonoBehaviour
             this.bannerimg = new Texture2D(300, 250, TextureFormat.RGB24, false);
             yield return www;
             www.LoadImageIntoTexture(this.bannerimg);
-            Sprite newSprite = Sprite.Create(this.bannerimg, new Rect(0f, 0f, (float)this.bannerimg.width, (float)this.bannerimg.height), new Vector2(0.5f, 0.5f));
-            this.instImage.sprite = newSprite;
+            this.instImage.sprite = Sprite.Create(this.bannerimg, new Rect(0f, 0f, this.bannerimg.width, this.bannerimg.height), new Vector2(0.5f, 0.5f));
             this.instcanvas.SetActive(true);
             Time.timeScale = 0f;
             this.spotid = bList[0].SelectSingleNode("spotid").InnerText;
             this.adid = bList[0].SelectSingleNode("adid").InnerText;
-            this.blink = bList[0].SelectSingleNode("link").InnerText;
+            this.bannerLink = bList[0].SelectSingleNode("link").InnerText;
             System.DateTime epochStart = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
             int timestamp = (int)(System.DateTime.UtcNow - epochStart).TotalSeconds;
             // Next allowed show time in Unix seconds, where showtimeout is in minutes. For

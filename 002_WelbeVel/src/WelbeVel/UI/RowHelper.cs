@@ -56,8 +56,7 @@ namespace WelbeVel.UI
                 // Content grows to index+1 rows; it is only resized when rows are added.
                 scrollRect.content.GetComponent<RectTransform>().sizeDelta = new Vector2(0, offset * (index + 1));
 
-                int count = rowlist.Count;
-                for (int i = count; i < index + 1; i++)
+                for (int i = rowlist.Count; i < index + 1; i++)
                 {
                     T rowItem = CreateRow<T>(rowObject, offset, i, scrollRect, rowBackGroundColors);
                     rowlist.Add(rowItem);

@@ -51,9 +51,9 @@ namespace WelbeVel.UI {
             _Player = trans.GetComponent<Player>();
         }
 
-        protected virtual void EventManager_OnPlayerHealthChanged(float item) {
+        protected virtual void EventManager_OnPlayerHealthChanged(float health) {
             if (HealthBar != null) {
-                HealthBar.fillAmount = item;
+                HealthBar.fillAmount = health;
             }
 
             // Restores the original colour once health is back above a quarter.
@@ -74,15 +74,15 @@ namespace WelbeVel.UI {
             }
         }
 
-        protected virtual void EventManager_OnPlayerSpeedChanged(float item) {
+        protected virtual void EventManager_OnPlayerSpeedChanged(float speed) {
             if (speedBar != null) {
                 // Reverse speed comes in as a negative value, so the bar shows its magnitude.
-                speedBar.fillAmount = Mathf.Abs(item);
+                speedBar.fillAmount = Mathf.Abs(speed);
                
             }
             if (_Player != null) {
                 // Full speed and a maxSpeedForward of 20 show as 100 Kmh, or 50 Mph.
-                var value = Mathf.Round(Mathf.Abs(item) * _Player.Controller.maxSpeedForward * 5 * (isMetric ? 1f : 0.5f));
+                var value = Mathf.Round(Mathf.Abs(speed) * _Player.Controller.maxSpeedForward * 5 * (isMetric ? 1f : 0.5f));
                 if (SpeedText != null) {
                     SpeedText.text = value.ToString() + " <size=16>" + speedUnit + "</size>";
                 }

@@ -35,8 +35,7 @@ namespace WelbeVel.UI
 
             // Assumes Target is a RectTransform; the collider is sized to its sizeDelta for
             // trigger overlap with droppables.
-            RectTransform rect = Target as RectTransform;
-            myColl.size = rect.sizeDelta;
+            myColl.size = (Target as RectTransform).sizeDelta;
 
 
             if (UICamera == null)

@@ -29,8 +29,7 @@ namespace WelbeVel.UI
             if (myColl == null)
             { myColl = gameObject.AddComponent<BoxCollider2D>(); }
 
-            RectTransform rect = Target as RectTransform;
-            myColl.size = rect.sizeDelta;
+            myColl.size = (Target as RectTransform).sizeDelta;
 
 
             // Trigger, so draggables pass through and only report overlap.
