@@ -49,7 +49,7 @@ public class MissionObjective
 
 		for(int i = 0; i < ObjectiveConditionData.Count; i ++)
 		{
-			bool tempbool = false;
+			bool globalAlreadyComplete = false;
 
 			switch (ObjectiveConditionData [i].ConditionType)
 			{
@@ -89,7 +89,7 @@ public class MissionObjective
 				{
 					// Records whether the shared condition has already finished before it is
 					// wrapped, so the new wrapper can report that right after it starts.
-					tempbool = globalObjective.objectiveConditions [index].Complete;
+					globalAlreadyComplete = globalObjective.objectiveConditions [index].Complete;
 
 					// A shared condition is started only once, even if several objectives
 					// subscribe to it.
@@ -120,7 +120,7 @@ public class MissionObjective
 
 				// The success is replayed only after the handlers are attached and Begin has run.
 				// If it came earlier, no handler would hear it.
-				if (tempbool)
+				if (globalAlreadyComplete)
 				{
 					objectiveConditions [i].ConditionSuccess ();
 				}

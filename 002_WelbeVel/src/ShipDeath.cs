@@ -147,7 +147,7 @@ public class ShipDeath : Death
         if (Ship == null || shipRoot == null)
             return;
 
-        float rocketFlipTurnDirection = 0.0f;
+        float pitchStep = 0.0f;
         float currentBank = Ship.localEulerAngles.z;
         // Maps the bank angle to -180..180, so left rolls read as negative; for example 300
         // becomes -60.
@@ -181,7 +181,7 @@ public class ShipDeath : Death
             {
                 // While rolling, the pitch step is scaled by rotationSpeed; with sinkSide 0.2 and
                 // speed 10 that is 0.2 degrees per second before the currentForwardBank factor.
-                rocketFlipTurnDirection = sinkSide * rotationSpeed / 10 * Time.deltaTime;
+                pitchStep = sinkSide * rotationSpeed / 10 * Time.deltaTime;
                 shipYfrontandBack = Time.deltaTime * SinkSpeed / 5;
             }
         }
@@ -225,7 +225,7 @@ public class ShipDeath : Death
         Ship.position = new Vector3(Ship.position.x, Ship.position.y - shipYside - shipYfrontandBack, Ship.position.z);
         // The z angle is written from currentSideBank, not read back, so the roll ignores any
         // other rotation applied about z.
-        Ship.localEulerAngles = new Vector3(transform.localEulerAngles.x - rocketFlipTurnDirection * currentForwardBank, transform.localEulerAngles.y, currentSideBank);
+        Ship.localEulerAngles = new Vector3(transform.localEulerAngles.x - pitchStep * currentForwardBank, transform.localEulerAngles.y, currentSideBank);
     }
 
     void CheckShipDepth()
