@@ -111,8 +111,7 @@ public class MissionFinishUI : MonoBehaviour
             RewardVideo.onClick.AddListener(OnClick);
         }
 
-        Transform[] trans = gameObject.GetComponentsInChildren<Transform>();
-        foreach (var tempTrans in trans)
+        foreach (var tempTrans in gameObject.GetComponentsInChildren<Transform>())
         {
             // The label is found by its exact starting text, so this must run before Update
             // rewrites it. If the text differs, DoubleRewardBtnText stays null and the relabelling
@@ -200,7 +199,7 @@ public class MissionFinishUI : MonoBehaviour
     {
         Adunion4Unity.Instance.ShowFullScreenAd("12");
 
-        int missionIndex = LoadInScenes.Instance != null ? LoadInScenes.Instance.Difficulty : 0;
+        int difficultyIndex = LoadInScenes.Instance != null ? LoadInScenes.Instance.Difficulty : 0;
 
         switch (FailType)
         {
@@ -231,8 +230,7 @@ public class MissionFinishUI : MonoBehaviour
                     // Counts "Text" children in depth-first hierarchy order; the fifth one is
                     // relabelled, so reordering the prefab changes which label is hit.
                     int index = 0;
-                    Transform[] trans = gameObject.GetComponentsInChildren<Transform>();
-                    foreach (var tran in trans)
+                    foreach (var tran in gameObject.GetComponentsInChildren<Transform>())
                     {
                         if (tran.name == "Text")
                         {
@@ -253,13 +251,13 @@ public class MissionFinishUI : MonoBehaviour
 
                 if (_missionData != null)
                 {
-                    _missionReward = _missionData.GetDifficultyReward(missionIndex);
+                    _missionReward = _missionData.GetDifficultyReward(difficultyIndex);
                     missionMoney = _missionReward.SoftCurrencyReward;
                     missionGold = _missionReward.HardCurrencyReward;
                 }
                 else
                 {
-                    _specialMissionReward = _specialMissionData.GetDifficultyReward(missionIndex);
+                    _specialMissionReward = _specialMissionData.GetDifficultyReward(difficultyIndex);
                     missionMoney = _specialMissionReward.SoftCurrencyReward;
                     missionGold = _specialMissionReward.HardCurrencyReward;
                 }

@@ -47,10 +47,9 @@ public class Player : PlayerShip
 
 	protected override void InitializeShip(ShipObject obj)
 	{
-		ShipDataObject data = obj.ShipData;
 		// The cast throws if the ship data is some other ShipDataObject type, so the null check
 		// below only catches data that is itself null.
-		PlayerShipData = (PlayerShipData)data;
+		PlayerShipData = (PlayerShipData)obj.ShipData;
 
 		base.InitializeShip(obj);
 
@@ -160,8 +159,7 @@ public class Player : PlayerShip
 	/// </summary>
 	protected float GetCalcUpgrade(UpgradeSlotType slotType)
 	{
-		var level = (float)ShipStats.GetUpgrade(slotType).Level;
-		return level / 5.0f;
+		return ShipStats.GetUpgrade(slotType).Level / 5.0f;
 	}
 
 	public void SetShipStats()
@@ -341,7 +339,7 @@ public class Player : PlayerShip
 	private void SetupPlayerForAI()
 	{
 		// Set Player as a global variable in Behavior Designer
-		GlobalVariables.Instance.SetVariable("Player", (SharedVariable)(SharedGameObject)gameObject);
+		GlobalVariables.Instance.SetVariable("Player", (SharedGameObject)gameObject);
 	}
 
 	public static GameObject GetPlayer()

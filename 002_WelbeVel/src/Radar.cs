@@ -59,7 +59,7 @@ public class Radar : MonoBehaviour {
         Blip b = new Blip();
         b.target = enemy;
         // Parented to the prefab's own parent so the clone shares the prefab's UI container.
-        b.image = Instantiate(blipPrefab, blipPrefab.transform.parent) as Image;
+        b.image = Instantiate(blipPrefab, blipPrefab.transform.parent);
         b.image.gameObject.SetActive(true);
 
         ResetBlip(b);

@@ -88,7 +88,7 @@ public class SetAI : MonoBehaviour
         // Set Player as a tree variable
         GameObject player = GameObject.FindWithTag("Player");
         // Throws if no object is tagged "Player".
-        SharedGameObject tempPlayer = (SharedGameObject)player;
+        SharedGameObject tempPlayer = player;
         behavoirTree.SetVariableValue("Player", tempPlayer.Value);       
 
 		if (SetSpeed == true)
@@ -169,7 +169,7 @@ public class SetAI : MonoBehaviour
                 }
 
                 player = GameObject.FindWithTag("Player");
-                tempPlayer = (SharedGameObject)player;
+                tempPlayer = player;
                 behavoirTree.SetVariableValue("Player", tempPlayer.Value);
 
 				EventManager.RegisterNavAgent(transform);
