@@ -113,7 +113,7 @@ public class AirstrikeSpawner : MonoBehaviour
 
 	public static Transform FindClosedTarget (Transform player, float radius = 50)
 	{
-		Transform transform = null;
+		Transform closestTarget = null;
 
 		Collider[] overlapSphere = Physics.OverlapSphere (player.position, radius);
 		// Stays null when nothing qualifies, which callers treat as no target.
@@ -137,10 +137,10 @@ public class AirstrikeSpawner : MonoBehaviour
 			if (dot < closestDot)
 			{
 				closestDot = dot;
-				transform = health.transform;
+				closestTarget = health.transform;
 			}
 		}
 
-		return transform;
+		return closestTarget;
 	}
 }
